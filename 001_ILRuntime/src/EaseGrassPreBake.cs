@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EaseGrassPreBake : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}

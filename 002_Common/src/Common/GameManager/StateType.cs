@@ -1,0 +1,15 @@
+namespace Common.GameManager
+{
+    /// <summary>
+    /// Lifecycle states in declared order, from New through the transitions to Exited.
+    /// </summary>
+    public enum StateType
+    {
+        New,
+        TransIn,
+        Running,
+        Suspend,
+        TransOut,
+        Exited
+    }
+}

@@ -1,0 +1,13 @@
+namespace JaltaVan
+{
+    public enum SplineOrientationMode
+    {
+        /// <summary>
+        /// ManualOrientation is zero, so it is the default mode.
+        /// </summary>
+        ManualOrientation,
+        LookAtTransform,
+        LookAhead,
+    }
+
+}

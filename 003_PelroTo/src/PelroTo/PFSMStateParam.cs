@@ -1,0 +1,17 @@
+using UnityEngine;
+using IxriNix.Foundation;
+
+namespace PelroTo
+{
+    // only use by State Machine
+    public enum PFSMStateParam
+    {
+        /// <summary>
+        /// Zero is Undefine, so an unset parameter never reads as a real display state.
+        /// </summary>
+        Undefine = 0,
+
+        PosDisplayState = 2,        // Normal Logic
+        AnimDisplayState = 3,
+    }
+}

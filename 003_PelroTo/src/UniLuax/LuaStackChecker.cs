@@ -1,0 +1,36 @@
+using System;
+using UniLua;
+
+namespace UniLuax
+{
+	public class LuaStackChecker : IDisposable
+	{
+		private static LuaStackChecker _instance = new LuaStackChecker();
+
+		public LuaStackChecker()
+		{
+			ILuaState L = LuaTasker.GetLuaMainThread();
+			_top = L.GetTop();
+		}
+
+		private int _top = -1;
+
+		#region IDisposable Support
+		/// <summary>
+		/// Resets the main thread's stack to the height recorded when the shared instance was
+		/// built, dropping anything pushed since.
+		/// </summary>
+		public void Dispose()
+		{
+			ILuaState L = LuaTasker.GetLuaMainThread();
+			int top = L.GetTop();
+			L.SetTop(_top);
+		}
+		#endregion
+
+		public static LuaStackChecker Create()
+		{
+			return _instance;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+ 
+[ExecuteInEditMode, RequireComponent (typeof (WaterBase))]
+public class GerstnerDisplace : Displace {
+}
