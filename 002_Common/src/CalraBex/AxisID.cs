@@ -20,6 +20,7 @@ namespace CalraBex
         W           = 1 << (int)AxisID.W,
         XY          = X | Y,
         XYZ         = XY | Z,
+        ZYX         = XYZ,
         XYZW        = XYZ | W,
         ALL         = XYZW,
     }

@@ -13,6 +13,14 @@ namespace CalraBex
         Func<Closure, Common.SValue> _wrapper;
 
         /// <summary>
+        /// The captured delegate and arguments, boxed.
+        /// </summary>
+        public object context
+        {
+            get { return _context; }
+        }
+
+        /// <summary>
         /// Clears both the wrapper and the captured context; Invoke then does nothing.
         /// </summary>
         public void Reset()

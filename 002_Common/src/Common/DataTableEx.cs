@@ -325,9 +325,8 @@ namespace Common
       if (this.m_array != null && this.m_array.Count > index)
       {
         // Removal leaves a hole rather than shifting later items, so indices stay stable and the
-        // count does not drop. The slot is set to the one shared Nil instance, so later writes at
-        // this index must not change that instance in place.
-        this.m_array[index] = this.m_defaultValue;
+        // count does not drop. The slot gets its own Nil value, which a later Set fills in place.
+        this.m_array[index] = new DataTableEx.Value();
         return true;
       }
       else
@@ -411,6 +410,11 @@ namespace Common
       Color4f,
       Color32,
       Vector4i,
+      // the names the material code uses for the same kinds
+      Color = Color4f,
+      Int = Integer,
+      Int32 = Integer,
+      Float = Double,
     }
 
     public class Value

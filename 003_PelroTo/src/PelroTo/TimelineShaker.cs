@@ -193,7 +193,8 @@ namespace PelroTo
 			Default = 0, 
 			Vertical = 0, 
 			Horizontal = 1 ,
-			Random = 2
+			Random = 2,
+			Y_Axis = Vertical,
         }
 
         private Transform m_transform;

@@ -53,6 +53,7 @@ namespace UniSound
         UnDefine = 0,
         MP3,                //"Mp3"
         Wave,               //"Wave"
+        Unknown = UnDefine,
     }
 
     public enum SEMsgType

@@ -55,6 +55,7 @@ namespace Launcher
             None,
             Loaded,
             Failed,
+            Ready = Loaded,
         }
 
         #region fields

@@ -23,7 +23,8 @@ namespace LocaleX
         id,         //印尼文
         brand,      //品牌文
         ca,         //老挝文
-        _count
+        _count,
+        Max_Language = _count,
     }
 
     public enum DistributionRegion
@@ -42,6 +43,7 @@ namespace LocaleX
         /// <summary>
         /// _Count is 11, the number of regions. New regions go before it.
         /// </summary>
-        _Count
+        _Count,
+        Max_Region = _Count,
     }
 }

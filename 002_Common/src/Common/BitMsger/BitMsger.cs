@@ -312,8 +312,8 @@ namespace Common.BitMsger
             {
                 m_msgPoolLock = false;
             }
-            // Cached messages that are already due are delivered now; the rest are reposted into
-            // the main list with their reduced delay, since the lock is released.
+            // Cached messages that are already due are delivered now; the rest move into the main
+            // list with their reduced delay, since the lock is released.
             if (m_cachedMsgInfoPool.Count > 0 && !m_needReset)
             {
                 for (LinkedListNode<MessageProxy> it = m_cachedMsgInfoPool.First, next; it != null; it = next)
@@ -333,9 +333,9 @@ namespace Common.BitMsger
                     }
                     else
                     {
-                        // PostMessage allocates a fresh proxy, possibly the one freed just below
-                        // on a later call, so only the delay value is carried over.
-                        PostMessage(info.delay);
+                        m_msgInfoPool.AddLast(info);
+                        m_cachedMsgInfoPool.Remove(it);
+                        continue;
                     }
                     FreeMsg(it.Value);
                     m_cachedMsgInfoPool.Remove(it);

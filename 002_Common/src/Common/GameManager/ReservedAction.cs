@@ -17,5 +17,13 @@ namespace Common.GameManager
         /// Terminate uses its own bit, so it does not overlap the tick and render bits.
         /// </summary>
         Terminate = 0x4,
+        /// <summary>
+        /// What a new StateCue holds until its first action is set.
+        /// </summary>
+        Enter = 0x8,
+        /// <summary>
+        /// Flag (StateCue.StopRecursiveFlag) that a cue keeps apart from the action.
+        /// </summary>
+        StopRecursive = 0x40000000,
     }
 }

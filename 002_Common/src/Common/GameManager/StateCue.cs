@@ -91,14 +91,13 @@ namespace Common.GameManager
         }
 
         /// <summary>
-        /// Once Finishing or later, only Exited may be set. Always returns false, even when the
-        /// value was set.
+        /// Once Finishing or later, only Exited may be set.
         /// </summary>
         public bool SetState(StateType state) { 
             
             if(GetState() >= StateType.Finishing &&  state != StateType.Exited ) return false;
             m_stateStack.Last.Value = state;
-            return false;
+            return true;
             
         }
 

@@ -1,7 +1,8 @@
 namespace Common.GameManager
 {
     /// <summary>
-    /// Lifecycle states in declared order, from New through the transitions to Exited.
+    /// Lifecycle states in declared order, from New through the transitions to Exited; from
+    /// Finishing on, a cue only moves to Exited.
     /// </summary>
     public enum StateType
     {
@@ -10,6 +11,7 @@ namespace Common.GameManager
         Running,
         Suspend,
         TransOut,
+        Finishing,
         Exited
     }
 }

@@ -16,6 +16,8 @@ namespace PelroTo.MaterialEffect
         /// the enum value.
         /// </summary>
         _Count,
+
+        Flicker = Flickering,
     }
 
     /// <summary>

@@ -11,5 +11,6 @@ namespace Selrifen.Update
 		No_Enable,	// 没有网络
 		Net_WiFi,	// WiFi
 		Net_4G,		// 非WiFi
+		Net_None = No_Enable,
 	}
 }

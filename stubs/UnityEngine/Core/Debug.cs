@@ -1,0 +1,130 @@
+// Stand-in for UnityEngine.Debug, ILogger/Logger and LogType: messages go to standard output and to
+// Application.logMessageReceived(Threaded).
+using System;
+using System.Diagnostics;
+
+namespace UnityEngine
+{
+    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+
+    public interface ILogHandler
+    {
+        void LogFormat(LogType logType, Object context, string format, params object[] args);
+        void LogException(Exception exception, Object context);
+    }
+
+    public interface ILogger : ILogHandler
+    {
+        ILogHandler logHandler { get; set; }
+        bool logEnabled { get; set; }
+        LogType filterLogType { get; set; }
+        bool IsLogTypeAllowed(LogType logType);
+        void Log(LogType logType, object message);
+        void Log(object message);
+        void Log(string tag, object message);
+        void LogWarning(string tag, object message);
+        void LogError(string tag, object message);
+        void LogException(Exception exception);
+    }
+
+    // the default handler: writes the line and raises the Application log events
+    sealed class DebugLogHandler : ILogHandler
+    {
+        public void LogFormat(LogType logType, Object context, string format, params object[] args)
+        {
+            string msg = args == null || args.Length == 0 ? format : string.Format(format, args);
+            Debug.Write(logType, msg, new StackTrace(2, false).ToString());
+        }
+        public void LogException(Exception exception, Object context)
+        {
+            Debug.Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", exception);
+        }
+    }
+
+    public class Logger : ILogger
+    {
+        public Logger(ILogHandler logHandler) { this.logHandler = logHandler; logEnabled = true; filterLogType = LogType.Log; }
+        public ILogHandler logHandler { get; set; }
+        public bool logEnabled { get; set; }
+        public LogType filterLogType { get; set; }
+        public bool IsLogTypeAllowed(LogType logType)
+        {
+            if (!logEnabled) return false;
+            if (logType == LogType.Exception) return true;
+            return filterLogType != LogType.Exception && logType <= filterLogType;
+        }
+        static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+        public void Log(LogType logType, object message) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, "{0}", Text(message)); }
+        public void Log(LogType logType, object message, Object context) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, "{0}", Text(message)); }
+        public void Log(LogType logType, string tag, object message) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, "{0}: {1}", tag, Text(message)); }
+        public void Log(object message) { Log(LogType.Log, message); }
+        public void Log(string tag, object message) { Log(LogType.Log, tag, message); }
+        public void LogWarning(string tag, object message) { Log(LogType.Warning, tag, message); }
+        public void LogError(string tag, object message) { Log(LogType.Error, tag, message); }
+        public void LogFormat(LogType logType, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, format, args); }
+        public void LogFormat(LogType logType, Object context, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, format, args); }
+        public void LogException(Exception exception) { if (logEnabled) logHandler.LogException(exception, null); }
+        public void LogException(Exception exception, Object context) { if (logEnabled) logHandler.LogException(exception, context); }
+    }
+
+    public static class Debug
+    {
+        static readonly object s_lock = new object();
+        static readonly ILogger s_logger = new Logger(new DebugLogHandler());
+
+        public static ILogger unityLogger { get { return s_logger; } }
+        [Obsolete] public static ILogger logger { get { return s_logger; } }
+        public static bool isDebugBuild { get; set; } = true;
+        public static bool developerConsoleVisible { get; set; }
+
+        // writes one message to standard output and raises the log events
+        internal static void Write(LogType type, string message, string stackTrace, Exception exception = null)
+        {
+            lock (s_lock)
+            {
+                string prefix = type == LogType.Log ? "" : "[" + type + "] ";
+                Console.Out.WriteLine(prefix + message);
+                if (exception != null) Console.Out.WriteLine(exception.ToString());
+                Console.Out.Flush();
+            }
+            Application.RaiseLog(message, stackTrace, type);
+        }
+
+        static string Text(object message) { return message == null ? "Null" : message.ToString(); }
+
+        public static void Log(object message) { s_logger.Log(LogType.Log, message); }
+        public static void Log(object message, Object context) { s_logger.Log(LogType.Log, message); }
+        public static void LogFormat(string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Log, null, format, args); }
+        public static void LogFormat(Object context, string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Log, context, format, args); }
+        public static void LogWarning(object message) { s_logger.Log(LogType.Warning, message); }
+        public static void LogWarning(object message, Object context) { s_logger.Log(LogType.Warning, message); }
+        public static void LogWarningFormat(string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Warning, null, format, args); }
+        public static void LogWarningFormat(Object context, string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Warning, context, format, args); }
+        public static void LogError(object message) { s_logger.Log(LogType.Error, message); }
+        public static void LogError(object message, Object context) { s_logger.Log(LogType.Error, message); }
+        public static void LogErrorFormat(string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Error, null, format, args); }
+        public static void LogErrorFormat(Object context, string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Error, context, format, args); }
+        public static void LogException(Exception exception) { s_logger.LogException(exception); }
+        public static void LogException(Exception exception, Object context) { s_logger.LogException(exception); }
+        public static void LogAssertion(object message) { s_logger.Log(LogType.Assert, message); }
+        public static void LogAssertionFormat(string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Assert, null, format, args); }
+
+        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition) { if (!condition) LogAssertion("Assertion failed"); }
+        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition, object message) { if (!condition) LogAssertion(message); }
+        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition, string message) { if (!condition) LogAssertion(message); }
+        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition, Object context) { if (!condition) LogAssertion("Assertion failed"); }
+        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition, object message, Object context) { if (!condition) LogAssertion(message); }
+        [Conditional("UNITY_ASSERTIONS")] public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) LogAssertionFormat(format, args); }
+
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
+        public static void Break() { }
+        public static void ClearDeveloperConsole() { }
+    }
+}
