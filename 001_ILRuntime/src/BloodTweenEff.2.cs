@@ -6,12 +6,13 @@ using UnityScript.Lang;
 /// <summary>
 /// 继续血量tween效果
 /// </summary>
-public class BloodTweenEff : MonoBehaviour
+public partial class BloodTweenEff : MonoBehaviour
 {
     private float preValue = 0f;
 
     private float curValue = 0f;
 
+#if BLOODTWEENEFF_UGUI // SetCurValue and SetCurValueEffect are built once, from BloodTweenEff.cs (the NGUI fill drain)
     /// <summary>
     /// Each assignment restarts the tween, because toggling the object off and on fires OnEnable.
     /// </summary>
@@ -32,6 +33,7 @@ public class BloodTweenEff : MonoBehaviour
     public void SetCurValueEffect(float currValue,bool whitePic=true)
     {
     }
+#endif
     public void OnEnable()
     {
         // Tweens only the width to curValue. The height is always forced to 45.

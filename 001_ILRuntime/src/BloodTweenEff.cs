@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [RequireComponent(typeof(UISprite))]
-public class BloodTweenEff : MonoBehaviour
+public partial class BloodTweenEff : MonoBehaviour
 {
 	private float from;
 	private float to;

@@ -3,7 +3,7 @@ using DG.Tweening;
 using PelroTo;
 
 //看向特定目标
-public class CameraLookAt
+public partial class CameraLookAt
 {
     //CameraController当前目标
     /// <summary>
@@ -36,6 +36,7 @@ public class CameraLookAt
     Vector3 oldCameraPos;
     Vector3 oldCameraEular;
 
+#if CAMERALOOKAT_DOTWEEN // StartLookAt is built once, from CameraLookAt.cs (same parameter types; the bindings call that one)
     /// <summary>
     /// 开始相机运动
     /// </summary>
@@ -80,6 +81,7 @@ public class CameraLookAt
             });
     }
 
+#endif
     /// <summary>
     /// Camera state captured when flag is true and applied when the return tween ends. The later
     /// call with flag false reuses these fields.
@@ -101,6 +103,7 @@ public class CameraLookAt
     float rotY2;
     float fovY2;
 
+#if CAMERALOOKAT_DOTWEEN // ResetCamera is built once, from CameraLookAt.cs (same parameter types)
     public void ResetCamera(Transform trans, float returnTime, bool flag)
     {
         Logger.LogWarning("调用连接点");
@@ -175,4 +178,5 @@ public class CameraLookAt
 
         });
     }
+#endif
 }

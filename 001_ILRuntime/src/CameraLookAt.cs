@@ -1,7 +1,7 @@
 using UnityEngine;
 using PelroTo;
 
-public class CameraLookAt : MonoBehaviour
+public partial class CameraLookAt : MonoBehaviour
 {	
 	/// <summary>
 	/// Starts an eased move of the camera to a point Targetdis behind and height above target. It

@@ -23,8 +23,8 @@ public class MixCurve
                 bool finished;
                 var np = tickingCurve.UpdateCurvePosByDeltaTime(deltaTime, out finished);
                 scale = tickingCurve.UpdateScale();
-                // Position is written only when a curve finishes, at which point the next curve is
-                // chosen.
+                // The out flag is true while the curve runs: the position is written then; once the
+                // curve has ended the next one is chosen.
                 if (finished)
                 {
                     pos = np;

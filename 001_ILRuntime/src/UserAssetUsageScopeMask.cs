@@ -8,5 +8,8 @@ public enum UserAssetUsageScopeMask
     Cutscene = 4,
     UI = 8,
     Scene_Local = 16,
-    Scene_Boss = 32
+    Scene_Boss = 32,
+    // Skins kept in a pool for reuse (RoleSkin skips ground alignment for them): the bit past the
+    // six scopes.
+    Pool = 64
 }

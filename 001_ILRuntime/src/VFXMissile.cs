@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using EasyMath;
+using static EasyMath;
 using PelroTo;
 using UnityEngine;
 

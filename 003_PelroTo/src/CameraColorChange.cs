@@ -63,6 +63,6 @@ public class CameraColorChange : MonoBehaviour
     private AnimationCurve GetAnimationCurve(int id)
     {
         string key = "PostEffect_Color_Curve" + id;
-        return UConfig.sharedInstance.GetValue<AnimationCurve>(key, this.DefaultCurve);
+        return UConfig.sharedInstance.GetValue(key, this.DefaultCurve);
     }
 }

@@ -389,7 +389,7 @@ UniSound.GESoundFXBank bank = new UniSound.GESoundFXBank();
 bank.Initialize(_impl);
 _impl.ManagerSoundBank(bank);
 }
-return UniSound.HSndErr.OK == _impl.GetSFXBank().LoadSoundFXFile(fileName, SoundRootName, enableOverwrite);
+return (int)UniSound.HSndErr.OK == _impl.GetSFXBank().LoadSoundFXFile(fileName, SoundRootName, enableOverwrite);
 }
 return false;
 }

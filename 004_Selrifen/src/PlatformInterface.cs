@@ -1,8 +1,4 @@
 using Common;
-using Common.ExceptionUtils;
-using Common.Serializer;
-using CalraBex.MessageKit;
-using StageBase;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityWebSocket;
 using SimpleJSON;
 using System;
-using PlatformInterface;
+using static PlatformInterface;
 
 public class UnityWebSocketClient : MonoBehaviour
 {

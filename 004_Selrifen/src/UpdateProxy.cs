@@ -1,5 +1,4 @@
 using CalraBex;
-using CalraBex.Attributes;
 using Launcher;
 using System;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CalraBex.Attributes.Specifications.Editor.Button;
 
 [ExecuteInEditMode]
 public class VehicleCaster : MonoBehaviour

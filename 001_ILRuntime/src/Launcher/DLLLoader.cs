@@ -81,7 +81,7 @@ namespace Launcher
 			if (File.Exists(dllPatch))
 			{
 				// Only the decoded assembly bytes are passed; both symbol arrays stay null.
-				ILRunTimeAgent.LoadAssembly(DeCodeDll(File.ReadAllBytes(dllPatch), key), mdbBytes, pdbBytes);
+				ILRunTimeAgent.LoadAssembly(DeCodeDll(File.ReadAllBytes(dllPatch), key), pdbBytes);
 			}
 			else
 			{

@@ -4,7 +4,7 @@ using UnityEngine;
 using Common;
 using CalraBex;
 using PelroTo;
-using PelroTo.SlotTool;
+using static PelroTo.SlotTool;
 namespace PelnoTra
 {
     /// <summary>

@@ -1,4 +1,4 @@
-using EasyMath;
+using static EasyMath;
 using System;
 using UnityEngine;
 
@@ -71,8 +71,7 @@ namespace PelnoTra
                     break;
                 // CurveFive and CurveSix have no case and land here, together with negative IDs.
                 default:
-                    // Uses a speed of 10 while time was computed from the caller's speed.
-                    constCurve = new Straightline(time, startPos, targetPos, 10);
+                    constCurve = new Straightline(time, startPos, targetPos, speed);
                     break;
             }
 

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UniLua;
 using UniLuax;
-using UniLuax.LuaTinker;
+using static UniLuax.LuaTinker;
 using UnityEngine;
 
 namespace Common
@@ -271,7 +271,7 @@ namespace Common
         /// Writes values as an array table under name, or at index when index is 0 or more. A null
         /// or empty array writes nothing, so the key stays absent.
         /// </summary>
-        public static void SetTableValues<T>(Table table, string name, T[] values, int index = -1)
+        public static void SetTableValues<T>(this Table table, string name, T[] values, int index = -1)
         {
             if (values == null || values.Length == 0)
             {
@@ -326,7 +326,7 @@ namespace Common
             tableItem.Remove();
         }
 
-        public static void SetTableValues<T>(Table table, string name, IList<T> values, int index = -1)
+        public static void SetTableValues<T>(this Table table, string name, IList<T> values, int index = -1)
         {
             if (values == null || values.Count == 0)
             {
@@ -379,7 +379,7 @@ namespace Common
         /// Reads an array table by name, or by index when name is null or empty. A missing entry
         /// gives an empty list, because Table.Empty supplies the count.
         /// </summary>
-        public static List<T> ReadTableValueList<T>(Table table, string name, int index = -1)
+        public static List<T> ReadTableValueList<T>(this Table table, string name, int index = -1)
         {
             var type = typeof(T);
 
@@ -457,7 +457,7 @@ namespace Common
         /// Same as ReadTableValueList, except that skipped or failed entries keep default(T) at
         /// their position, so the array length always equals the table length.
         /// </summary>
-        public static T[] ReadTableValues<T>(Table table, string name, int index = -1)
+        public static T[] ReadTableValues<T>(this Table table, string name, int index = -1)
         {
             var type = typeof(T);
 
@@ -531,7 +531,7 @@ namespace Common
         /// Reads one value, with name taking precedence over index for built-in types and enums.
         /// Unparseable or missing values yield defaultValue.
         /// </summary>
-        public static T ReadTableValue<T>(Table table, string name, T defaultValue, int index)
+        public static T ReadTableValue<T>(this Table table, string name, T defaultValue, int index)
         {
             var type = typeof(T);
 
@@ -602,12 +602,12 @@ namespace Common
             return defaultValue;
         }
 
-        public static T ReadTableValue<T>(Table table, string name, T defaultValue)
+        public static T ReadTableValue<T>(this Table table, string name, T defaultValue)
         {
             return ReadTableValue<T>(table, name, defaultValue, -1);
         }
 
-        public static T ReadTableValue<T>(Table table, string name)
+        public static T ReadTableValue<T>(this Table table, string name)
         {
             return ReadTableValue<T>(table, name, default(T), -1);
         }
@@ -616,7 +616,7 @@ namespace Common
         /// Skips null values and empty strings, so the key is left unset rather than being stored
         /// as empty.
         /// </summary>
-        public static void SetTableValue<T>(Table table, string name, T value, int index = -1)
+        public static void SetTableValue<T>(this Table table, string name, T value, int index = -1)
         {
             if (value == null)
                 return;

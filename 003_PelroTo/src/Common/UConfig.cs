@@ -2,12 +2,12 @@ using UnityEngine;
 using System;
 using System.IO;
 using System.Collections.Generic;
-using UCL;
 
 namespace Common
 {
     using UniLuax;
     using UniLua;
+    using LuaTable = UniLuax.LuaTable;
     using System.Runtime.CompilerServices;
 
 	/// <summary>

@@ -5,7 +5,7 @@ namespace JaltaVan
     using Common;
     using UnityEngine;
     using UniLua;
-    using UniLuax.LuaTinker;
+    using static UniLuax.LuaTinker;
 
     /// <summary>
     /// Keeps two registries keyed by the event class's short name: one converts events to script

@@ -3,7 +3,8 @@ using UnityEngine;
 using UniLuax;
 using UniLua;
 using System.Collections.Generic;
-using UniLuax.LuaTinker;
+using static UniLuax.LuaTinker;
+using LuaTable = UniLuax.LuaTable;
 using System;
 
 namespace JaltaVan

@@ -3,7 +3,7 @@ using UnityEngine;
 using Ionic.Zlib;
 using Common;
 using UniLuax;
-using UniLuax.LuaTinker;
+using static UniLuax.LuaTinker;
 
 namespace JaltaVan
 {

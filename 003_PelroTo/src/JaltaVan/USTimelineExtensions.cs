@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using UniLua;
-using UniLuax.LuaTinker;
+using static UniLuax.LuaTinker;
 
 using Common;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SolriTra;
-using Common.Internal;
 using Common.Collections.Generic;
 
 namespace PelroTo

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Common;
-using PelroTo.IOWork;
 using System.Collections.Generic;
 using CalraBex;
 using SolriTra;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using Common;
 using Common.Graphics;
+using RangeAttribute = UnityEngine.RangeAttribute;
 
 namespace PelroTo
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using IxriNix.Base;
 using SolriTra;
-using IxriNix.Manager;
 using System;
 using Common;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using IxriNix.Base;
 using SolriTra;
-using IxriNix.Manager;
 using Common;
 
 namespace PelroTo

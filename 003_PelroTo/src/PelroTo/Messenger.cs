@@ -671,7 +671,7 @@ namespace PelroTo
 
         public bool Call(MessageId id, Action<Message> fillParam = null)
         {
-            Common.BitMsger.MessageProxy proxy = AllocMsg();
+            MessageProxy proxy = AllocMsg();
             if (null != proxy)
             {
                 Message msg = proxy.msg as Message;

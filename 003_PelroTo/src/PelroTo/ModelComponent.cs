@@ -27,6 +27,19 @@ namespace PelroTo
         /// All holds only these four bits (0xF). Shadow and VFXPlayer must be OR-ed in separately
         /// when wanted.
         /// </summary>
-        All = Collider | AnimEventDispatcher | SFXPlayer | LightProbeSampler			//所有组件
+        All = Collider | AnimEventDispatcher | SFXPlayer | LightProbeSampler,			//所有组件
+
+        // Parts a model setup may name that need no component of their own here.
+        Renderer = 0x40,
+        Animation = 0x80,
+        spComponent = 0x100,
+
+        // The same flags under the names the game scripts use.
+        none = None,
+        AnimEvt = AnimEventDispatcher,
+        SFX = SFXPlayer,
+        VFX = VFXPlayer,
+        UseShadow = Shadow,
+        DefaultMask = Default,
     }
 }

@@ -82,7 +82,7 @@ namespace PelroTo
     static ModelInfoCache ()
     {
       // The type is registered with the base class once, when the class is first used.
-      IxriNix.Base.CachedMonoBehaviour.RegisterCachedMonoBehaviourType(typeof(ModelInfoCache));
+      CalraBex.CachedMonoBehaviour.RegisterCachedMonoBehaviourType(typeof(ModelInfoCache));
     }
 
     private static int FixLOD(int value)

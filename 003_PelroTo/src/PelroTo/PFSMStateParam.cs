@@ -1,5 +1,4 @@
 using UnityEngine;
-using IxriNix.Foundation;
 
 namespace PelroTo
 {

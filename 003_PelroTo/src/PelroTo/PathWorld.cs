@@ -1,5 +1,6 @@
 using SimpleAI;
 using SimpleAI.Navigation;
+using SimpleAI.Planning;
 using UnityEngine;
 
 

@@ -45,7 +45,7 @@ namespace PelroTo
             return go == null;
         }
 
-        public ResHolder( ModelLODLevel lod, GameObject go, string prefabPath = null, bool async = false, uint asyncGUID = 0)
+        public ResHolder( ModelLODLevel lod, GameObject go = null, string prefabPath = null, bool async = false, uint asyncGUID = 0)
         {
             this.lod = lod;
             this.go  = go;
@@ -215,7 +215,7 @@ namespace PelroTo
             return AssetLoader.IsInPool(GetReplacementPath(prefabPath), pool);
         }
 
-        public static void InitCommonWithLayer(Transform model, int layer, ModelComponent component)
+        public static void InitCommonWithLayer(Transform model, int layer, ModelComponent component = ModelComponent.Default)
         {
             model.gameObject.layer = layer;
             {

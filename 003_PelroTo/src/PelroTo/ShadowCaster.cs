@@ -19,6 +19,8 @@ namespace PelroTo
             High,
             Better,
             Auto,
+            /// <summary>The quality that gives a real-time shadow, under the scripts' name.</summary>
+            Real = High,
         }
 
         public enum ShadowType

@@ -6,7 +6,6 @@ using SolriTra;
 
 using UnityEngine;
 using UnityEngine.Rendering;
-using UnityExtends;
 
 namespace PelroTo {
 
@@ -1072,7 +1071,7 @@ namespace PelroTo {
                 var camPos = camera.transform.position;
                 // doCull is set by the call and decides whether the frustum test below runs at
                 // all.
-                var planes = MathLib.GetCameraFustrumPlanes(ref doCull, camera);
+                var planes = MathLib.GetCameraFustrumPlanes(out doCull, camera);
                 if(go != null && go.activeInHierarchy) {
                     Common.Graphics.RendererInfo[] rs = model.m_mainRenderers;
                     float maxShadowCasterDistanceSq = m_maxShadowCasterDistanceSq;

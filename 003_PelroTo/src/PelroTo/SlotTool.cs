@@ -42,6 +42,30 @@ namespace PelroTo
             /// MaxCount bounds the static constructor loop and must equal SlotNames.Length.
             /// </summary>
             MaxCount        = 19,
+
+            // The same slots under the names the game scripts use.
+            Invalid         = UnDefined,
+            Weapon          = RightWeapon,
+            Offhand         = LeftWeapon,
+            HandR           = RightHand,
+            HandL           = LeftHand,
+            ShoulderL       = LeftShoulder,
+            ShoulderR       = RightShoulder,
+            Pet             = Wing,
+            Back            = Wing,
+            Body            = Hit,
+            Spine           = Hit,
+            Mid             = Hit,
+            Root            = Origin,
+            Ground_Center   = Origin,
+            Tail            = Origin,
+            SlotA           = Slot_1,
+            SlotB           = Slot_2,
+            Slot5           = 5,
+            Slot9           = 9,
+            Slot10          = 10,
+            /// <summary>Vehicle seats are VehicalSlot_First + n (MountSit1..MountSit4).</summary>
+            VehicalSlot_First = MountSit1,
         }
 
         /// <summary>

@@ -1005,7 +1005,7 @@ namespace PelroTo
                 sb = FixPath(sb, prefabPath, withPathRoot);
                 // Returns the caller's own string when nothing changed, which avoids allocating a
                 // new string.
-                return (!withPathRoot || sb.StringBuilder_Equals(prefabPath)) ? prefabPath : sb.ToString();
+                return (!withPathRoot || StringHack.StringBuilder_Equals(sb, prefabPath)) ? prefabPath : sb.ToString();
             }
             finally
             {

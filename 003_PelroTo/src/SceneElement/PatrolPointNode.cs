@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Common;
 using UnityEngine;
-using MathLib;
 
 namespace SceneElement
 {

@@ -41,7 +41,7 @@ namespace SceneElement
 
 	#region WayPointPlanData
 
-	public class WayPointPlanData : MonoBehaviour, SimpleAI.Navigation.IPlanningWorld
+	public class WayPointPlanData : MonoBehaviour, SimpleAI.Planning.IPlanningWorld
 	{
 		//执行时间比较长的层次搜索不要在主线程里做，用这块只读的数据来搜索
 		[NonSerialized, HideInInspector]

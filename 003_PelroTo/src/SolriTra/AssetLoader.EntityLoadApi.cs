@@ -1273,8 +1273,8 @@ namespace SolriTra
             // For doing this on editor mode
             if (!UnityEngine.Application.isPlaying)
             {
-                Base.MonoSingletonSaver.UpdateInEditMode();
-                Base.MonoSingletonSaver.LateUpdateInEditMode();
+                CalraBex.MonoSingletonSaver.UpdateInEditMode();
+                CalraBex.MonoSingletonSaver.LateUpdateInEditMode();
             }
 
             /*

@@ -1,6 +1,5 @@
 using System;
-using IxriNix.Common;
-using IxriNix.Common.MonoExt;
+using Common;
 using UnityEngine;
 
 namespace SolriTra

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using IxriNix.Common;
+using Common;
 using SolriTra.Internal;
 
 namespace SolriTra
@@ -73,7 +73,7 @@ namespace SolriTra
 				{
 					sb.Append(fixedPath);
 					AssetLoader.FixAssetFullPath(sb, GlobalStatus.curAssetVariant);
-					using (StringHack.NTStringRef ntString = StringHack.AllocNTString())
+					using (var ntString = StringHack.AllocNTString())
 					{
 						if (StringHack.StringBuilder_StartsWith(sb, ImageInfo._root))
 						{
@@ -109,7 +109,7 @@ namespace SolriTra
 				{
 					sb.Append(fixedPath);
 					AssetLoader.FixAssetFullPath(sb, GlobalStatus.curAssetVariant);
-					using (StringHack.NTStringRef ntString = StringHack.AllocNTString())
+					using (var ntString = StringHack.AllocNTString())
 					{
 						if (StringHack.StringBuilder_StartsWith(sb, ImageInfo._root))
 						{

@@ -147,13 +147,13 @@ namespace UniLuax
 			internal int threadId = 0;
 			internal string fileName = string.Empty;
 			internal string sourceCode = string.Empty;
-			internal LuaTasker.EnvType envType = EnvType.Default;
+			internal EnvType envType = EnvType.Default;
 
 			public PostRunInfo()
 			{
 
 			}
-			public static PostRunInfo CreateRunFileInfo(string fileName, LuaTasker.LuaThreadBank bank, LuaTasker.EnvType envType)
+			public static PostRunInfo CreateRunFileInfo(string fileName, LuaTasker.LuaThreadBank bank, EnvType envType)
 			{
 				return new PostRunInfo()
 				{
@@ -163,7 +163,7 @@ namespace UniLuax
 					threadId = LuaTasker.LuaThread.GenId()
 				};
 			}
-			public static PostRunInfo CreateRunSourceInfo(string source, LuaTasker.LuaThreadBank bank, LuaTasker.EnvType envType)
+			public static PostRunInfo CreateRunSourceInfo(string source, LuaTasker.LuaThreadBank bank, EnvType envType)
 			{
 				return new PostRunInfo()
 				{

@@ -9,7 +9,7 @@ namespace UniSound
 		public int m_soundFXId = -1;
 		public UniSoundBuffer m_dynamicSfx = null;
 		public string m_dynamicSfxFileName = string.Empty;
-		public PlayParams m_dynamicSfxParams = null;
+		public PlayParams m_dynamicSfxParams;
 		public int m_instId = -1;
 
 		//Only used in out system

@@ -53,6 +53,7 @@ namespace UniSound
         UnDefine = 0,
         MP3,                //"Mp3"
         Wave,               //"Wave"
+        StreamingSound,
         Unknown = UnDefine,
     }
 
@@ -92,6 +93,7 @@ namespace UniSound
         /// </summary>
         Random = Default,   //随机播放
         Blend = 1,      //混合型音频,如有两个音频播放
+        Alternative = 2,
     }
 
     /// <summary>

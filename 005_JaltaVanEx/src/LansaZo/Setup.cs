@@ -1,6 +1,4 @@
 using IxriNix;
-using IxriNix.Internal;
-using IxriNix.Asset;
 using UniLuax;
 using Common;
 using JaltaVan;

@@ -232,5 +232,32 @@ namespace PelroTo
             internal System.IntPtr type;
             internal int length;
         }
+
+        /// <summary>
+        /// Calls func with the first size matrices of array: the array's length field (ArrayHeader,
+        /// just before the first element) is overwritten for the call and restored afterwards, so
+        /// the shared palette needs no copy per material. func must not keep the array.
+        /// </summary>
+        static unsafe T2 HackMatrixArraySizeCall<T1, T2>(T1 arg, Matrix4x4[] array, int size, System.Func<T1, Matrix4x4[], T2> func)
+        {
+            if (size < 0 || size >= array.Length)
+            {
+                return func(arg, array);
+            }
+            fixed (Matrix4x4* p = array)
+            {
+                var pHeader = (ArrayHeader*)((byte*)p - sizeof(ArrayHeader));
+                var length = pHeader->length;
+                pHeader->length = size;
+                try
+                {
+                    return func(arg, array);
+                }
+                finally
+                {
+                    pHeader->length = length;
+                }
+            }
+        }
     }
 }

@@ -110,7 +110,7 @@ namespace PelroTo
                                     renderInfo.materials = new MaterialPair[mats.Length];
                                     for (int j = 0; j < mats.Length; ++j)
                                     {
-                                        renderInfo.materials[j] = new MaterialPair(mats[j]);
+                                        renderInfo.materials[j] = new MaterialPair(mats[j], mats[j]);
                                     }
                                     m_rendererInfos.Add(renderInfo);
 
@@ -147,7 +147,7 @@ namespace PelroTo
         {
             if (m_modelInfo == null)
             {
-                ((CalraBex.CachedMonoBehaviour)this).OnAwake();
+                OnAwake();
             }
         }
 
@@ -222,7 +222,7 @@ namespace PelroTo
                         RendererInfo renderInfo = m_rendererInfos[i];
                         var renderer = renderInfo.renderer;
                         var mtrls = renderer.sharedMaterials;
-                        if (mtrls != null || mtrls.Length == 0)
+                        if (mtrls != null && mtrls.Length != 0)
                         {
                             // Reading Renderer.materials clones the shared materials and assigns
                             // the clones to the renderer. Each pair stores the original and its

@@ -104,13 +104,12 @@ namespace UnityEngine
         public static string consoleLogPath { get { return ""; } }
 
         // the Assets folder beside Program.sln, found by walking up from the program's folder
+        // (or else from the current folder)
         static string FindAssetsFolder()
         {
-            for (string dir = AppContext.BaseDirectory; !string.IsNullOrEmpty(dir); dir = Path.GetDirectoryName(dir.TrimEnd('/', '\\')))
-            {
-                if (File.Exists(Path.Combine(dir, "Program.sln"))) return Path.Combine(dir, "Assets");
-                if (Path.GetDirectoryName(dir.TrimEnd('/', '\\')) == null) break;
-            }
+            foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                    if (File.Exists(Path.Combine(dir.FullName, "Program.sln"))) return Path.Combine(dir.FullName, "Assets");
             return Path.Combine(Directory.GetCurrentDirectory(), "Assets");
         }
 

@@ -70,7 +70,7 @@ namespace UnityEngine
     public static class Debug
     {
         static readonly object s_lock = new object();
-        static readonly ILogger s_logger = new Logger(new DebugLogHandler());
+        static readonly Logger s_logger = new Logger(new DebugLogHandler());
 
         public static ILogger unityLogger { get { return s_logger; } }
         [Obsolete] public static ILogger logger { get { return s_logger; } }
@@ -94,20 +94,20 @@ namespace UnityEngine
 
         public static void Log(object message) { s_logger.Log(LogType.Log, message); }
         public static void Log(object message, Object context) { s_logger.Log(LogType.Log, message); }
-        public static void LogFormat(string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Log, null, format, args); }
-        public static void LogFormat(Object context, string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Log, context, format, args); }
+        public static void LogFormat(string format, params object[] args) { s_logger.LogFormat(LogType.Log, format, args); }
+        public static void LogFormat(Object context, string format, params object[] args) { s_logger.LogFormat(LogType.Log, context, format, args); }
         public static void LogWarning(object message) { s_logger.Log(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { s_logger.Log(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Warning, null, format, args); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Warning, context, format, args); }
+        public static void LogWarningFormat(string format, params object[] args) { s_logger.LogFormat(LogType.Warning, format, args); }
+        public static void LogWarningFormat(Object context, string format, params object[] args) { s_logger.LogFormat(LogType.Warning, context, format, args); }
         public static void LogError(object message) { s_logger.Log(LogType.Error, message); }
         public static void LogError(object message, Object context) { s_logger.Log(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Error, null, format, args); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Error, context, format, args); }
+        public static void LogErrorFormat(string format, params object[] args) { s_logger.LogFormat(LogType.Error, format, args); }
+        public static void LogErrorFormat(Object context, string format, params object[] args) { s_logger.LogFormat(LogType.Error, context, format, args); }
         public static void LogException(Exception exception) { s_logger.LogException(exception); }
         public static void LogException(Exception exception, Object context) { s_logger.LogException(exception); }
         public static void LogAssertion(object message) { s_logger.Log(LogType.Assert, message); }
-        public static void LogAssertionFormat(string format, params object[] args) { s_logger.logHandler.LogFormat(LogType.Assert, null, format, args); }
+        public static void LogAssertionFormat(string format, params object[] args) { s_logger.LogFormat(LogType.Assert, format, args); }
 
         [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition) { if (!condition) LogAssertion("Assertion failed"); }
         [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition, object message) { if (!condition) LogAssertion(message); }

@@ -14,7 +14,7 @@ namespace UnityEngine
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<(Type, string), MethodInfo[]> s_cache = new Dictionary<(Type, string), MethodInfo[]>();
 
-        // methods named name on the most derived class that declares one, below MonoBehaviour/ScriptableObject
+        // methods named name on the script's classes, most derived first, below MonoBehaviour/ScriptableObject
         static MethodInfo[] Find(Type type, string name)
         {
             lock (s_cache)
@@ -24,7 +24,7 @@ namespace UnityEngine
                 for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
                 {
                     MethodInfo[] ms = t.GetMethods(Flags).Where(m => m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1).ToArray();
-                    if (ms.Length > 0) { list.AddRange(ms); break; }
+                    list.AddRange(ms);
                 }
                 found = list.ToArray();
                 s_cache[(type, name)] = found;

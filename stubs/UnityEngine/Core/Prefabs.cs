@@ -38,6 +38,7 @@ namespace UnityEngine
             public GameObject go;
             public Object target;       // component or ScriptableObject
             public GameObject root;
+            public bool skip;           // an unknown component: its values are skipped
         }
 
         // the template GameObject a prefab file holds (not part of the scene; Instantiate clones it)
@@ -83,7 +84,7 @@ namespace UnityEngine
 
                 if (text.StartsWith("GameObject ") || text == "GameObject")
                 {
-                    if (top != null && top.target != null) { Warn(file, n, "a GameObject cannot stand under a component"); continue; }
+                    if (top != null && (top.target != null || top.skip)) { Warn(file, n, "a GameObject cannot stand under a component"); continue; }
                     var go = new GameObject(text.Length > 11 ? text.Substring(11).Trim() : "GameObject");
                     go.m_isAsset = true;
                     if (top != null) go.m_transform.SetParent(top.go.m_transform, false);
@@ -92,10 +93,10 @@ namespace UnityEngine
                 }
                 else if (text.StartsWith("Component "))
                 {
-                    if (top == null || top.target != null) { Warn(file, n, "a Component must stand under a GameObject"); continue; }
+                    if (top == null || top.target != null || top.skip) { Warn(file, n, "a Component must stand under a GameObject"); continue; }
                     string typeName = text.Substring(10).Trim();
                     Type t = TypeResolver.Find(typeName);
-                    if (t == null || !typeof(Component).IsAssignableFrom(t)) { Warn(file, n, "unknown component type " + typeName); stack.Add(new Node { indent = indent, target = new TextAsset(), root = top.root, go = top.go }); continue; }
+                    if (t == null || !typeof(Component).IsAssignableFrom(t)) { Warn(file, n, "unknown component type " + typeName); stack.Add(new Node { indent = indent, skip = true, root = top.root, go = top.go }); continue; }
                     Component c = typeof(Transform).IsAssignableFrom(t) ? (t == typeof(RectTransform) ? top.go.AddComponent(t) : top.go.m_transform) : top.go.AddComponent(t);
                     stack.Add(new Node { indent = indent, go = top.go, target = c, root = top.root });
                 }
@@ -118,9 +119,10 @@ namespace UnityEngine
             {
                 try
                 {
+                    if (a.node.skip) continue;
                     if (a.node.target == null) SetGameObjectValue(a.node.go, a.key, a.value);
                     else if (a.node.target is Behaviour b && a.key == "enabled") b.m_enabled = ParseBool(a.value);
-                    else if (!(a.node.target is TextAsset)) SetMember(a.node.target, a.key, a.value, a.node.root);
+                    else SetMember(a.node.target, a.key, a.value, a.node.root);
                 }
                 catch (Exception e)
                 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 
 namespace Code.Database {
 	using Query = UniLuax.LuaDatabase.Query;
-	using Table = UniLuax.LuaDatabase.Table;
-	using Value = UniLuax.LuaValue;
 
 	public class DBCache {
 		public const string FID___mask = "__mask";

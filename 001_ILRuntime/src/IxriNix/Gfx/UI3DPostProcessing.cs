@@ -1,5 +1,5 @@
 using UeBasis;
-using IxriNix.Common;
+using Common;
 using SolriTra;
 
 namespace IxriNix.Gfx

@@ -1,4 +1,4 @@
-using IxriNix.Common;
+using Common;
 
 namespace IxriNix.Scripts
 {

@@ -133,10 +133,10 @@ namespace IxriNix.Gfx
     {
       if(cam != null)
       {
-        var rss =  Base.CachedMonoBehaviour.GetComponent<DepthOfFiled>(cam.transform);
+        var rss =  CalraBex.CachedMonoBehaviour.GetComponent<DepthOfFiled>(cam.transform);
         if (forceRequire && rss == null)
         {
-            rss = Base.CachedMonoBehaviour.RequireComponent<DepthOfFiled>(cam.gameObject);
+            rss = CalraBex.CachedMonoBehaviour.RequireComponent<DepthOfFiled>(cam.gameObject);
         }
         return rss;
       }

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace IxriNix.Gfx
 {
   [ExecuteInEditMode]
-  public class GlobalShaderUniformTicker : Base.MonoSingleton<GlobalShaderUniformTicker>
+  public class GlobalShaderUniformTicker : CalraBex.MonoSingleton<GlobalShaderUniformTicker>
   {
     private const string    ShaderPropName_ClampedTime = "_ClampedTime";
     private int             m_shaderPropId_ClampedTime;

@@ -34,7 +34,7 @@ namespace IxriNix.Gfx
 		/// 模糊量，值在 [0, 1] 之间, 越小模糊越轻微,
 		/// 值越高模糊出现的“拖尾”效果越明显
 		/// </summary>
-		[Common.Range("模糊值", Min_BlurAmount, Max_BlurAmount)]
+		[Range(Min_BlurAmount, Max_BlurAmount), Tooltip("模糊值")]
 		public float m_blurAmount = Default_BlurAmount;
 
 		/// <summary>

@@ -48,6 +48,9 @@ namespace PelroTo.MaterialEffect
         /// Count is 4: None plus three groups.
         /// </summary>
         Count,
+
+        /// <summary>The plain shaders (no group prefix).</summary>
+        Normal = None,
     }
 
     public enum ShaderTechnique
@@ -57,5 +60,8 @@ namespace PelroTo.MaterialEffect
         Skinning,
 
         Count,
+
+        /// <summary>The skinned-mesh technique under its other name.</summary>
+        SMesh = Skinning,
     }
 }

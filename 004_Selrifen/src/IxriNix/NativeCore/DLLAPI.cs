@@ -64,6 +64,25 @@ namespace IxriNix.NativeCore
 		private extern static int _IxriNix_MD5File(string filename, IntPtr result);
 
 		/// <summary>
+		/// The hex MD5 of the file that the native side writes into a buffer, or "" when it wrote
+		/// nothing.
+		/// </summary>
+		public static string IxriNix_MD5File(string filename)
+		{
+			IntPtr result = Marshal.AllocHGlobal(MAX_PATH);
+			try
+			{
+				Marshal.WriteByte(result, 0, 0);
+				_IxriNix_MD5File(filename, result);
+				return Marshal.PtrToStringAnsi(result) ?? string.Empty;
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(result);
+			}
+		}
+
+		/// <summary>
 		/// Delegates handed to native code need MonoNativeFunctionWrapper for AOT builds. The
 		/// delegate instance must also stay referenced from managed code for as long as native code
 		/// may call it, or the GC can collect it.

@@ -20,7 +20,7 @@ namespace IxriNix.NativeCore
                     new System.Func<string,int>(_GetFileSize),
                     new System.Func<string,bool>(_IsDirectory),
                     new System.Func<string,bool>(_MakeDirectories),
-                    new System.Func<string,byte[],int,int>(_ReadFileBytes),
+                    new System.Func<string,byte[],int,int,int>(_ReadFileBytes),
                     new System.Func<string,string,bool>(_RenameFile),
                 };
             }

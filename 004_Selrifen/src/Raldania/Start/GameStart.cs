@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Anima2D;
 using BaseMono.Xml;
-using IxriNix.NetManager;
 using Ixbera.Plugins.WebRequest;
 
 namespace Raldania.Start
@@ -250,6 +249,15 @@ namespace Raldania.Start
                 GameObject.DestroyImmediate(m_uiTexBgGo);
                 m_uiTexBgGo = null;
             }
+        }
+
+        /// <summary>
+        /// Makes sure the default resources are up: the first access creates DefaultResources,
+        /// which preloads them.
+        /// </summary>
+        public void InitDefRes()
+        {
+            CalraBex.MonoSingleton<Launcher.DefaultResources>.Create();
         }
 
         /// <summary>

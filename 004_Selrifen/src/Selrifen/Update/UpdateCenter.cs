@@ -4,7 +4,6 @@ using Selrifen.Update.Flow;
 using Selrifen.Update.Singleton;
 using CalraBex;
 using Launcher;
-using Selrifen.Update.UI;
 
 namespace Selrifen.Update
 {

@@ -1,7 +1,7 @@
 #pragma warning disable 0162
 using Common;
 using SevenZip;
-using IxriNix.Core;
+using SolriTra;
 using System;
 using System.Collections.Generic;
 using System.Text;

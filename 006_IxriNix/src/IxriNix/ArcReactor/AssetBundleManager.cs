@@ -6,7 +6,7 @@ namespace IxriNix.ArcReactor
     using System.Linq;
     using System.Text;
     using Common;
-    using IxriNix.Core;
+    using SolriTra;
     using UnityEngine;
 
     public class AssetBundleManager : Singleton<AssetBundleManager>
@@ -2976,6 +2976,34 @@ namespace IxriNix.ArcReactor
 
 
         #region helper funcs
+
+        /// <summary>
+        /// Calls func with bytes seen as size long: the array's length field (ArrayHeader, just
+        /// before the first element) is overwritten for the call and restored afterwards, so a
+        /// pooled buffer larger than the data goes through without a copy. func must not keep the
+        /// array.
+        /// </summary>
+        public static unsafe T HackArraySizeCall<T>(byte[] bytes, int size, Func<byte[], T> func)
+        {
+            if (size < 0 || size >= bytes.Length)
+            {
+                return func(bytes);
+            }
+            fixed (byte* p = bytes)
+            {
+                var pHeader = (ArrayHeader*)(p - sizeof(ArrayHeader));
+                var length = pHeader->length;
+                pHeader->length = size;
+                try
+                {
+                    return func(bytes);
+                }
+                finally
+                {
+                    pHeader->length = length;
+                }
+            }
+        }
 
         public static string GetBundleRootPath()
         {

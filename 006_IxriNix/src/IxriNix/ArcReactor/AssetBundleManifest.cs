@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace IxriNix.ArcReactor
 {
-    using IxriNix.Core;
+    using SolriTra;
     using IxriNix.ArcReactor.Internal;
 
     /// <summary>

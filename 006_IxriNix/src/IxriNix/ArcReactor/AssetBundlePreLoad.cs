@@ -36,7 +36,7 @@ namespace IxriNix.ArcReactor
                 // On iOS the package zip is optional; without it m_zipReader stays null and
                 // GetLoadPath does no unpacking.
                 string pkgFile = UnityEngine.Application.streamingAssetsPath + ".zip";
-                if (IxriNix.Core.NativeAPI.IsFile(pkgFile))
+                if (SolriTra.NativeAPI.IsFile(pkgFile))
                 {
                     m_zipReader = new ZipReader(pkgFile, "last/");
                 }
@@ -70,7 +70,7 @@ namespace IxriNix.ArcReactor
         public static string OnNotifyBundlePreLoad(string path, bool syncRequest)
         {
             // 相对路径使用默认方式加载。
-            if (IxriNix.Core.NativeAPI.IsFile(path))
+            if (SolriTra.NativeAPI.IsFile(path))
             {
                  return path;
             }

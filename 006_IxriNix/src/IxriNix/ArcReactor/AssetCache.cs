@@ -5,7 +5,7 @@ using Common;
 using UnityThreading;
 using Object = UnityEngine.Object;
 using ThreadPriority = UnityEngine.ThreadPriority;
-using IxriNix.Core;
+using SolriTra;
 
 namespace IxriNix.ArcReactor
 {

@@ -2,7 +2,7 @@ using System;
 
 namespace IxriNix.ArcReactor
 {
-    using IxriNix.Core;
+    using SolriTra;
 
     public class AssetHandle : IAssetHandle, System.IDisposable
     {
@@ -81,6 +81,10 @@ namespace IxriNix.ArcReactor
             get {
                 return m_tag;
             }
+        }
+        public T As<T>() where T : UnityEngine.Object {
+            var _asset = asset;
+            return _asset != null ? _asset.obj as T : null;
         }
         public string name {
             get {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace IxriNix.ArcReactor
 {
-    using IxriNix.Core;
+    using SolriTra;
     using Common;
 
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Common;
-using IxriNix.Core;
+using SolriTra;
 using IxriNix.ArcReactor.Internal;
 using UnityEngine;
 

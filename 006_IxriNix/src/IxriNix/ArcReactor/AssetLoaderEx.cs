@@ -1,12 +1,13 @@
 using System;
 using System.Text;
-using IxriNix.Core;
+using SolriTra;
 using IxriNix.ArcReactor.Internal;
 using Common;
 using Common.Collections.Generic;
 using UnityEngine;
 
 using Object = UnityEngine.Object;
+using Level = SolriTra.AssetLoader.Level;
 
 namespace IxriNix.ArcReactor
 {

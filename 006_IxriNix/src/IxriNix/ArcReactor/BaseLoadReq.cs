@@ -1,7 +1,7 @@
 using System;
 using Common;
 using UnityEngine;
-using IxriNix.Core;
+using SolriTra;
 
 namespace IxriNix.ArcReactor
 {

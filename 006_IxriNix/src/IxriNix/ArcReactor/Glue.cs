@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
-using IxriNix.Core;
+using SolriTra;
 
 namespace IxriNix.ArcReactor
 {

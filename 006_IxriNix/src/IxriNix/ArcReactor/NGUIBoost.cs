@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
 using UnityEngine;
-using IxriNix.Core;
+using SolriTra;
 
 namespace IxriNix.ArcReactor
 {
@@ -330,6 +330,35 @@ namespace IxriNix.ArcReactor
             internal System.IntPtr type;
             internal int length;
         }
+        /// <summary>
+        /// Checks that the length overwrite of the mesh setters works on this runtime's array
+        /// layout: an 8-element array must read as 4 long while shortened and as 8 again after.
+        /// </summary>
+        unsafe private static bool TestArrayHacker()
+        {
+            var array = new Vector3[8];
+            int seen;
+            fixed (void* pArray = array)
+            {
+                var pHeader = (ArrayHeader*)((byte*)pArray - sizeof(ArrayHeader));
+                var length = pHeader->length;
+                pHeader->length = 4;
+                try
+                {
+                    seen = array.Length;
+                }
+                finally
+                {
+                    pHeader->length = length;
+                }
+            }
+            bool ret = seen == 4 && array.Length == 8;
+            if (!ret)
+            {
+                LogFile.Instance.LogError("NGUIBoost.TestArrayHacker: the array length overwrite does not work here!");
+            }
+            return ret;
+        }
         //
         // @ Shader 名称辅助实现
         //
@@ -515,7 +544,7 @@ namespace IxriNix.ArcReactor
                 {
                     new Func<Shader, Material, int, KeyValuePair<bool, Shader>>(FindShader),
                 });
-            IxriNix.Core.Internal.StringHack.API_SetObjectName = StringHack.GetAPI_SetObjectName();
+            SolriTra.Internal.StringHack.API_SetObjectName = StringHack.GetAPI_SetObjectName();
             // Runs after the hooks are installed, so the length trick is exercised on this
             // runtime.
             TestArrayHacker();

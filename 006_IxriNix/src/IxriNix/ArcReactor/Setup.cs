@@ -3,7 +3,7 @@
 using System;
 using System.IO;
 using UnityEngine;
-using IxriNix.Core;
+using SolriTra;
 using IxriNix.Gfx;
 using IxriNix.ArcReactor.Gfx.MatFX;
 using PelroTo;

@@ -321,9 +321,9 @@ namespace PelroTo.MaterialEffect
             this.FinishTransition();
             var state = GetCurrentState();
             // Addons need the full shader, so the simplified state is left for Normal first.
-            if (null != state && (UInt32)state.GetId() == (UInt32)PelroTo.MaterialFX.Simple)
+            if (null != state && (UInt32)state.GetId() == (UInt32)MaterialFX.Simple)
             {
-                TryTransTo(PelroTo.MaterialFX.Normal);
+                TryTransTo(MaterialFX.Normal);
             }
             m_addons = m_addons ?? (m_addons = new List<ColorModAddon>());
             var newAddon = ColorModAddon.Create(type, this);
@@ -544,7 +544,7 @@ namespace PelroTo.MaterialEffect
                             {
                                 if (null == meshinfo)
                                     continue;
-                                else if (!meshinfo.EnableSMesh())
+                                else if (!meshinfo.EnableSMesh(true))
                                     continue;
                             }
                             else

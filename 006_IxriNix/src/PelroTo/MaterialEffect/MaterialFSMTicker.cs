@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using IxriNix.Core;
+using SolriTra;
 using IxriNix.Base;
 
 namespace PelroTo.MaterialEffect

@@ -4,7 +4,7 @@ namespace PelroTo.MaterialEffect
 	using Common;
 	using System;
 	using System.Text;
-    using IxriNix.Core;
+    using SolriTra;
     using IxriNix.ArcReactor.Internal;
     using IxriNix.ArcReactor;
 
@@ -373,7 +373,7 @@ namespace PelroTo.MaterialEffect
             {
                 // Entries are keyed by the shader object and reused. The fields must not be
                 // changed by callers, because every material using this shader shares the parse.
-                if (_ShaderUsageCache.TryGetValue(shader, ref ret, true))
+                if (_ShaderUsageCache.TryGetValue(shader, out ret, true))
                     return ret;
                 string name = shader.name;
 
@@ -775,49 +775,49 @@ namespace PelroTo.MaterialEffect
 										case DataTableEx.DataType.Color:
 											{
 												Color c = new Color();
-												value.Get(ref c);
+												value.Get(out c);
 												changed = PropSetter<Color>.Invoke(m, id, c);
 											}
 											break;
 										case DataTableEx.DataType.Color32:
 											{
 												Color32 c = new Color32();
-												value.Get(ref c);
+												value.Get(out c);
 												changed = PropSetter<Color32>.Invoke(m, id, c);
 											}
 											break;
 										case DataTableEx.DataType.Vector2:
 											{
 												Vector2 c = new Vector2();
-												value.Get(ref c);
+												value.Get(out c);
 												changed = PropSetter<Vector2>.Invoke(m, id, c);
 											}
 											break;
 										case DataTableEx.DataType.Vector3:
 											{
 												Vector3 c = new Vector3();
-												value.Get(ref c);
+												value.Get(out c);
 												changed = PropSetter<Vector3>.Invoke(m, id, c);
 											}
 											break;
 										case DataTableEx.DataType.Vector4:
 											{
 												Vector4 c = new Vector4();
-												value.Get(ref c);
+												value.Get(out c);
 												changed = PropSetter<Vector4>.Invoke(m, id, c);
 											}
 											break;
 										case DataTableEx.DataType.Quaternion:
 											{
 												Quaternion c = new Quaternion();
-												value.Get(ref c);
+												value.Get(out c);
 												changed = PropSetter<Quaternion>.Invoke(m, id, c);
 											}
 											break;
 										case DataTableEx.DataType.Int:
 											{
 												int c = 0;
-												value.Get(ref c);
+												value.Get(out c);
 												changed = PropSetter<int>.Invoke(m, id, c);
 											}
 											break;
@@ -826,7 +826,7 @@ namespace PelroTo.MaterialEffect
 												// Floats are read as double and narrowed to float by
 												// the double setter.
 												double c = 0;
-												value.Get(ref c);
+												value.Get(out c);
 												changed = PropSetter<double>.Invoke(m, id, c);
 											}
 											break;

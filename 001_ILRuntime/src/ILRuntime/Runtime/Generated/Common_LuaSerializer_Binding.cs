@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Common;
 using ILRuntime.CLR.Method;
+using ILRuntime.CLR.Utils;
 using ILRuntime.Runtime.Enviorment;
 using ILRuntime.Runtime.Intepreter;
 using ILRuntime.Runtime.Stack;

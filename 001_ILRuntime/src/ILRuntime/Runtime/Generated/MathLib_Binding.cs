@@ -963,7 +963,7 @@ namespace ILRuntime.Runtime.Generated
             // bool is carried on the interpreter stack as an Int32. Only exactly 1 reads as true;
             // 0 and any other value read as false.
             System.Boolean isScene = __intp.RetriveInt32(ptr_of_this_method, __mStack) == 1;
-            MathLib.GPlane[] result_of_this_method = MathLib.GetCameraFustrumPlanes(ref isScene, camera);
+            MathLib.GPlane[] result_of_this_method = MathLib.GetCameraFustrumPlanes(out isScene, camera);
 
             // The camera slot is freed straight away, since no write-back happens for it.
             ptr_of_this_method = ILIntepreter.Minus(__esp, 1);

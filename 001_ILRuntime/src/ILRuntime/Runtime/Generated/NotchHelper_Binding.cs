@@ -8,7 +8,7 @@ using ILRuntime.Runtime.Stack;
 
 namespace ILRuntime.Runtime.Generated
 {
-    class NotchHelper_Binding
+    unsafe class NotchHelper_Binding
     {
         public static void Register(ILRuntime.Runtime.Enviorment.AppDomain app)
         {

@@ -8,7 +8,7 @@ using ILRuntime.Runtime.Stack;
 
 namespace ILRuntime.Runtime.Generated
 {
-    partial class NpcSkinUI_Binding
+    unsafe partial class NpcSkinUI_Binding
     {
         public static void Register(ILRuntime.Runtime.Enviorment.AppDomain app)
         {

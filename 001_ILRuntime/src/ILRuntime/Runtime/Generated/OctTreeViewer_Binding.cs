@@ -6,7 +6,7 @@ using ILRuntime.Runtime.Stack;
 
 namespace ILRuntime.Runtime.Generated
 {
-    class OctTreeViewer_Binding
+    unsafe class OctTreeViewer_Binding
     {
         public static void Register(ILRuntime.Runtime.Enviorment.AppDomain app)
         {

@@ -8,7 +8,7 @@ using ILRuntime.Runtime.Stack;
 
 namespace ILRuntime.Runtime.Generated
 {
-    class PCPlatformBase_Binding
+    unsafe class PCPlatformBase_Binding
     {
         /// <summary>
         /// Three instance methods and the OnSdkCallBack delegate field are routed past reflection.

@@ -6,7 +6,7 @@ using ILRuntime.Runtime.Stack;
 
 namespace ILRuntime.Runtime.Generated
 {
-    partial class PathGridData_Binding
+    unsafe partial class PathGridData_Binding
     {
         /// <summary>
         /// Each of the three fields gets a boxed getter and setter plus direct stack copy and

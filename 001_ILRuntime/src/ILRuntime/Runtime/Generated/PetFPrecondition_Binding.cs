@@ -8,7 +8,7 @@ using ILRuntime.Runtime.Stack;
 
 namespace ILRuntime.Runtime.Generated
 {
-    class PetFPrecondition_Binding
+    unsafe class PetFPrecondition_Binding
     {
         public static void Register(ILRuntime.Runtime.Enviorment.AppDomain app)
         {

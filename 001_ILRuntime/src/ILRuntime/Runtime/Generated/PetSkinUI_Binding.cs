@@ -8,7 +8,7 @@ using ILRuntime.Runtime.Stack;
 
 namespace ILRuntime.Runtime.Generated
 {
-    partial class PetSkinUI_Binding
+    unsafe partial class PetSkinUI_Binding
     {
         /// <summary>
         /// SetSkinUIByHeight and SetSkinUIBySize share the same parameter list and differ only by

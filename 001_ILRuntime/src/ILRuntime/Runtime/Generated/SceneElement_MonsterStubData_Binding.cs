@@ -86,8 +86,8 @@ namespace ILRuntime.Runtime.Generated
             var result_of_this_method = ((global::SceneElement.MonsterStubData)o).m_pos;
             // A registered Vector3 value binder pushes the three floats without boxing. Without
             // it, the vector is boxed into the managed stack as an object.
-            if(global::CLRBindings.s_UnityEngine_Vector3_Binding_Binder != null) {
-                global::CLRBindings.s_UnityEngine_Vector3_Binding_Binder.PushValue(ref result_of_this_method, __intp, __ret, __mStack);
+            if(CLRBindings.s_UnityEngine_Vector3_Binding_Binder != null) {
+                CLRBindings.s_UnityEngine_Vector3_Binding_Binder.PushValue(ref result_of_this_method, __intp, __ret, __mStack);
                 return __ret + 1;
             }
             return ILIntepreter.PushObject(__ret, __mStack, result_of_this_method);
@@ -104,10 +104,10 @@ namespace ILRuntime.Runtime.Generated
             // Start from the zero vector so the field stays well defined whichever branch fills
             // it.
             UnityEngine.Vector3 @m_pos = default (UnityEngine.Vector3);
-            if(global::CLRBindings.s_UnityEngine_Vector3_Binding_Binder != null)
+            if(CLRBindings.s_UnityEngine_Vector3_Binding_Binder != null)
             {
                 // The final true lets the binder release the source slot once it has read it.
-                global::CLRBindings.s_UnityEngine_Vector3_Binding_Binder.ParseValue(ref @m_pos, __intp, ptr_of_this_method, __mStack, true);
+                CLRBindings.s_UnityEngine_Vector3_Binding_Binder.ParseValue(ref @m_pos, __intp, ptr_of_this_method, __mStack, true);
             }
             else
             {

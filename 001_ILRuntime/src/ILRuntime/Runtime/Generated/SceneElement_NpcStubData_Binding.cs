@@ -81,8 +81,8 @@ namespace ILRuntime.Runtime.Generated
             var result_of_this_method = ((global::SceneElement.NpcStubData)o).m_pos;
             // Without a Vector3 binder, the vector is boxed and pushed as an object instead of
             // being written field by field.
-            if(global::CLRBindings.s_UnityEngine_Vector3_Binding_Binder != null) {
-                global::CLRBindings.s_UnityEngine_Vector3_Binding_Binder.PushValue(ref result_of_this_method, __intp, __ret, __mStack);
+            if(CLRBindings.s_UnityEngine_Vector3_Binding_Binder != null) {
+                CLRBindings.s_UnityEngine_Vector3_Binding_Binder.PushValue(ref result_of_this_method, __intp, __ret, __mStack);
                 return __ret + 1;
             }
             return ILIntepreter.PushObject(__ret, __mStack, result_of_this_method);
@@ -98,10 +98,10 @@ namespace ILRuntime.Runtime.Generated
             ILRuntime.Runtime.Enviorment.AppDomain __domain = __intp.AppDomain;
             // The default zero vector is overwritten by whichever branch runs below.
             UnityEngine.Vector3 @m_pos = default (UnityEngine.Vector3);
-            if(global::CLRBindings.s_UnityEngine_Vector3_Binding_Binder != null)
+            if(CLRBindings.s_UnityEngine_Vector3_Binding_Binder != null)
             {
                 // true tells the binder to release the source slot after parsing.
-                global::CLRBindings.s_UnityEngine_Vector3_Binding_Binder.ParseValue(ref @m_pos, __intp, ptr_of_this_method, __mStack, true);
+                CLRBindings.s_UnityEngine_Vector3_Binding_Binder.ParseValue(ref @m_pos, __intp, ptr_of_this_method, __mStack, true);
             }
             else
             {

@@ -13,7 +13,7 @@ namespace IxriNix.ArcReactor.Gfx
     {
         public static readonly string TypeName = typeof(PropAlphaMaterialsCache).Name;
 
-        protected override RendererInfo[] GetSourceRenderers()
+        protected override Common.Graphics.RendererInfo[] GetSourceRenderers()
         {
             PelroTo.ModelInfoCache cache = modelInfo;
             if (cache != null)
@@ -34,12 +34,12 @@ namespace IxriNix.ArcReactor.Gfx
 
                         if (rendererBuffer.Count > 0)
                         {
-                            RendererInfo[] rendererInfos = new RendererInfo[rendererBuffer.Count];
+                            Common.Graphics.RendererInfo[] rendererInfos = new Common.Graphics.RendererInfo[rendererBuffer.Count];
                             for (int i = 0; i < rendererBuffer.Count; i++)
                             {
                                 var renderer = rendererBuffer[i];
 
-                                rendererInfos[i] = new RendererInfo();
+                                rendererInfos[i] = new Common.Graphics.RendererInfo();
                                 rendererInfos[i].enabled = renderer.enabled;
                                 rendererInfos[i].layer = renderer.gameObject.layer;
                                 rendererInfos[i].renderer = renderer;

@@ -1,4 +1,4 @@
-using IxriNix.Common;
+using Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -214,7 +214,7 @@ namespace IxriNix.ArcReactor.Internal
                     , (Func<Type, int>)GetDefaultExecutionOrderFor);
             }
 
-            Log.LogFile.Instance.Log("AttributeHelperEngineHack Setup: {0}", ret);
+            LogFile.Instance.Log("AttributeHelperEngineHack Setup: {0}", ret);
         }
     }
 }

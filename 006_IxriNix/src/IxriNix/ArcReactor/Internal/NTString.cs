@@ -657,6 +657,16 @@ namespace IxriNix.ArcReactor.Internal
             {
                 StringHack.FreeNTString(ref slotId);
             }
+
+            public string MakeTempNTString(StringBuilder sb, int startIndex = 0, int count = -1)
+            {
+                return (StringHack.MakeTempNTString(this, sb, startIndex, count));
+            }
+
+            public string MakeTempNTString(string str, int startIndex = 0, int count = -1)
+            {
+                return (StringHack.MakeTempNTString(this, str, startIndex, count));
+            }
         }
 
         #endregion

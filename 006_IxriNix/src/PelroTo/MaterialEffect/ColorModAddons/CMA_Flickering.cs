@@ -19,7 +19,7 @@ namespace PelroTo.MaterialEffect.ColorModAddons
             {
                 if (_Curve == null)
                 {
-                    _Curve = Common.UConfig.sharedInstance.GetValue("Monster_Blink_Curve", IxriNix.Core.GlobalDefine.curve01);
+                    _Curve = Common.UConfig.sharedInstance.GetValue("Monster_Blink_Curve", SolriTra.GlobalDefine.curve01);
                 }
                 return _Curve;
             }
@@ -34,7 +34,7 @@ namespace PelroTo.MaterialEffect.ColorModAddons
             {
                 if (_Time <= 0f)
                 {
-                    _Time = Common.UConfig.sharedInstance.GetValue<float>("Monster_Blink_Time", 1.0f);
+                    _Time = Common.UConfig.sharedInstance.GetValue("Monster_Blink_Time", 1.0f);
                 }
                 return _Time;
             }
@@ -46,7 +46,7 @@ namespace PelroTo.MaterialEffect.ColorModAddons
             {
                 if (_Power <= 0f)
                 {
-                    _Power = Common.UConfig.sharedInstance.GetValue<float>("Monster_Blink_Power", 1.0f);
+                    _Power = Common.UConfig.sharedInstance.GetValue("Monster_Blink_Power", 1.0f);
                 }
                 return _Power;
             }

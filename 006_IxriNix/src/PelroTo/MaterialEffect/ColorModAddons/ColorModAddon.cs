@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace PelroTo.MaterialEffect.ColorModAddons
 {
-using IxriNix.Core;
+using SolriTra;
     /**颜色叠加效果
     */
     class ColorModAddon : MaterialAddon

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Common;
-using IxriNix.Core;
+using SolriTra;
 using IxriNix.Gfx.MatFX;
 
 namespace IxriNix.ArcReactor.Gfx.MatFX

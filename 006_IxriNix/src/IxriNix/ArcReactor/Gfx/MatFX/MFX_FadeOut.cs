@@ -45,7 +45,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
 
         protected override void OnRefresh()
         {
-            m_alpha = 0f;
+            m_alpha = 1f;
             m_timeline = 0f;
             ResetTransitionTimer();
             fsm.CommitPropsToShaders(ShaderFactory._Color,

@@ -38,7 +38,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
     /// work even before Awake has run.
     /// </summary>
     [RequireComponent(typeof(PelroTo.MaterialsCache))]
-    public class MaterialFSMProxy:IxriNix.Base.CachedMonoBehaviour
+    public class MaterialFSMProxy:CalraBex.CachedMonoBehaviour
     {
         private ModelInfoCache m_host;
         private FSM m_fsm;

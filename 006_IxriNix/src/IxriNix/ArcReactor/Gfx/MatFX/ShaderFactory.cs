@@ -4,7 +4,7 @@ using System.Text;
 using true_func = System.Func<UnityEngine.Material, string, bool>;
 using PelroTo;
 using Common;
-using IxriNix.Core;
+using SolriTra;
 using IxriNix.Base;
 using IxriNix.Gfx.MatFX;
 using IxriNix.ArcReactor.Internal;
@@ -815,17 +815,17 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
 			{
 				switch(type)
 				{
-					case ShaderFactory.ColorModifyType.Replace:
+					case ColorModifyType.Replace:
 					color = value;
 					break;
 
-					case ShaderFactory.ColorModifyType.Modulate:
+					case ColorModifyType.Modulate:
 					var srcClr1 = ShaderFactory.PropGetter<Color>.Invoke(src, id);
 					if(tintColor != null) srcClr1 = srcClr1 * tintColor.Value;
 					color =  srcClr1 * value;
 					break;
 
-					case ShaderFactory.ColorModifyType.Add:
+					case ColorModifyType.Add:
 					var srcClr2 = ShaderFactory.PropGetter<Color>.Invoke(src, id);
 					if(tintColor != null) srcClr2 = srcClr2 * tintColor.Value;
 					color = srcClr2 + value;

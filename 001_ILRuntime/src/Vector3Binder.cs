@@ -1,0 +1,10 @@
+using UnityEngine;
+using ILRuntime.Runtime.Enviorment;
+
+/// <summary>
+/// Moves UnityEngine.Vector3 values between script code and host code on the script stack
+/// (registered by ILRunTimeAgent.BindingAdaptor, read back by CLRBindings).
+/// </summary>
+public class Vector3Binder : ValueTypeBinder<Vector3>
+{
+}
