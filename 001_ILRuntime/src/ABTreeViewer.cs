@@ -892,7 +892,7 @@ public class ABTreeViewer : MonoBehaviour
         // Culling runs only for Camera.main and only when the camera moved, turned or changed. A
         // static camera leaves every renderer as last set, even if the culling distance was
         // changed through the stack.
-        var planes = MathLib.GetCameraFustrumPlanes(ref validCamera, cama);
+        var planes = MathLib.GetCameraFustrumPlanes(out validCamera, cama);
         if (validCamera && cama != null)
         {
             Transform camTransform = cama.transform;

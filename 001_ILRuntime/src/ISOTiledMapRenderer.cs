@@ -320,7 +320,7 @@ public class ISOTiledMapRenderer : MonoSingleton<ISOTiledMapRenderer>
 		else // 读取资源文件
 		{
 			var infoPath = GetCurrentISOMapInfoPath();
-			if (AssetLoader.Exists(infoPath))
+			if (AssetLoader.Exists(infoPath, typeof(TextAsset)))
 			{
 				var textAsset = AssetLoader.Load<TextAsset>(infoPath, default(AssetLoadFlag));
 				if (textAsset != null)

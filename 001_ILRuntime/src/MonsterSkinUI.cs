@@ -50,7 +50,7 @@ public class MonsterSkinUI : MonsterSkin, IEntitySkinPlugin
     /// layout and animation are reapplied in OnEquipVisualChangeJustDone.
     /// </summary>
     public MonsterSkinUI(int id, EquipTool.Usage usage = EquipTool.Usage.UI) 
-        : base(null, UserAssetUsageScopeMask.UI, SolriTra.Career.Undefine, SolriTra.Gender.Undefine)
+        : base(null, UserAssetUsageScopeMask.UI, Career.Undefine, Gender.Undefine)
     {
         m_plugin = this;
         

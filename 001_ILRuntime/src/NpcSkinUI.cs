@@ -48,7 +48,7 @@ public class NpcSkinUI : NpcSkin, IEntitySkinPlugin
     }
 
     public NpcSkinUI(int id, EquipTool.Usage usage = EquipTool.Usage.UI)
-        : base(null, 0,Career.Undefine, SolriTra.Gender.Undefine)
+        : base(null, 0,Career.Undefine, Gender.Undefine)
     {
         m_plugin = this;
        

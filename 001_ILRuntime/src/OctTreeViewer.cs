@@ -187,7 +187,7 @@ public class OctTreeViewer : MonoBehaviour {
             bool visibleByCamera = false;
             // When no camera can see, the list stays cleared and every renderer stays hidden this
             // frame.
-            var planes = MathLib.GetCameraFustrumPlanes(ref visibleByCamera);
+            var planes = MathLib.GetCameraFustrumPlanes(out visibleByCamera);
             if (visibleByCamera) {
                 CameraInfo cameraInfo;
                 cameraInfo.planes = planes;

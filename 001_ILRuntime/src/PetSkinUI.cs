@@ -36,7 +36,7 @@ public class PetSkinUI : PetSkin, IEntitySkinPlugin
 
         // When async, the post-load init adds a shadow only for UIRoleShow. When not async, no
         // post-load init runs.
-        ResHolder holder = null;
+        ResHolder holder = default(ResHolder);
         if (isAsync)
         {
             PrefabLoader.PostLoadModelInit modelInit = (usage == EquipTool.Usage.UIRoleShow) ? RoleSkinUI.PostLoadModelInitWithShadow : RoleSkinUI.PostLoadModelInit;

@@ -892,9 +892,8 @@ public class PathGridData
 
     public virtual bool Load(BinaryReader r)
     {
-        // Equals on arrays compares references, so this check is always false and the tag is not
-        // actually checked.
-        if (BinSerializer.Read_BytesFixSize(r, 4).Equals(GetTag()))
+        // A file whose tag is not this class's tag is refused.
+        if (!System.Linq.Enumerable.SequenceEqual(BinSerializer.Read_BytesFixSize(r, 4), GetTag()))
             return false;
         
         version = BinSerializer.Read_Int32(r);

@@ -59,7 +59,7 @@ public class PathGridDataRunTime : PathGridData
 	public override unsafe bool Load(BinaryReader r)
 	{
 		byte[] tag = Common.BinSerializer.Read_BytesFixSize(r, 4);
-		if (tag.Equals(GetTag()))
+		if (!System.Linq.Enumerable.SequenceEqual(tag, GetTag()))
 		{
 			return false;
 		}
@@ -244,7 +244,8 @@ public class PathGridDataRunTime : PathGridData
 
 			if (bitCount > 0)
 			{
-				w.Write(tmpMerged);
+				// The last, partial int is filled from its top bit too, as the readers expect.
+				w.Write(tmpMerged << (32 - bitCount));
 				++totalInt;
 			}
 
@@ -337,7 +338,7 @@ public class PathGridDataRunTime : PathGridData
 			// unblock call, because the cell stays blocked while the count is nonzero.
 			dynamicBlockDataRunTime[row, column]++;
 		}
-		else if (dynamicBlockDataRunTime != null)
+		else if (dynamicBlockDataRunTime != null && dynamicBlockDataRunTime[row, column] > 0)
 		{
 			dynamicBlockDataRunTime[row, column]--;
 		}

@@ -414,12 +414,12 @@ return sharedInstance;
 
 UniSoundSystem soundSystem = null;
 GameObject wrapper = new GameObject(typeof(UniSoundSystem).Name);
+wrapper.transform.parent = parent.transform;
 soundSystem = wrapper.AddComponent<UniSoundSystem>();
 soundSystem._listener = wrapper.AddComponent<AudioListener>();
 soundSystem._impl = new UniSound.UniSoundSystemCore();
 
-// The core is initialized with the shared instance, not the new soundSystem.
-UniSound.HSndErr hr = soundSystem._impl.Initialize(_sharedInstance);
+UniSound.HSndErr hr = soundSystem._impl.Initialize(soundSystem);
 if (UniSound.HSndErr.OK != hr)
 {
 LogFile.Instance.LogError("Init UniSoundSyste failed!");

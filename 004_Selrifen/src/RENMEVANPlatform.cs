@@ -33,9 +33,9 @@ public class RENMEVANPlatform : PCPlatformBase
         {
             for (int i = 0; i < commands.Length; i++)
             {
-                // This matches any argument containing "port", and every non-digit is stripped.
-                // int.Parse throws if no digit remains. For example, "-port=8080" gives 8080.
-                if (commands[i].Contains("port"))
+                // Like the other launcher arguments this one is "name=value"; every non-digit is
+                // stripped. For example, "-port=8080" gives 8080.
+                if (commands[i].Contains("port="))
                 {
                     string temp = Regex.Replace(commands[i], "[^0-9]+", "");
                     CommandLineArgs.AddField("Port", int.Parse(temp));

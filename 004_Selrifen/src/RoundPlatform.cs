@@ -4,6 +4,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using BRALETEC;
 using UnityEngine;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Adapter for the 360 PC launcher. It starts the native SDK with the game window, merges the

@@ -612,12 +612,38 @@ namespace UniLua
 
 		public int L_Ref(int t)
 		{
+			ReleasePendingUnrefs();
 			return K.Ref((KRegistry)t);
 		}
 
+		/// <summary>
+		/// Native Lua is not thread-safe: a registry ref released on another thread (a finalizer)
+		/// waits for the owning thread's next L_Ref/L_Unref.
+		/// </summary>
 		public void L_Unref(int t, int reference)
 		{
+			if (t == LuaDef.LUA_REGISTRYINDEX && System.Threading.Thread.CurrentThread.ManagedThreadId != G.OwnerThread)
+			{
+				lock (G.PendingUnrefs)
+					G.PendingUnrefs.Add(reference);
+				return;
+			}
+			ReleasePendingUnrefs();
 			K.Unref((KRegistry)t, reference);
+		}
+
+		void ReleasePendingUnrefs()
+		{
+			if (G.PendingUnrefs.Count == 0 || System.Threading.Thread.CurrentThread.ManagedThreadId != G.OwnerThread)
+				return;
+			int[] refs;
+			lock (G.PendingUnrefs)
+			{
+				refs = G.PendingUnrefs.ToArray();
+				G.PendingUnrefs.Clear();
+			}
+			foreach (int r in refs)
+				K.Unref(KRegistry.Index, r);
 		}
 
 		public bool L_GetSubTable(int index, string fname)

@@ -538,7 +538,7 @@ namespace Network
                 {
                     // If name lookup fails, the host string is passed to BeginConnect to resolve
                     // it there.
-                    addrs = PlatformInterface.GetAddressList(host, ref family);
+                    addrs = PlatformInterface.GetAddressList(host, out family);
                 }
                 catch (Exception ex)
                 {

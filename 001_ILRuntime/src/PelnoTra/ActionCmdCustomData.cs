@@ -50,8 +50,8 @@ namespace PelnoTra
             if (ci.m_cmd.GetId() == ActionCmdId.MoveTo)
             {
                 ActionCmdContext_MoveTo result = new ActionCmdContext_MoveTo();
-                ci.TryGetRegs(0, ref result.lastPosition);
-                ci.TryGetRegs(1, ref result.blockFrameCount);
+                ci.TryGetRegs(0, out result.lastPosition);
+                ci.TryGetRegs(1, out result.blockFrameCount);
                 return result;
             }
             return null;
@@ -65,10 +65,10 @@ namespace PelnoTra
             {
                 ActionCmdContext_MoveNavTo result = new ActionCmdContext_MoveNavTo();
                 result.targetList = ci.m_cmd.GetUserData() as List<Vector2>;
-                ci.TryGetRegs(0, ref result.curTargetIndex);
-                ci.TryGetRegs(1, ref result.startPosition);
-                ci.TryGetRegs(2, ref result.lastPosition);
-                ci.TryGetRegs(3, ref result.blockFrameCount);
+                ci.TryGetRegs(0, out result.curTargetIndex);
+                ci.TryGetRegs(1, out result.startPosition);
+                ci.TryGetRegs(2, out result.lastPosition);
+                ci.TryGetRegs(3, out result.blockFrameCount);
                 return result;
             }
             return null;

@@ -181,7 +181,7 @@ namespace PelnoTra
         private static Transform GetWeaponModelsTrs(Transform bodyModel, Slot slot, ModelInfoCache mi, string tag, bool isContain)
         {
 			Transform uiEquip = null;
-            Transform slotTrs = bodyModel.FindSlotTransform(slot, mi );
+            Transform slotTrs = FindSlotTransform(bodyModel, slot, mi );
             if( slotTrs && slotTrs.childCount > 0 )
             {
                 for (int i = 0; i < slotTrs.childCount; i++)
@@ -206,7 +206,7 @@ namespace PelnoTra
             if ( null == bodyModel )
                 return false;
 
-            Transform slotTrs = bodyModel.FindSlotTransform(slotName, mi);
+            Transform slotTrs = FindSlotTransform(bodyModel, slotName, mi);
             if (null == slotTrs)
                 return false;
 
@@ -234,7 +234,7 @@ namespace PelnoTra
                 {
                     delChildsBuf.ForEach(t =>
                     {
-                        PrefabLoader.Unload(t);
+                        PrefabLoader.Unload(ref t);
                     });
                 }
             }
@@ -285,7 +285,7 @@ namespace PelnoTra
             {
                 // Looks the slot up without a ModelInfoCache, unlike the remove path, which passes
                 // one.
-                Transform slot = bodyModel.FindSlotTransform(slotId);
+                Transform slot = FindSlotTransform(bodyModel, slotId);
                 if( null != slot )
                 {
                     vfx.parent = slot;
@@ -330,7 +330,7 @@ namespace PelnoTra
         /// <param name="slotId">Slot identifier.</param>
         public static bool RemoveEquipModelVFX(Transform bodyModel, Slot slotId, RoleSkin.EquipType type, ModelInfoCache mi)
         {
-            Transform slot = bodyModel.FindSlotTransform(slotId,mi);
+            Transform slot = FindSlotTransform(bodyModel, slotId,mi);
             string tag = GetTagByType(type);
             if (null != slot)
             {
@@ -361,7 +361,7 @@ namespace PelnoTra
                         {
                             ringsBuf.ForEach(t =>
                             {
-                                PrefabLoader.Unload(t);
+                                PrefabLoader.Unload(ref t);
                             });
                         }
                     }
@@ -427,7 +427,7 @@ namespace PelnoTra
             if (null != weaponModel)
             {
                 Transform slot = null;
-                slot = bodyModel.FindSlotTransform(slotId);
+                slot = FindSlotTransform(bodyModel, slotId);
 
                 if (null != slot)
                 {
@@ -490,7 +490,7 @@ namespace PelnoTra
             if (!bodyModel)
                 return false;
             ModelInfoCache bodyModelMask = bodyModel.GetComponent<ModelInfoCache>();
-            Transform slot = bodyModel.FindSlotTransform(slotId, bodyModelMask);
+            Transform slot = FindSlotTransform(bodyModel, slotId, bodyModelMask);
             if (slot && 0 < slot.childCount)
             {
                 using (GlobalBuffer<ModelInfoCache> equipBuf = GlobalBuffer<ModelInfoCache>.Get())
@@ -519,12 +519,12 @@ namespace PelnoTra
                         if (null != mask)
                         {
                             Transform equip = mask.transform;
-                            Transform effectBase = equip.FindSlotTransform(Slot.SlotA, mask);
-                            Transform effectTop = equip.FindSlotTransform(Slot.SlotB, mask);
+                            Transform effectBase = FindSlotTransform(equip, Slot.SlotA, mask);
+                            Transform effectTop = FindSlotTransform(equip, Slot.SlotB, mask);
                             // 武器相关的光效，武器卸载了也需要卸载
                             _UnloadWeaponSlotVFX(effectBase);
                             _UnloadWeaponSlotVFX(effectTop);
-                            equip.Unload();
+                            PrefabLoader.Unload(ref equip);
                         }
                     }
                     return true;

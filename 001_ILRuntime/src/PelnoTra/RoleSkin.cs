@@ -10,6 +10,7 @@ using SystemEX;
 using SolriTra;
 using CalraBex;
 using IxriNix.Gfx;
+using MatFX = IxriNix.Gfx.MatFX;
 
 namespace PelnoTra {
 	public class RoleSkin : EntitySkin {
@@ -2399,12 +2400,20 @@ namespace PelnoTra {
 			Totem,
 			Body_DecoratedVFX,		// 皮肤特效包
 			Root_DecoratedVFX,		// 脚下特效包
+			// A pet's reborn rings (PetSkin loads them like Awaken): the ring and its two locked slots.
+			RebornRing,
+			Lock0RebornRing,
+			Lock1RebornRing,
 
 			/// <summary>
 			/// Used as the array size through GetMaxEquipCount, so every new type has to be added
 			/// before this entry.
 			/// </summary>
 			_Count,             // Count of Equip Types
+
+			// The main model under the names the UI skins use (ModelSkinUI, WeaponSkin).
+			MainBody = Body,
+			WEAPON_MAIN = Body,
 		}
 	}
 }

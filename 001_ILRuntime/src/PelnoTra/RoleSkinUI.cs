@@ -155,12 +155,12 @@ namespace PelnoTra
             ResHolder bodyRes = new ResHolder(PelroTo.ModelLODLevel.LOD2);
             if (mainBodyId != 0)
             {
-                bodyRes = EquipTool.LoadPlayerEquipModel(EquipTool.GetEquipModel(mainBodyId, gender), true, PelroTo.ModelLODLevel.LOD2, m_assetUsageScopeMask);
+                bodyRes = EquipTool.LoadPlayerEquipModel(EquipTool.GetEquipModel(mainBodyId, gender), true, PelroTo.ModelLODLevel.LOD2, (UserAssetUsageScopeMask)m_assetUsageScopeMask);
             }
             if (!bodyRes)
             {
                 // Fallback loads at LOD0 with the third argument false, unlike the LOD2 body load.
-                bodyRes = EquipTool.EquipDefaultModel(m_career, m_gender, false, PelroTo.ModelLODLevel.LOD0, m_assetUsageScopeMask);
+                bodyRes = EquipTool.EquipDefaultModel(m_career, m_gender, false, PelroTo.ModelLODLevel.LOD0, (UserAssetUsageScopeMask)m_assetUsageScopeMask);
             }
             _PostLoadModelInit(bodyRes, m_usage);
             var ret = Initialize(mainBodyId, bodyRes);

@@ -180,12 +180,12 @@ namespace WarningField
         {
             MeshFilter meshFilter = obj.AddComponent<MeshFilter>();
             MeshRenderer renderer = obj.AddComponent<MeshRenderer>();
-            Material mat = WarningFieldMat.Instantiate() as Material;
+            Material mat = ObjectEx.Instantiate(WarningFieldMat) as Material;
             mat.SetColor("_TintColor", color);
             renderer.material = mat;
             // Each field gets its own copies of the mesh and material, so later redraws and alpha
             // changes touch only this object.
-            Mesh currentMesh = mesh.Instantiate() as Mesh;
+            Mesh currentMesh = ObjectEx.Instantiate(mesh) as Mesh;
             meshFilter.mesh = currentMesh;
         }
 

@@ -2,6 +2,12 @@ namespace Common
 {
     public static class StringExtensions
     {
+        /// <summary>True for a string with at least one character (ModelSkinUI).</summary>
+        public static bool IsNotEmpty(this string s)
+        {
+            return !string.IsNullOrEmpty(s);
+        }
+
         public static bool IsNullOrWhiteSpace(string s)
         {
             return string.IsNullOrWhiteSpace(s);

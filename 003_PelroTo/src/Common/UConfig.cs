@@ -568,6 +568,26 @@ namespace Common
         }
 
         /// <summary>
+        /// The typed overload above for T (int, float, bool, string or AnimationCurve); any other
+        /// T gives defaultVal.
+        /// </summary>
+        public T GetValue<T>(string key, T defaultVal)
+        {
+            object def = defaultVal;
+            if (typeof(T) == typeof(int))
+                return (T)(object)GetValue(key, (int)def);
+            if (typeof(T) == typeof(float))
+                return (T)(object)GetValue(key, (float)def);
+            if (typeof(T) == typeof(bool))
+                return (T)(object)GetValue(key, (bool)def);
+            if (typeof(T) == typeof(string))
+                return (T)(object)GetValue(key, (string)def);
+            if (typeof(T) == typeof(AnimationCurve))
+                return (T)(object)GetValue(key, (AnimationCurve)def);
+            return defaultVal;
+        }
+
+        /// <summary>
         /// New entries skip Clear, so unused payload fields keep their defaults and _desc stays
         /// null until SetValueDesc runs.
         /// </summary>

@@ -127,7 +127,9 @@ namespace PelroTo
         /// </summary>
         public bool SetSpeed(float speed)
         {
-            m_modSpeed.Reset(speed);
+            // The base speed replaces the old one and the modifiers are dropped; the modifier
+            // product starts again from 1 so the base speed is not applied twice.
+            m_modSpeed.Reset(DefaultPlayingSpeed);
             if (m_animSpeed != speed) {
                 m_animSpeed = speed;
                 if (m_curState != null) {

@@ -158,10 +158,9 @@ namespace PelroTo
 			set{
 				if(m_curOrbitDistance != value){
 					m_curOrbitDistance = value;
-					// OnOrbitDistance is invoked on every change with no null check, so a listener
-					// must be set before the distance first changes, including the ResetCamera
-					// call in Awake. Example: min 4, max 50, distance 27 gives Lerp(15, 50, 23/54)
-					// = about 29.9.
+					// Listeners hear every change. Example: min 4, max 50, distance 27 gives
+					// Lerp(15, 50, 23/54) = about 29.9.
+					if (OnOrbitDistance != null)
 					OnOrbitDistance.Invoke(Mathf.Lerp(15, 50f, (m_curOrbitDistance - m_minOrbitDistance) / (m_maxOrbitDistance + m_minOrbitDistance)));
 				}
 			}
@@ -875,6 +874,7 @@ namespace PelroTo
                 }
 				m_minPitch = cf.GetFloat("followMinPitch", false);
 				m_maxPitch = cf.GetFloat("followMaxPitch", false);
+                result = true;
             }
             catch (Exception e) {
                 Debug.LogException(e);

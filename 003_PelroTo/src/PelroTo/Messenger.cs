@@ -675,6 +675,10 @@ namespace PelroTo
             if (null != proxy)
             {
                 Message msg = proxy.msg as Message;
+                if (null != msg)
+                {
+                    msg.id = (int)id;
+                }
                 if (null != msg && null != fillParam)
                 {
                     fillParam(msg);

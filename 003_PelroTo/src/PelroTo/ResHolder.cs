@@ -62,6 +62,15 @@ namespace PelroTo
         private static string       _ReplacementDestPath = string.Empty;
         private static string       _ReplacementSrcPath  = string.Empty;
 
+        /// <summary>
+        /// Usage scopes that preloads give their pool entries (the assetUsageScopeMask argument of
+        /// PreloadPrefab); AssetsPreload pins view assets, which carry the default scope.
+        /// </summary>
+        public static class UpdatePoolType
+        {
+            public const int View = (int)UserAssetUsageScopeMask.Default;
+        }
+
         static PrefabLoader()
         {
             _Pool = GameObjectPool.sharedInstance.GetPool( PoolName.Scene );

@@ -12,6 +12,15 @@ namespace PelroTo
 {
     public class VFXManager : Singleton<VFXManager>
     {
+        /// <summary>
+        /// Usage scopes that preloads give their pool entries (the assetUsageScopeMask argument of
+        /// PreloadPrefab); AssetsPreload pins view assets, which carry the default scope.
+        /// </summary>
+        public static class UpdatePoolType
+        {
+            public const int View = (int)UserAssetUsageScopeMask.Default;
+        }
+
         public delegate void NotifyVFXQualityLevelChanged(VFXQualityLevel oldVal, VFXQualityLevel newVal);
 
         public const string Root = "VFX";

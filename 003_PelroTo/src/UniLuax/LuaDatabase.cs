@@ -184,6 +184,7 @@ namespace UniLuax
                 _sharedInstance.__WalkDataset_Default = null;
                 _sharedInstance.__WalkDataset = null;
                 _sharedInstance.__SerializeTable = null;
+                _sharedInstance.__SerializeTableToPythonDict = null;
                 _sharedInstance.__DeserializeTable = null;
                 _sharedInstance.__SetNumberSerializedFormat = null;
                 _sharedInstance = null;

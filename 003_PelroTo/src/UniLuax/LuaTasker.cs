@@ -1205,6 +1205,8 @@ namespace UniLuax
 			{
 				return false;
 			}
+			// Relative file names (L_LoadFile/L_DoFile, require) are under the Lua root.
+			UniLua.LuaFile.RootPath = LuaTinker.ROOT;
 			ILuaState L = LuaAPI.NewState();
 			_CurrentContext.name = "<default>";
 			_CurrentContext.mainThread = L;

@@ -736,20 +736,10 @@ namespace UniLuax
                     Type type = typeof(T);
                     if (!type.IsValueType)
                     {
-                        // PushObject already pushes the value, and with a registered metatable it
-                        // attaches that too. The light userdata pushed next is a second value, so
-                        // this path leaves two values on the stack.
+                        // PushObject pushes the one value: boxed numbers and strings as such, null
+                        // as nil, other objects as light userdata with their class metatable when
+                        // one is registered.
                         LuaTinker.PushObject(L, value);
-                        L.PushLightUserData(value);
-                        // Raises a Lua error when the runtime type was never registered through
-                        // DefineClass, because the value would have no members reachable from
-                        // script.
-                        if (LuaTinker.PushMeta(L, value.GetType()) == false)
-                        {
-                            L.PushString("Push unknown object to lua: " + value.GetType().Name);
-                            L.Error();
-                        }
-                        L.SetMetaTable(-2);
                     }
                     else if (type.IsEnum)
                     {

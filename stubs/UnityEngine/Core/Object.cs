@@ -207,7 +207,12 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
         public static Object[] FindObjectsOfType(Type type, bool includeInactive)
         {
-            return LiveSnapshot().Where(o => type.IsInstanceOfType(o) && InScene(o, includeInactive)).ToArray();
+            Object[] found = LiveSnapshot().Where(o => type.IsInstanceOfType(o) && InScene(o, includeInactive)).ToArray();
+            // as in Unity, the array's element type is the type asked for, so `as T[]` works
+            if (!typeof(Object).IsAssignableFrom(type) || type == typeof(Object)) return found;
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
         }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType<T>(false); }
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object

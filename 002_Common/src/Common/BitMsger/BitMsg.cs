@@ -5,8 +5,7 @@ namespace Common.BitMsger
     /// <summary>
     /// A pooled message with an id, a sender and a target, and a binary payload. The payload is
     /// written through writer and read back in the same order with Read&lt;T&gt;; reading keeps
-    /// its own position, so a handler reads from the start even right after the payload was
-    /// written. Dispose (when the message goes back to its pool) clears everything.
+    /// its own position, and every handler of a delivered message reads from the start. Dispose (when the message goes back to its pool) clears everything.
     /// </summary>
     public class BitMsg : BaseMessage
     {
@@ -40,6 +39,12 @@ namespace Common.BitMsger
                 m_readPos = m_stream.Position;
                 m_stream.Position = writePos;
             }
+        }
+
+        /// <summary>Each handler reads the payload from its start.</summary>
+        public override void PreCall()
+        {
+            ResetReader();
         }
 
         public void ResetReader()

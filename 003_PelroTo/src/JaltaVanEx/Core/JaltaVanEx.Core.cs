@@ -53,8 +53,8 @@ namespace JaltaVanEx.Core
                 data.m_fadeOut = table.Get("out", -1.0f);
                 // A missing "offset" gives 0, which lets music or ambient that is already playing
                 // carry on instead of restarting.
-                data.m_timeOffset = table.Get("offset", 0);
-                data.m_volume = table.Get("volume", -1);
+                data.m_timeOffset = table.Get("offset", 0f);
+                data.m_volume = table.Get("volume", -1f);
             });
 
             USEventExtensions.RegisterDeserializer<USPlayFreeVFX>((table, data) =>

@@ -672,8 +672,7 @@ namespace IxriNix.ArcReactor
         }
 
         /// <summary>
-        /// Deletes every file under ROOT and returns the bytes freed. The file list is relative to
-        /// ROOT, so FileInfo and Delete resolve against the process working directory.
+        /// Deletes every file under ROOT and returns the bytes freed.
         /// </summary>
         public static long ClearAll()
         {
@@ -853,7 +852,7 @@ namespace IxriNix.ArcReactor
 
         static List<string> _GetFiles()
         {
-            return FileUtils.GetFileList(ROOT, filter: null, relative: true);
+            return FileUtils.GetFileList(ROOT, filter: null, relative: false);
         }
 
         static string NativeBundleDecompressorErrorInfo(int code)
@@ -897,6 +896,23 @@ namespace IxriNix.ArcReactor
             NativeBundleDecompressor = func;
         }
 
+        /// <summary>
+        /// The pre-load hook: maps a bundle file path to the path it is read from (AssetBundlePreLoad
+        /// by default, which unpacks or downloads the file when it is not there).
+        /// </summary>
+        static Func<string, bool, string> _BundlePreLoadNotify = AssetBundlePreLoad.OnNotifyBundlePreLoad;
+
+        /// <summary>
+        /// Installs callback as the pre-load hook (null restores the default) and returns the hook
+        /// it replaces.
+        /// </summary>
+        public static Func<string, bool, string> SetBundlePreLoadNotifyCallback(Func<string, bool, string> callback)
+        {
+            var old = _BundlePreLoadNotify;
+            _BundlePreLoadNotify = callback ?? AssetBundlePreLoad.OnNotifyBundlePreLoad;
+            return old;
+        }
+
         public static Func<int, IntPtr, int> GetNativeRequireDiskSpaceCallback()
         {
             LogFile.Instance.Log("GetNativeRequireDiskSpaceCallback");
@@ -912,7 +928,7 @@ namespace IxriNix.ArcReactor
         static long GetBundleSzie(ABLoader loader, string inPath)
         {
             long fileSize = 0;
-            using (var inputStream = new System.IO.FileStream(AssetBundlePreLoad.OnNotifyBundlePreLoad(inPath, loader.syncLoadingMarked), System.IO.FileMode.Open, System.IO.FileAccess.Read))
+            using (var inputStream = new System.IO.FileStream(_BundlePreLoadNotify(inPath, loader.syncLoadingMarked), System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {
                 fileSize = inputStream.Length;
             }
@@ -956,7 +972,7 @@ namespace IxriNix.ArcReactor
                     errorCode = ABDEC_ERROR_DISKSPACE_FAIL;
                     return error;
                 }
-                predloadInPath = AssetBundlePreLoad.OnNotifyBundlePreLoad(_srcPath, loader.syncLoadingMarked);
+                predloadInPath = _BundlePreLoadNotify(_srcPath, loader.syncLoadingMarked);
             }
             catch (Exception e)
             {

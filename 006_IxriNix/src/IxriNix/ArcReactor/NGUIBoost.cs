@@ -29,7 +29,7 @@ namespace IxriNix.ArcReactor
                 Shader.PropertyToID("_ClipRange0"),
                 Shader.PropertyToID("_ClipRange1"),
                 Shader.PropertyToID("_ClipRange2"),
-                Shader.PropertyToID("_ClipRange4"),
+                Shader.PropertyToID("_ClipRange3"),
             };
             ClipArgs = new int[]
             {

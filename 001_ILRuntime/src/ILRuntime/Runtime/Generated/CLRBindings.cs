@@ -49,6 +49,8 @@ namespace ILRuntime.Runtime.Generated
             // each have their own entry, so a new closed combination used from script code needs
             // its own generated class. This method is meant to run after redirections are
             // registered, as the summary says.
+            // The calls inside #if ILRUNTIME_ALL_BINDINGS (a symbol nothing defines) name binding
+            // classes that are not in this repo; only the generator, run over the whole game, makes them.
 #if ILRUNTIME_ALL_BINDINGS
             System_String_Binding.Register(app);
             Common_ProjectPath_Binding.Register(app);

@@ -14,7 +14,7 @@ namespace ILRuntime.Runtime.Generated
         {
             // DeclaredOnly limits every lookup below to members declared on ShadowRenderer itself,
             // so a member moved to a base class is no longer found and is not bound.
-            BindingFlags flag = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+            BindingFlags flag = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
             MethodBase method;
             FieldInfo field;
             Type[] args;

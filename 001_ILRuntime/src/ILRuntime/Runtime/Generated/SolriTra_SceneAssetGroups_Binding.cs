@@ -21,7 +21,7 @@ namespace ILRuntime.Runtime.Generated
             BindingFlags flag = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public;
             MethodBase method;
             Type[] args;
-            Type type = typeof(global::SolriTra.SceneAssetGroups);
+            Type type = typeof(global::IxriNix.Core.SceneAssetGroups);
             args = new Type[]{typeof(System.String), typeof(System.Boolean)};
             method = type.GetMethod("Load", flag, null, args, null);
             app.RegisterCLRMethodRedirection(method, Load_0);
@@ -53,7 +53,7 @@ namespace ILRuntime.Runtime.Generated
             __intp.Free(ptr_of_this_method);
 
 
-            global::SolriTra.SceneAssetGroups.Load(@groupPath, @bDestroyScene);
+            global::IxriNix.Core.SceneAssetGroups.Load(@groupPath, @bDestroyScene);
 
             return __ret;
         }
@@ -70,7 +70,7 @@ namespace ILRuntime.Runtime.Generated
             ptr_of_this_method = ILIntepreter.Minus(__esp, 1);
             System.Int32 @sceneDepth = ptr_of_this_method->Value;
 
-            var result_of_this_method = global::SolriTra.SceneAssetGroups.PeekAssetPathList(@sceneDepth);
+            var result_of_this_method = global::IxriNix.Core.SceneAssetGroups.PeekAssetPathList(@sceneDepth);
 
             return ILIntepreter.PushObject(__ret, __mStack, result_of_this_method);
         }

@@ -21,7 +21,7 @@ namespace Ixbera.Plugins.WebRequest {
         public static HttpWebRequest CreateRequest(string url)
         {
             HttpWebRequest request = null;
-            request = (HttpWebRequest)WebRequest.Create(new Uri(url));
+            request = (HttpWebRequest)System.Net.WebRequest.Create(new Uri(url));
             //绕过代理服务器代理，WiFi下获取xml失败
             request.Proxy = null;
             //设置Http协议的版本为1.0

@@ -59,6 +59,7 @@ namespace Selrifen.Update.Manager
             m_wake.Set();
             if (worker != Thread.CurrentThread) worker.Join(5000);
             m_worker = null;
+            m_stopWorker = false;
         }
 
         void WakeWorker()
@@ -66,7 +67,6 @@ namespace Selrifen.Update.Manager
             if (map == null) return;
             if (m_worker == null)
             {
-                m_stopWorker = false;
                 m_worker = new Thread(WorkerLoop) { IsBackground = true, Name = "UpdateManager downloads" };
                 m_worker.Start();
             }

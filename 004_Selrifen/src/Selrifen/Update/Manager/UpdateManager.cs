@@ -199,7 +199,7 @@ namespace Selrifen.Update.Manager
             m_finished = false;
             waitingResume = false;
             m_running = true;
-            Log("update start: {0}", localXmlPath);
+            WriteLog("update start: {0}", localXmlPath);
         }
 
         /// <summary>
@@ -287,7 +287,7 @@ namespace Selrifen.Update.Manager
 
         void Finish(bool result, int ret)
         {
-            Log("update end: {0} {1}", result, ret);
+            WriteLog("update end: {0} {1}", result, ret);
             m_running = false;
             m_finished = result;
             m_current = null;
@@ -473,16 +473,18 @@ namespace Selrifen.Update.Manager
 
         internal void Log(string format, params object[] args)
         {
-            string msg = "[Update] " + string.Format(format, args);
-            if (m_log != null) m_log(msg);
-            if (m_writeLog != null) m_writeLog(msg);
+            if (m_log != null) m_log("[Update] " + string.Format(format, args));
         }
 
         internal void LogError(string msg)
         {
-            msg = "[Update] " + msg;
-            if (m_logError != null) m_logError(msg);
-            if (m_writeLog != null) m_writeLog(msg);
+            if (m_logError != null) m_logError("[Update] " + msg);
+        }
+
+        // the start and the end of a run also go to the log file
+        void WriteLog(string format, params object[] args)
+        {
+            if (m_writeLog != null) m_writeLog("[Update] " + string.Format(format, args));
         }
         #endregion
 

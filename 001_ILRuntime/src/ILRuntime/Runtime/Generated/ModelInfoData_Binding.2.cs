@@ -1,0 +1,34 @@
+// The handlers that ModelInfoData_Binding.Register names and ModelInfoData_Binding.cs does not hold,
+// written as the binding generator writes its handlers.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+using ILRuntime.CLR.TypeSystem;
+using ILRuntime.CLR.Method;
+using ILRuntime.CLR.Utils;
+using ILRuntime.Runtime.Enviorment;
+using ILRuntime.Runtime.Intepreter;
+using ILRuntime.Runtime.Stack;
+
+namespace ILRuntime.Runtime.Generated
+{
+    unsafe partial class ModelInfoData_Binding
+    {
+        static StackObject* CopyToStack_m_modelHeight_8(ref object o, ILIntepreter __intp, StackObject* __ret, IList<object> __mStack)
+        {
+            var result_of_this_method = ((global::ModelInfoData)o).m_modelHeight;
+            __ret->ObjectType = ObjectTypes.Float;
+            *(float*)&__ret->Value = result_of_this_method;
+            return __ret + 1;
+        }
+
+        static StackObject* AssignFromStack_m_modelHeight_8(ref object o, ILIntepreter __intp, StackObject* ptr_of_this_method, IList<object> __mStack)
+        {
+            ILRuntime.Runtime.Enviorment.AppDomain __domain = __intp.AppDomain;
+            global::System.Single @m_modelHeight = *(float*)&ptr_of_this_method->Value;
+            ((global::ModelInfoData)o).m_modelHeight = @m_modelHeight;
+            return ptr_of_this_method;
+        }
+    }
+}

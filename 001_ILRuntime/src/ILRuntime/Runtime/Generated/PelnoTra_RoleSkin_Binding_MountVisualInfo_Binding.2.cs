@@ -1,0 +1,34 @@
+// The handlers that PelnoTra_RoleSkin_Binding_MountVisualInfo_Binding.Register names and PelnoTra_RoleSkin_Binding_MountVisualInfo_Binding.cs does not hold,
+// written as the binding generator writes its handlers.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+using ILRuntime.CLR.TypeSystem;
+using ILRuntime.CLR.Method;
+using ILRuntime.CLR.Utils;
+using ILRuntime.Runtime.Enviorment;
+using ILRuntime.Runtime.Intepreter;
+using ILRuntime.Runtime.Stack;
+
+namespace ILRuntime.Runtime.Generated
+{
+    unsafe partial class PelnoTra_RoleSkin_Binding_MountVisualInfo_Binding
+    {
+        static StackObject* CopyToStack_scale_3(ref object o, ILIntepreter __intp, StackObject* __ret, IList<object> __mStack)
+        {
+            var result_of_this_method = ((global::PelnoTra.RoleSkin.MountVisualInfo)o).scale;
+            __ret->ObjectType = ObjectTypes.Float;
+            *(float*)&__ret->Value = result_of_this_method;
+            return __ret + 1;
+        }
+
+        static StackObject* AssignFromStack_scale_3(ref object o, ILIntepreter __intp, StackObject* ptr_of_this_method, IList<object> __mStack)
+        {
+            ILRuntime.Runtime.Enviorment.AppDomain __domain = __intp.AppDomain;
+            global::System.Single @scale = *(float*)&ptr_of_this_method->Value;
+            ((global::PelnoTra.RoleSkin.MountVisualInfo)o).scale = @scale;
+            return ptr_of_this_method;
+        }
+    }
+}
