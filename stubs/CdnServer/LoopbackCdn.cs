@@ -83,20 +83,22 @@ namespace CdnServer
                     if (request == null) return;
                     lock (m_requests) m_requests.Add(request);
 
-                    if (request.method == "POST" || request.method == "PUT")
-                    {
-                        Write(stream, "200 OK", Encoding.UTF8.GetBytes("{}"), false);
-                        return;
-                    }
                     bool head = request.method == "HEAD";
                     string file = Path.GetFullPath(Path.Combine(m_root, request.path.TrimStart('/')));
                     bool inside = file.StartsWith(m_root + Path.DirectorySeparatorChar, StringComparison.Ordinal);
-                    if (request.method != "GET" && !head)
+                    if (request.method == "POST" || request.method == "PUT")
+                        Write(stream, "200 OK", Encoding.UTF8.GetBytes("{}"), false);
+                    else if (request.method != "GET" && !head)
                         Write(stream, "405 Method Not Allowed", new byte[0], false);
                     else if (!inside || !File.Exists(file))
                         Write(stream, "404 Not Found", Encoding.UTF8.GetBytes("not found"), head);
                     else
                         Write(stream, "200 OK", File.ReadAllBytes(file), head);
+                    // a graceful close: the client reads the whole answer before the socket goes
+                    client.Client.Shutdown(SocketShutdown.Send);
+                    client.ReceiveTimeout = 2000;
+                    var rest = new byte[256];
+                    while (stream.Read(rest, 0, rest.Length) > 0) { }
                 }
                 catch (IOException)
                 {

@@ -35,6 +35,7 @@ namespace Program.Tests
         public void Dispose()
         {
             Directory.Delete(m_dir, true);
+            P1Engine.Finish();
         }
 
         [Fact]

@@ -169,6 +169,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void StackTableFollowsItsTableWhenTheStackShifts()
+        {
+            L.SetTop(0);
+            L.PushInteger(1);
+            var t = new LuaStackTable(L);
+            Assert.Equal(2, t.index);
+            L.Remove(1);
+            Assert.True(t.Validate());
+            Assert.Equal(1, t.index);
+            t.Dispose();
+            Assert.Equal(0, L.GetTop());
+
+            using (var cfg = new LuaStackTable(L, "cfg"))
+            using (var sub = cfg.PushSubTable("sub"))
+                Assert.NotNull(sub);
+            Assert.Equal(0, L.GetTop());
+            Assert.Equal(LuaTasker.ResultCode.OK, LuaTasker.RunStringOnMainThread("report(type(cfg.sub))", EnvType.None));
+            Assert.Equal(new[] { "table" }, m_reports);
+            L.SetTop(0);
+        }
+
+        [Fact]
         public void LuacCleanAndRemoveSourceDeleteTheirFiles()
         {
             Write("src/a.lua", "return 1");

@@ -28,7 +28,7 @@ namespace Program.Tests
             EngineLoop.Reset();
             m_oldData = Application.dataPath;
             m_oldPdp = Application.persistentDataPath;
-            string repoAssets = m_oldData;
+            string repoAssets = RepoAssets();
             root = Path.Combine(Path.GetTempPath(), "p4-" + Guid.NewGuid().ToString("N"));
             assets = Path.Combine(root, "Assets");
             sa = Path.Combine(assets, "StreamingAssets");
@@ -43,6 +43,13 @@ namespace Program.Tests
             }
             EngineLoop.Configure(assets, pdp);
             Application.logMessageReceived += OnLog;
+        }
+
+        // the repo's Assets folder, found from this source file (the tests may run from any output folder)
+        static string RepoAssets()
+        {
+            string file = new System.Diagnostics.StackFrame(0, true).GetFileName();
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", "..", "Assets"));
         }
 
         void OnLog(string condition, string stackTrace, LogType type)

@@ -224,15 +224,17 @@ namespace Program.Tests
         [Fact]
         public void FingerGesturesComeFromTheirPrefabUnderTheRoot()
         {
-            EngineLoop.Reset();
-            FingerGesturesInitializer.Create();
-            Assert.True(FingerGesturesInitializer.initialized);
-            Assert.Equal("[MouseGestures]", FingerGestures.Instance.name);
-            Assert.Same(Common.Root.root, FingerGestures.Instance.transform.parent);
+            using (var env = new P4Env())
+            {
+                FingerGesturesInitializer.Create();
+                Assert.True(FingerGesturesInitializer.initialized);
+                Assert.Equal("[MouseGestures]", FingerGestures.Instance.name);
+                Assert.Same(Common.Root.root, FingerGestures.Instance.transform.parent);
 
-            FingerGesturesInitializer.fingerGesturesActive = false;
-            Assert.False(FingerGestures.Instance.gameObject.activeSelf);
-            FingerGesturesInitializer.fingerGesturesActive = true;
+                FingerGesturesInitializer.fingerGesturesActive = false;
+                Assert.False(FingerGestures.Instance.gameObject.activeSelf);
+                FingerGesturesInitializer.fingerGesturesActive = true;
+            }
         }
 
         [Fact]

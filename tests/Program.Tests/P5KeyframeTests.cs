@@ -14,6 +14,11 @@ namespace Program.Tests
     /// </summary>
     public class P5KeyframeTests
     {
+        public P5KeyframeTests()
+        {
+            P3Assets.Use();
+        }
+
         // sequencer / container (affecting target) / timeline, as the sequence loader builds them
         static T MakeTimeline<T>(out USSequencer seq, out Transform target) where T : USTimelineBase
         {

@@ -65,7 +65,7 @@ namespace UnityEngine
         public string name
         {
             get { return this is Component c && c.m_gameObject != null ? c.m_gameObject.name : (m_name ?? ""); }
-            set { if (this is Component c && c.m_gameObject != null) c.m_gameObject.name = value; else m_name = value; }
+            set { if (this is Component c && c.m_gameObject != null) c.m_gameObject.name = value; else m_name = value == null ? null : new string(value.AsSpan()); }
         }
 
         public HideFlags hideFlags { get; set; }

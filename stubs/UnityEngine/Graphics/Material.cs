@@ -81,6 +81,7 @@ namespace UnityEngine
         public static Shader Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
+            name = new string(name.AsSpan());
             lock (s_shaders)
             {
                 if (!s_shaders.TryGetValue(name, out Shader s) || !s)
@@ -282,6 +283,8 @@ namespace UnityEngine
         Vector4 ST(int nameID) { return m_st.TryGetValue(nameID, out Vector4 st) ? st : new Vector4(1f, 1f, 0f, 0f); }
         public float[] GetFloatArray(string name) { return ShaderValues.GetArray<float>(m_values, Shader.PropertyToID(name)); }
         public Vector4[] GetVectorArray(string name) { return ShaderValues.GetArray<Vector4>(m_values, Shader.PropertyToID(name)); }
+        public Matrix4x4[] GetMatrixArray(string name) { return GetMatrixArray(Shader.PropertyToID(name)); }
+        public Matrix4x4[] GetMatrixArray(int nameID) { return ShaderValues.GetArray<Matrix4x4>(m_values, nameID); }
         public string[] GetTexturePropertyNames() { return new string[0]; }
         public int[] GetTexturePropertyNameIDs() { List<int> r = new List<int>(); foreach (var kv in m_values) if (kv.Value is Texture) r.Add(kv.Key); return r.ToArray(); }
 

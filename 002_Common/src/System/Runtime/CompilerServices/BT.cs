@@ -7,19 +7,19 @@ namespace System.Runtime.CompilerServices {
     /// must stay exactly as written for caller-info parameters to be filled in on this framework.
     /// </summary>
     [AttributeUsage (AttributeTargets.Parameter, Inherited = false)]
-    public sealed class CallerMemberNameAttribute : Attribute
+    internal sealed class CallerMemberNameAttribute : Attribute
     {
         public CallerMemberNameAttribute() {}    
     }
 
     [AttributeUsage (AttributeTargets.Parameter, Inherited = false)]
-    public sealed class CallerFilePathAttribute : Attribute
+    internal sealed class CallerFilePathAttribute : Attribute
     {
         public CallerFilePathAttribute() {}    
     }
 
     [AttributeUsage (AttributeTargets.Parameter, Inherited = false)]
-    public sealed class CallerLineNumberAttribute : Attribute
+    internal sealed class CallerLineNumberAttribute : Attribute
     {
         public CallerLineNumberAttribute() {}    
     }

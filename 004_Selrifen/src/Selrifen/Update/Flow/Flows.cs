@@ -414,7 +414,7 @@ namespace Selrifen.Update.Flow
                 if (d.error != FileDownload.Error.None)
                 {
                     e.state = ResEntry.Failed;
-                    m.LogError(string.Format("repair {0} failed: {1}", e.path, d.error));
+                    m.LogError(string.Format("repair {0} failed: {1} {2}", e.path, d.error, d.message));
                     m.Fail(d.error == FileDownload.Error.Md5 ? UpdateManager.RET_FAIL_REPAIR_RES : UpdateManager.DownloadRet(d.error));
                     yield break;
                 }

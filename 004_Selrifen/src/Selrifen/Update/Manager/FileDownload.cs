@@ -21,6 +21,9 @@ namespace Selrifen.Update.Manager
 
         public byte[] bytes;
         public Error error = Error.None;
+        public string message;              // what the first CDN's failure said
+
+        string m_why;
         public bool done;
         public long received;
         public string url { get { return m_index < urls.Length ? urls[m_index] : null; } }
@@ -73,7 +76,7 @@ namespace Selrifen.Update.Manager
         }
 
         /// <summary>
-        /// True once done: error is None when a CDN gave the file, else the last CDN's failure.
+        /// True once done: error is None when a CDN gave the file, else the first CDN's failure.
         /// </summary>
         public bool Tick()
         {
@@ -94,11 +97,17 @@ namespace Selrifen.Update.Manager
             Error e = Take(m_request);
             m_request.Dispose();
             m_request = null;
-            error = e;
             if (e == Error.None)
             {
+                error = Error.None;
                 done = true;
                 return true;
+            }
+            // the first CDN's failure is the one reported when every CDN fails
+            if (m_index == 0)
+            {
+                error = e;
+                message = m_why;
             }
             m_index++;
             return false;
@@ -131,11 +140,16 @@ namespace Selrifen.Update.Manager
 
         Error Take(UnityWebRequest request)
         {
+            m_why = request.url + ": " + request.error + " (" + request.responseCode + ")";
             if (!string.IsNullOrEmpty(request.error) || (request.responseCode != 0 && request.responseCode != 200))
                 return request.responseCode == 404 ? Error.NotFound : Error.Network;
             byte[] data = request.downloadHandler.data ?? new byte[0];
-            if (md5 != null && Md5Hex(data) != md5)
+            string got = md5 != null ? Md5Hex(data) : null;
+            if (got != md5)
+            {
+                m_why = request.url + ": MD5 " + got + " is not " + md5;
                 return Error.Md5;
+            }
             received = data.Length;
             if (dest == null)
             {

@@ -119,7 +119,7 @@ namespace Selrifen.Update.Manager
                 d.Wait(() => m_stopWorker);
                 ok = d.error == FileDownload.Error.None;
                 if (ok) AddDownloaded(d.received);
-                else LogError(string.Format("download {0} failed: {1}", e.path, d.error));
+                else LogError(string.Format("download {0} failed: {1} {2}", e.path, d.error, d.message));
                 e.state = ok ? ResEntry.Stored : ResEntry.Failed;
             }
             finally

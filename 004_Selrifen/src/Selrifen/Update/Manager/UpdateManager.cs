@@ -58,7 +58,6 @@ namespace Selrifen.Update.Manager
         internal int platformType;
         internal int coreCount;
         internal bool onlyUseTransRes;
-        internal bool useCUncompress;   // kept as given; the base zip is always unpacked in managed code
 
         Action<string> m_log;
         Action<string> m_logError;
@@ -131,6 +130,9 @@ namespace Selrifen.Update.Manager
         #endregion
 
         #region setup
+        /// <summary>
+        /// useCUncompress asks for the native unzip; the base zip is always unpacked in managed code.
+        /// </summary>
         public void Initialize(string localXmlPath, string inAppLocalXmlPath, string extAssetsRoot, string storeDir, int platformType, int coreCount, bool onlyUseTransRes, bool useCUncompress)
         {
             AbortFlows();
@@ -141,7 +143,6 @@ namespace Selrifen.Update.Manager
             this.platformType = platformType;
             this.coreCount = coreCount;
             this.onlyUseTransRes = onlyUseTransRes;
-            this.useCUncompress = useCUncompress;
             ResetFound();
         }
 
