@@ -56,10 +56,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void The360LauncherChannelFindsNoWindowSignsNobodyInAndTakesNoPayment()
+        {
+            using (var env = new P4Env())
+            {
+                var platform = new RoundPlatform();
+                string result = null;
+                platform.OnSdkCallBack = r => result = r;
+
+                platform.Init();
+                platform.ReqLogin();
+                Assert.Null(result);
+                platform.Pay("{\"orderExt\":\"{\\\"payurl\\\":\\\"u\\\",\\\"exts_cp\\\":\\\"x\\\"}\",\"price\":\"6\",\"productCode\":\"p1\",\"roleId\":\"r1\"}");
+                Assert.Null(result);
+            }
+        }
+
+        [Fact]
         public void TheLauncherSdkChannelPaysNothingWithoutItsLibrary()
         {
             EngineLoop.Reset();
             var platform = new SteamFlashPlatform();
+            platform.Init();
             var sdk = new BRALETEC.BRALETECHelper();
             Assert.Equal(-1, sdk.SyPay("9|u|p1|6|x"));
             Assert.Equal(-1, sdk.SyUserAuthentic(IntPtr.Zero, "u"));
