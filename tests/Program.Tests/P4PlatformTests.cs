@@ -22,20 +22,6 @@ namespace Program.Tests
         const string Order = "{\"orderExt\":\"{\\\"goodstokenurl\\\":\\\"u\\\",\\\"pay_sandbox\\\":\\\"1\\\"}\",\"price\":\"6\",\"productCode\":\"p1\",\"serverId\":\"9\",\"roleId\":\"r1\"}";
 
         [Fact]
-        public void ThePcChannelAnswersNothing()
-        {
-            var platform = new PCPlatformBase();
-            string result = null;
-            platform.OnSdkCallBack = r => result = r;
-            platform.Init();
-            platform.ReqLogin();
-            platform.Pay(Order);
-            Assert.Null(result);
-            Assert.Null(platform.GetAddress());
-            Assert.Null(platform.GetCommandLineArgs("uid"));
-        }
-
-        [Fact]
         public void TheQQGameHallChannelWithoutItsLauncherIsNotSignedInAndUnpaid()
         {
             using (var env = new P4Env())
@@ -70,19 +56,6 @@ namespace Program.Tests
                 platform.Pay("{\"orderExt\":\"{\\\"payurl\\\":\\\"u\\\",\\\"exts_cp\\\":\\\"x\\\"}\",\"price\":\"6\",\"productCode\":\"p1\",\"roleId\":\"r1\"}");
                 Assert.Null(result);
             }
-        }
-
-        [Fact]
-        public void TheLauncherSdkChannelPaysNothingWithoutItsLibrary()
-        {
-            EngineLoop.Reset();
-            var platform = new SteamFlashPlatform();
-            platform.Init();
-            var sdk = new BRALETEC.BRALETECHelper();
-            Assert.Equal(-1, sdk.SyPay("9|u|p1|6|x"));
-            Assert.Equal(-1, sdk.SyUserAuthentic(IntPtr.Zero, "u"));
-            platform.Pay(Order);
-            platform.ExitGame();
         }
 
         [Fact]

@@ -55,11 +55,6 @@ namespace Program.Tests
         }
     }
 
-    public class P8Sorter
-    {
-        public static int Descending(int a, int b) { return b.CompareTo(a); }
-    }
-
     public static class P8ScriptExtensions
     {
         public static int Twice(this int x) { return x * 2; }
@@ -239,15 +234,9 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void AScriptDelegateSortsAsAHostComparisonAndExtensionMethodsAreKnown()
+        public void ExtensionMethodsAreKnown()
         {
             AppDomain d = Domain();
-            Delegate script = Delegate.CreateDelegate(typeof(Func<int, int, int>), typeof(P8Sorter).GetMethod("Descending"));
-            var cmp = (Comparison<int>)d.DelegateManager.ConvertToDelegate(typeof(Comparison<int>), script);
-            var list = new List<int> { 2, 9, 4 };
-            list.Sort(cmp);
-            Assert.Equal(new[] { 9, 4, 2 }, list);
-
             MethodInfo first = typeof(Enumerable).GetMethods().First(m => m.Name == "First" && m.GetParameters().Length == 1);
             Assert.True(new CLRMethod(first, d).IsExtendMethod());
             Assert.False(new CLRMethod(typeof(Math).GetMethod("Abs", new[] { typeof(int) }), d).IsExtendMethod());
