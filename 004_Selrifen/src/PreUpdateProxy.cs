@@ -5,6 +5,7 @@ using CalraBex;
 using SystemEX;
 
 [ExecuteInEditMode]
+[DefaultExecutionOrder(-100)]
 public class PreUpdateProxy : MonoSingleton<PreUpdateProxy>
 {
     /// <summary>

@@ -38,7 +38,7 @@ namespace Program.Tests
             Directory.CreateDirectory(pdp);
             if (shippedStreamingAssets)
             {
-                foreach (string f in new[] { "LocalVersion.xml", "Json/DefaultAssetBundleManifest.json", "Json/BundleInfo.json", LanguageXml })
+                foreach (string f in new[] { "LocalVersion.xml", "Json/DefaultAssetBundleManifest.json", "Json/BundleInfo.json", "PrivacyPolicy/main.html", LanguageXml })
                     Write(f, File.ReadAllText(Path.Combine(repoAssets, "StreamingAssets", f)));
             }
             EngineLoop.Configure(assets, pdp);

@@ -94,6 +94,41 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void ThePrivacyScreenShowsTheShippedPageAndAgreeingStoresConsent()
+        {
+            using (var env = new P4Env())
+            {
+                GameStart.Instance.AgreePrivacy = false;
+                UIRoot root = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Launcher/AppUpdater/UIRoot/UIRoot")).GetComponent<UIRoot>();
+                Camera camera = new GameObject("Camera").AddComponent<Camera>();
+                camera.orthographic = true;
+                camera.orthographicSize = 1;
+                camera.transform.SetParent(root.transform, false);
+                root.UpdateScale();
+                var view = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Launcher/AppUpdater/UIRoot/UserPrivacyPolicy"), root.transform).GetComponent<UserPrivacyPolicy>();
+                var web = view.GetComponentInChildren<UniWebView>();
+                int status = 0;
+                web.OnPageFinished += (v, code, url) => status = code;
+
+                view.InitFrameSize(camera, root);
+                view.ShowPrivacyPolicy();
+                // the corners' screen points, each cut to a whole pixel
+                Assert.Equal(Screen.width / 2 - 500, web.Frame.x, 1f);
+                Assert.Equal(Screen.height / 2 - 300, web.Frame.y, 1f);
+                Assert.Equal(1000, web.Frame.width, 1f);
+                Assert.Equal(580, web.Frame.height, 1f);
+                Assert.Equal("file://" + Path.Combine(env.sa, "PrivacyPolicy/main.html"), web.Url);
+                Assert.Equal(200, status);
+
+                view.transform.Find("agreeBtn").gameObject.SendMessage("OnClick");
+                EngineLoop.Frame();
+                Assert.True(view == null);
+                Assert.True(GameStart.Instance.AgreePrivacy);
+                Assert.True(GameStart.Instance.CheckPrivacy());
+            }
+        }
+
         static DefaultResources Preload(P4Env env, string manifest, params (string id, string entries)[] bundles)
         {
             env.Write("Json/DefaultAssetBundleManifest.json", manifest);
@@ -207,6 +242,23 @@ namespace Program.Tests
             EngineLoop.Frame();
             Assert.Equal(new[] { "late", "b" }, calls);
             Assert.False(MonoSingleton<UpdateProxy>.sharedInstance.enabled);
+        }
+
+        [Fact]
+        public void PreUpdateCallbacksRunBeforeUpdateCallbacksWhateverWasCreatedFirst()
+        {
+            foreach (bool updateFirst in new[] { true, false })
+            {
+                EngineLoop.Reset();
+                var calls = new List<string>();
+                Common.UnityUtils.SetGlobalUpdateRegister(UpdateProxy.GetRegs());
+                Common.UnityUtils.SetGlobalPreUpdateRegister(PreUpdateProxy.GetRegs());
+                if (updateFirst) Assert.True(Common.UnityUtils.RegisterGlobalUpdate(() => calls.Add("update")));
+                Assert.True(Common.UnityUtils.RegisterGlobalPreUpdate(() => calls.Add("pre")));
+                if (!updateFirst) Assert.True(Common.UnityUtils.RegisterGlobalUpdate(() => calls.Add("update")));
+                EngineLoop.Frame();
+                Assert.Equal(new[] { "pre", "update" }, calls);
+            }
         }
 
         [Fact]

@@ -1,7 +1,8 @@
 // Part of the engine stand-in (no counterpart in the real engine): the frame loop that the host program
 // and the tests drive. One Frame() advances Time by frameStep and sends Start/FixedUpdate/Update/
-// LateUpdate, resumes coroutines, fires Invoke timers, ticks AsyncOperations and destroys the objects
-// that Destroy() queued. Reset() wipes all engine state between tests.
+// LateUpdate (in DefaultExecutionOrder order, creation order among equals), resumes coroutines, fires
+// Invoke timers, ticks AsyncOperations and destroys the objects that Destroy() queued. Reset() wipes all
+// engine state between tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -128,9 +129,23 @@ namespace UnityEngine
             return !mb.m_destroyed && mb.m_enabled && mb.m_gameObject != null && mb.m_gameObject.activeInHierarchy;
         }
 
+        static readonly Dictionary<Type, int> s_orders = new Dictionary<Type, int>();
+
+        // the behaviours by their class's DefaultExecutionOrder (not inherited); OrderBy keeps creation order among equals
+        static MonoBehaviour[] InOrder()
+        {
+            return s_behaviours.OrderBy(mb =>
+            {
+                Type t = mb.GetType();
+                if (!s_orders.TryGetValue(t, out int order))
+                    s_orders[t] = order = (t.GetCustomAttributes(typeof(DefaultExecutionOrder), false).FirstOrDefault() as DefaultExecutionOrder)?.order ?? 0;
+                return order;
+            }).ToArray();
+        }
+
         static void RunStarts()
         {
-            foreach (MonoBehaviour mb in s_behaviours.ToArray())
+            foreach (MonoBehaviour mb in InOrder())
             {
                 if (mb.m_started || !mb.m_awoken || !Running(mb)) continue;
                 mb.m_started = true;
@@ -140,7 +155,7 @@ namespace UnityEngine
 
         static void ForEachRunning(string message)
         {
-            foreach (MonoBehaviour mb in s_behaviours.ToArray())
+            foreach (MonoBehaviour mb in InOrder())
                 if (mb.m_started && Running(mb) && Messages.Has(mb, message)) Messages.Call(mb, message);
         }
 
