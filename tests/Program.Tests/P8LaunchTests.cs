@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -51,12 +52,23 @@ namespace Program.Tests
             return m_log.FindIndex(l => l.StartsWith(start, StringComparison.Ordinal));
         }
 
+        int Count(string line)
+        {
+            return m_log.FindAll(l => l == line).Count;
+        }
+
         [Fact]
-        public void TheHostRunsGameMainCreateAfterTheUpdateFlow()
+        public void TheHostRunsGameMainCreateAfterTheUpdateFlowThenTheGameUntilItQuits()
         {
             File.WriteAllBytes(Path.Combine(m_assets, "StreamingAssets", "EnCodeHotCode.bytes"), P8HotFix.Encoded());
 
             Assert.Equal(LaunchResult.Started, Host.Program.Launch(m_assets, 3600));
+
+            // Create's component ran its frames and its coroutine; the run ended on its quit.
+            Assert.Equal(P8HotFix.QuitFrame, Count("Game.Update"));
+            Assert.True(Count("Game.Coroutine") >= P8HotFix.QuitFrame - 1, string.Join("\n", m_log));
+            Assert.True(Line("Game.OnApplicationQuit") > m_log.LastIndexOf("Game.Update"));
+            Assert.True(Application.quitRequested);
 
             Assert.Equal("[Main]", UnityEngine.Object.FindObjectOfType<Launcher.Start>().name);
             int update = Line("Update Finished.");
@@ -78,8 +90,31 @@ namespace Program.Tests
             Assert.Null(ILRunTimeAgent.AppDomain);
         }
 
+        [Fact]
+        public void AHotFixFileThatDoesNotLoadIsNotReportedAsStarted()
+        {
+            // the assembly not XOR-ed: decoding garbles it
+            File.WriteAllBytes(Path.Combine(m_assets, "StreamingAssets", "EnCodeHotCode.bytes"), P8HotFix.Build());
+
+            Assert.Equal(LaunchResult.TimedOut, Host.Program.Launch(m_assets, 3600));
+
+            Assert.True(Line("LaunchGame 00000") >= 0, string.Join("\n", m_log));
+            Assert.Equal(-1, Line(P8HotFix.CreateLog));
+            Assert.NotNull(ILRunTimeAgent.AppDomain);
+        }
+
+        /// <summary>The quit messages stop every MonoSingleton from being made again; a new run makes them again.</summary>
+        static void ForgetQuit()
+        {
+            foreach (Type t in typeof(CalraBex.MonoSingleton<>).Assembly.GetTypes())
+                for (Type b = t.BaseType; b != null; b = b.BaseType)
+                    if (b.IsGenericType && !b.ContainsGenericParameters && b.GetGenericTypeDefinition() == typeof(CalraBex.MonoSingleton<>))
+                        b.GetField("_hasQuit", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        }
+
         public void Dispose()
         {
+            ForgetQuit();
             Application.logMessageReceived -= OnLog;
             EngineLoop.Reset();
             P8HotFix.ResetDomain();

@@ -159,13 +159,15 @@ namespace UnityEngine
         }
 
         // ---- scene-wide messages (the host calls these) ----
-        public static void SendApplicationQuit()
+        // false: a wantsToQuit handler refused, and nothing was sent
+        public static bool SendApplicationQuit()
         {
-            if (!Application.RaiseWantsToQuit()) return;
+            if (!Application.RaiseWantsToQuit()) return false;
             Application.RaiseQuitting();
             PlayerPrefs.Save();
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
                 if (!mb.m_destroyed && mb.m_awoken) Messages.Call(mb, "OnApplicationQuit");
+            return true;
         }
         public static void SendApplicationPause(bool paused)
         {
