@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Networking;
 using System.Collections.Generic;
 using System;
 
@@ -66,8 +67,8 @@ public class CrashReporter
 
     public static void Tick()
     {
-        // Takes at most one report per call, oldest first. Once set, s_isUploading is never
-        // cleared here, so only the first report is ever taken.
+        // Takes at most one report per call, oldest first, and posts it to KReportURL; the next
+        // one is taken once that request ends, whether it succeeded or failed.
         if (!s_isUploading && s_reports.Count > 0)
         {
             s_isUploading = true;
@@ -75,6 +76,13 @@ public class CrashReporter
             var data = s_reports[0];
             s_reports.RemoveAt(0);
 
+            WWWForm form = new WWWForm();
+            form.AddField("time", data.m_time.ToString("yyyy-MM-dd HH:mm:ss"));
+            form.AddField("trace", data.m_trace);
+            form.AddField("type", data.m_type);
+            form.AddField("param", Convert.ToString(data.m_param));
+            UnityWebRequest request = UnityWebRequest.Post(KReportURL, form);
+            request.SendWebRequest().completed += op => { s_isUploading = false; request.Dispose(); };
 
         }
     }   

@@ -17,10 +17,15 @@ public class LogFile
 
     public bool enable = true;
 
+    // Callers may put a tag first, as Network.SocketClient does: Log(LogName, "Status Changed: {0} -> {1}", a, b).
+    // A first string that is a name (no format item, no space) followed by a string is such a tag:
+    // the line is "tag: message". GVoiceCenter hands its own arguments on as one array.
     private static string Format(string format, object[] args)
     {
         if (format == null || args == null || args.Length == 0)
             return format;
+        if (args[0] is string && format.IndexOfAny(new[] { '{', ' ' }) < 0)
+            return format + ": " + Format((string)args[0], args.Length == 2 && args[1] is object[] ? (object[])args[1] : args[1..]);
         try
         {
             return string.Format(format, args);

@@ -360,7 +360,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void CrashReporterQueuesReportsAndTakesTheOldest()
+        public void CrashReporterPostsTheOldestReportAndTheNextOnceItsRequestEnds()
         {
             var field = typeof(CrashReporter).GetField("s_reports", BindingFlags.NonPublic | BindingFlags.Static);
             var reports = (System.Collections.IList)field.GetValue(null);
@@ -369,8 +369,38 @@ namespace Program.Tests
             CrashReporter.Report("Lua", "stack", "1.3.0");
             CrashReporter.AsyncCrash();
             Assert.Equal(2, reports.Count);
+            // one request a report: the report host is refused at once, the request ends on the next frame
+            CrashReporter.Tick();
             CrashReporter.Tick();
             Assert.Equal(1, reports.Count);
+            EngineLoop.Frame();
+            CrashReporter.Tick();
+            Assert.Equal(0, reports.Count);
+            EngineLoop.Frame();
+        }
+
+        [Fact]
+        public void SocketClientLogsItsStatusChanges()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var client = new SocketClient();
+            try
+            {
+                using (var log = new CommonLog())
+                {
+                    client.AsyncConnect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, 5000);
+                    Assert.Contains("Socket: Status Changed: None -> Connecting", log.lines);
+                    // an untagged call of the same shape prints as before
+                    LogFile.Instance.Log("load {0}", "x");
+                    Assert.Contains("load x", log.lines);
+                }
+            }
+            finally
+            {
+                client.Close(false);
+                listener.Stop();
+            }
         }
 
         [Fact]

@@ -120,6 +120,8 @@ namespace Program.Tests
                 Assert.Equal(new[] { "/RemoteVersion.xml", "/FileMap.txt", "/ui/b.ab", "/ui/c.ab" }, Requested(cdn));
                 Assert.Equal(new[] { "a" }, UpdateSystem.Instance.AllInAppBundlesMd5.Keys.ToArray());
                 Assert.Contains("<local_patch_res_version>2</local_patch_res_version>", File.ReadAllText(Path.Combine(env.sa, "LocalVersion.xml")));
+                Assert.Equal("资源版本：2", Label("version/ResVer").text);
+                Assert.Equal("1.0.0-2", IxberaPlatformTool.AppVersion);
                 Assert.Equal("正在进入游戏", Label("Bottom/Progress/StepLabel").text);
             }
         }

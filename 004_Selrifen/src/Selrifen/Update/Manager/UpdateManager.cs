@@ -277,6 +277,8 @@ namespace Selrifen.Update.Manager
                 if (!flow.Needed(this)) continue;
                 m_current = flow;
                 m_run = flow.Run(this);
+                // the store has reached the remote version: GetVersionInfo answers it from the last flow's begin
+                if (flow.type == FlowType.FlowFinish && !string.IsNullOrEmpty(remoteResVersion)) localResVersion = remoteResVersion;
                 SetProgress("", 0, 0, false);
                 Log("flow begin: {0}", flow);
                 if (onFlowBegin != null) onFlowBegin(flow);
@@ -413,7 +415,6 @@ namespace Selrifen.Update.Manager
         internal bool SaveLocalXml()
         {
             if (localXml == null) return false;
-            if (!string.IsNullOrEmpty(remoteResVersion)) localResVersion = remoteResVersion;
             SetChild(localXml, "local_patch_res_version", localResVersion);
             if (!string.IsNullOrEmpty(localBaseResMd5)) SetChild(localXml, "base_res_md5", localBaseResMd5);
             try
