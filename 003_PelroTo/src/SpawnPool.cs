@@ -30,8 +30,8 @@ public class SpawnPool : MonoBehaviour
     }
 
     /// <summary>
-    /// An instance of the asset's prefab. The prefab pool is made on first use and handed back in
-    /// prefabPool (left as it is when the pool already existed).
+    /// An instance of the asset's prefab, sent OnSpawned. The prefab pool is made on first use and
+    /// handed back in prefabPool (left as it is when the pool already existed).
     /// </summary>
     public Transform Spawn(AssetObject asset, ref PrefabPool prefabPool, int assetUsageScopeMask, string poolVariant)
     {
@@ -57,7 +57,10 @@ public class SpawnPool : MonoBehaviour
         pp.generation = m_generation;
         Transform inst = pp.SpawnInstance();
         if (inst != null)
+        {
             m_spawnedOwners[inst] = pp;
+            inst.gameObject.BroadcastMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
+        }
         return inst;
     }
 
@@ -115,7 +118,7 @@ public class SpawnPool : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivates the instance and keeps it under group for the next Spawn.
+    /// Sends OnDespawned, deactivates the instance and keeps it under group for the next Spawn.
     /// </summary>
     public void Despawn(Transform instance)
     {
@@ -129,7 +132,10 @@ public class SpawnPool : MonoBehaviour
         if (instance == null)
             pp.spawned.Remove(instance); // destroyed while out
         else
+        {
+            instance.gameObject.BroadcastMessage("OnDespawned", SendMessageOptions.DontRequireReceiver);
             pp.DespawnInstance(instance);
+        }
     }
 
     /// <summary>

@@ -322,6 +322,35 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void EffectsBelowFullDetailGetTheShippedPlaceholderOfTheirKind()
+        {
+            EngineLoop.Reset();
+            P3Assets.Use();
+            Singleton<VFXManager>.sharedInstance.Initialize();
+            var model = new GameObject("model");
+            new GameObject("slot_hit").transform.parent = model.transform;
+            model.AddComponent<VFXPlayer>();
+            var e = new SlotEntity { model = model };
+            Assert.True(e.Initialize(new P3CoreEntityTests.TestScene(), new P3CoreEntityTests.Info { m_code = 5 }));
+            // no effect "p3none" ships: below full detail only the placeholder of the asked kind loads
+            var ep = new PelroTo.VFX.VFXEntityPlayParams(e, "p3none", SlotTool.Slot.Hit, 0, PelroTo.VFX.VFXBindType.True,
+                async: PelroTo.VFX.VFXUseAsyncLoad.False);
+            Assert.StartsWith("PlaceHolder_VFXffect", Placeholder<VFXffect>(ref ep));
+            Assert.StartsWith("PlaceHolder_VFXMissile", Placeholder<VFXMissile>(ref ep));
+            Assert.StartsWith("PlaceHolder_VFXEffectTraction", Placeholder<VFXEffectTraction>(ref ep));
+            Assert.StartsWith("PlaceHolder_VFXiTweenSplicer", Placeholder<VFXiTweenSplicer>(ref ep));
+            Singleton<VFXManager>.sharedInstance.Uninitialize();
+        }
+
+        static string Placeholder<T>(ref PelroTo.VFX.VFXEntityPlayParams ep) where T : VFXBase
+        {
+            uint id;
+            T fx = PelroTo.VFX.VFXHelper.PlayMissileVFX<T>(ref ep, out id);
+            Assert.True(fx.isPlaceholder);
+            return fx.name;
+        }
+
         sealed class SlotEntity : Entity
         {
             public GameObject model;

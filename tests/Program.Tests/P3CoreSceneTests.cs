@@ -110,6 +110,33 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnOpenDynamicBlockerOfTheSceneBarsThePathUntilClosed()
+        {
+            EngineLoop.Reset();
+            var scene = new TestScene();
+            scene.AddGridData(1, "k", MakeGrid());
+            var objects = new GameObject("objs");
+            var blockers = new GameObject(BaseScene.DynamicBlockerRootName);
+            blockers.transform.parent = objects.transform;
+            var gate = new GameObject("gate");
+            gate.transform.parent = blockers.transform;
+            gate.transform.position = new Vector3(20.5f, 0, 3.5f);
+            gate.AddComponent<DynamicBlocker>().m_openOnStart = true;
+            scene.AddSceneObject(1, "o", new SceneGameObject("objs", objects));
+            Assert.True(scene.Load(1, "town", "lv"));
+
+            // opened with the scene, the gate over the gap in the wall cuts the map in two
+            Vector2 from = new Vector2(0.5f, 1.5f), to = new Vector2(39.5f, 1.5f);
+            Assert.True(scene.FindDynamicBlockerByName("Gate").isOpen);
+            Assert.True(scene.navigator.IsBlocked(new Vector2(20.5f, 3.5f)));
+            Assert.Null(scene.navigator.GetPath(from, to));
+            scene.ResetDynamicBlocker();
+            Assert.False(scene.FindDynamicBlockerByName("gate").isOpen);
+            Assert.NotNull(scene.navigator.GetPath(from, to));
+            scene.Unload();
+        }
+
+        [Fact]
         public void NavigatorLoadsTheGridFileOfALevel()
         {
             EngineLoop.Reset();

@@ -89,6 +89,18 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void MainThreadRunOfAFailingChunkReturnsFailed()
+        {
+            string error = null;
+            Assert.Equal(LuaTasker.ResultCode.Failed, LuaTasker.RunStringOnMainThread("error('boom')",
+                runtimeErrorCallback: s => { error = s.L_ToString(-1); return 1; }));
+            Assert.Contains("boom", error);
+            L.SetTop(0);
+            Assert.Equal(LuaTasker.ResultCode.OK, LuaTasker.RunStringOnMainThread("report('ok')"));
+            Assert.Equal(new[] { "ok" }, m_reports);
+        }
+
+        [Fact]
         public void CallsGlobalFunctionsFromCSharp()
         {
             Assert.Equal(LuaTasker.ResultCode.OK, LuaTasker.RunStringOnMainThread("function add(a, b) return a + b end", EnvType.None));

@@ -6,8 +6,8 @@ namespace SceneElement
     /// <summary>
     /// 动态阻挡: a box under [DynamicBlocker] that blocks the path grid of its scene while it is
     /// open (a gate, a wall raised by a script). The box is the object's XZ footprint: m_size
-    /// (x across, y along the forward axis) scaled by the transform, turned by its yaw. Open adds the blocker to the scene's navigator,
-    /// Close removes it; BaseScene.ResetDynamicBlocker closes them all.
+    /// (x across, y along the forward axis) scaled by the transform, turned by its yaw. Open adds the blocker to the scene's navigator
+    /// and enables it, Close removes it; BaseScene.ResetDynamicBlocker closes them all.
     /// </summary>
     [ExecuteInEditMode]
     public class DynamicBlocker : SceneObject
@@ -54,6 +54,7 @@ namespace SceneElement
             }
             dir.Normalize();
             m_blockerId = m_scene.navigator.AddOBBBlocker(ref center, ref size, ref dir);
+            m_scene.navigator.EnableBlocker(m_blockerId);
             return m_blockerId != 0;
         }
 

@@ -1403,7 +1403,7 @@ namespace UniLuax
 
 		static ResultCode _InternalRunOnMainThread(RawSourceLoaderFunc loader, string loaderArg, EnvType envType, int envIndex, CSharpFunctionDelegate compileErrorCallback, CSharpFunctionDelegate runtimeErrorCallback)
 		{
-			ResultCode retCode = ResultCode.OK;
+			ResultCode retCode = ResultCode.Failed;
 
 			ILuaState mainThread = _CurrentContext != null ? _CurrentContext.mainThread : null;
 			// A yielded main state cannot take a nested protected call.
