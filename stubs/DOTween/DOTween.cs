@@ -64,7 +64,6 @@ namespace DG.Tweening
     public abstract class Tween
     {
         public object target;
-        public object id;
         public TweenCallback onComplete;
 
         internal Ease easeType = DOTween.defaultEaseType;

@@ -10,14 +10,6 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
-        public static TweenerCore<Vector3, Vector3, VectorOptions> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-        {
-            var t = DOTween.ApplyTo(new Vector3Plugin(), () => target.position, x => target.position = x, endValue, duration);
-            t.plugOptions.snapping = snapping;
-            t.SetTarget(target);
-            return t;
-        }
-
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
             var t = DOTween.ApplyTo(new Vector3Plugin(), () => target.localPosition, x => target.localPosition = x, new Vector3(endValue, 0f, 0f), duration);
@@ -30,16 +22,6 @@ namespace DG.Tweening
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOScale(this Transform target, Vector3 endValue, float duration)
         {
             var t = DOTween.ApplyTo(new Vector3Plugin(), () => target.localScale, x => target.localScale = x, endValue, duration);
-            t.SetTarget(target);
-            return t;
-        }
-
-        // Turns the transform to face the world point `towards` (the end rotation is taken now).
-        public static Tweener DOLookAt(this Transform target, Vector3 towards, float duration)
-        {
-            Vector3 dir = towards - target.position;
-            Quaternion end = dir == Vector3.zero ? target.rotation : Quaternion.LookRotation(dir, Vector3.up);
-            var t = DOTween.ApplyTo(new QuaternionPlugin(), () => target.rotation, x => target.rotation = x, end, duration);
             t.SetTarget(target);
             return t;
         }
@@ -71,12 +53,6 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             if (t != null && !t.startupDone) t.delay = delay;
-            return t;
-        }
-
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null) t.onComplete = action;
             return t;
         }
     }

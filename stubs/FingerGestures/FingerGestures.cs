@@ -107,7 +107,6 @@ public class FingerGestures : MonoBehaviour
         public float StarTime { get; internal set; }
         public Vector2 DeltaPosition { get { return Position - PreviousPosition; } }
         public bool IsMoving { get; internal set; }
-        public float ElapsedTime { get { return IsDown ? Time.time - StarTime : 0f; } }
 
         internal bool stationary;
         internal float stationaryStart;
@@ -118,14 +117,12 @@ public class FingerGestures : MonoBehaviour
 
     public interface IFingerList : IEnumerable<Finger>
     {
-        Finger this[int index] { get; }
         int Count { get; }
     }
 
     class FingerList : IFingerList
     {
         internal readonly List<Finger> list = new List<Finger>();
-        public Finger this[int index] { get { return list[index]; } }
         public int Count { get { return list.Count; } }
         public IEnumerator<Finger> GetEnumerator() { return list.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return list.GetEnumerator(); }

@@ -62,11 +62,6 @@ namespace MEC
             get { return s_current != null ? s_current.m_localTime[(int)s_currentSegment] : Instance.m_localTime[(int)Segment.Update]; }
         }
 
-        public static float DeltaTime
-        {
-            get { return s_current != null ? s_current.m_deltaTime[(int)s_currentSegment] : Instance.m_deltaTime[(int)Segment.Update]; }
-        }
-
         // Yield this to resume after `waitTime` seconds of the running segment's time.
         public static float WaitForSeconds(float waitTime)
         {
@@ -79,11 +74,6 @@ namespace MEC
         {
             s_pendingHold = () => request == null || request.isDone;
             return float.NaN;
-        }
-
-        public IEnumerator<float> RunCoroutine(IEnumerator<float> coroutine)
-        {
-            return RunCoroutine(coroutine, Segment.Update);
         }
 
         // Runs the coroutine up to its first yield now, then once per tick of `segment`.

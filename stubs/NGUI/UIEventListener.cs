@@ -56,32 +56,6 @@ public class EventDelegate
         list.Add(del);
         return del;
     }
-
-    /// <summary>
-    /// Makes the callback the list's only entry.
-    /// </summary>
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return null;
-        EventDelegate del = new EventDelegate(callback);
-        list.Clear();
-        list.Add(del);
-        return del;
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; ++i)
-        {
-            if (list[i] != null && list[i].mCallback == callback)
-            {
-                list.RemoveAt(i);
-                return true;
-            }
-        }
-        return false;
-    }
 }
 
 /// <summary>
@@ -91,44 +65,11 @@ public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void FloatDelegate(GameObject go, float delta);
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
-    public delegate void ObjectDelegate(GameObject go, GameObject obj);
-    public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
 
-    public object parameter;
-
-    public VoidDelegate onSubmit;
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
-    public BoolDelegate onHover;
-    public BoolDelegate onPress;
-    public BoolDelegate onSelect;
-    public FloatDelegate onScroll;
-    public VoidDelegate onDragStart;
-    public VectorDelegate onDrag;
-    public VoidDelegate onDragOver;
-    public VoidDelegate onDragOut;
-    public VoidDelegate onDragEnd;
-    public ObjectDelegate onDrop;
-    public KeyCodeDelegate onKey;
-    public BoolDelegate onTooltip;
 
-    void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
     void OnClick() { if (onClick != null) onClick(gameObject); }
-    void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
-    void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
-    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
-    void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
-    void OnScroll(float delta) { if (onScroll != null) onScroll(gameObject, delta); }
-    void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
-    void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
-    void OnDragOver() { if (onDragOver != null) onDragOver(gameObject); }
-    void OnDragOut() { if (onDragOut != null) onDragOut(gameObject); }
-    void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
-    void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
-    void OnKey(KeyCode key) { if (onKey != null) onKey(gameObject, key); }
-    void OnTooltip(bool show) { if (onTooltip != null) onTooltip(gameObject, show); }
 
     /// <summary>
     /// The listener on go, added when it has none.
@@ -258,7 +199,6 @@ public class UIInput : MonoBehaviour
     public delegate char OnValidate(string text, int charIndex, char addedChar);
 
     public UILabel label;
-    public OnValidate onValidate;
 
     [HideInInspector][SerializeField] string mValue = "";
     [System.NonSerialized] string mDefaultText;
@@ -299,7 +239,6 @@ public class UIProgressBar : MonoBehaviour
 
     public UIWidget foregroundWidget;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public OnDragFinished onDragFinished;
 
     [HideInInspector][SerializeField] protected float mValue = 1f;
 

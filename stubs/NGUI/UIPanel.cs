@@ -25,7 +25,6 @@ public class UIPanel : NGUIMonoBehaviour
     public OnClippingMoved onClipMove;
 
     [HideInInspector][SerializeField] float mAlpha = 1f;
-    [HideInInspector][SerializeField] int mDepth = 0;
     [HideInInspector][SerializeField] int mSortingOrder = 0;
     [HideInInspector][SerializeField] Clipping mClipping = Clipping.None;
     [HideInInspector][SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
@@ -38,22 +37,10 @@ public class UIPanel : NGUIMonoBehaviour
         set { mAlpha = Mathf.Clamp01(value); }
     }
 
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
-
     public int sortingOrder
     {
         get { return mSortingOrder; }
         set { mSortingOrder = value; }
-    }
-
-    public Clipping clipping
-    {
-        get { return mClipping; }
-        set { mClipping = value; }
     }
 
     /// <summary>

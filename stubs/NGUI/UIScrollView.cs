@@ -25,13 +25,9 @@ public class UIScrollView : MonoBehaviour
     /// </summary>
     public Vector2 relativePositionOnReset = Vector2.zero;
 
-    public OnDragNotification onDragStarted;
-    public OnDragNotification onDragFinished;
     public OnDragNotification onStoppedMoving;
 
     [System.NonSerialized] UIPanel mPanel;
-    [System.NonSerialized] bool mPressed;
-    [System.NonSerialized] bool mDragStarted;
 
     public UIPanel panel
     {
@@ -124,53 +120,6 @@ public class UIScrollView : MonoBehaviour
         co.y -= relative.y;
         p.clipOffset = co;
     }
-
-    public void Press(bool pressed)
-    {
-        if (pressed)
-        {
-            mPressed = true;
-            mDragStarted = false;
-            SpringPanel sp = GetComponent<SpringPanel>();
-            if (sp != null) sp.enabled = false;
-            return;
-        }
-        if (!mPressed) return;
-        mPressed = false;
-        if (mDragStarted)
-        {
-            mDragStarted = false;
-            if (onDragFinished != null) onDragFinished();
-            if (onStoppedMoving != null) onStoppedMoving();
-        }
-    }
-
-    /// <summary>
-    /// Drags the content by delta screen pixels along the axes this view moves on.
-    /// </summary>
-    public void Drag(Vector2 delta)
-    {
-        if (!mPressed) return;
-        if (!mDragStarted)
-        {
-            mDragStarted = true;
-            if (onDragStarted != null) onDragStarted();
-        }
-        UIRoot root = NGUITools.FindInParents<UIRoot>(gameObject);
-        if (root != null) delta *= root.pixelSizeAdjustment;
-        Vector3 relative = Vector3.zero;
-        if (movement == Movement.Custom)
-        {
-            relative.x = delta.x * customMovement.x;
-            relative.y = delta.y * customMovement.y;
-        }
-        else
-        {
-            if (canMoveHorizontally) relative.x = delta.x;
-            if (canMoveVertically) relative.y = delta.y;
-        }
-        MoveRelative(relative);
-    }
 }
 
 /// <summary>
@@ -183,16 +132,6 @@ public class UIDragScrollView : MonoBehaviour
     void Start()
     {
         if (scrollView == null) scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-    }
-
-    void OnPress(bool pressed)
-    {
-        if (scrollView != null && enabled) scrollView.Press(pressed);
-    }
-
-    void OnDrag(Vector2 delta)
-    {
-        if (scrollView != null && enabled) scrollView.Drag(delta);
     }
 }
 

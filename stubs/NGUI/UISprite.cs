@@ -66,12 +66,6 @@ public class UISprite : UIBasicSprite
     [HideInInspector][SerializeField] UIAtlas mAtlas;
     [HideInInspector][SerializeField] string mSpriteName;
 
-    public UIAtlas atlas
-    {
-        get { return mAtlas; }
-        set { if (mAtlas != value) { mAtlas = value; MarkAsChanged(); } }
-    }
-
     public string spriteName
     {
         get { return mSpriteName; }

@@ -50,12 +50,6 @@ public abstract class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     void Update()
     {
         float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;

@@ -19,7 +19,6 @@ namespace SimpleJSON
     public class JSONNode
     {
         public virtual JSONNode this[string aKey] { get { return new JSONNode(); } set { } }
-        public virtual JSONNode this[int aIndex] { get { return new JSONNode(); } set { } }
         public virtual string Value { get { return ""; } set { } }
         public virtual int Count { get { return 0; } }
         public virtual void Add(string aKey, JSONNode aItem) { }
@@ -36,27 +35,6 @@ namespace SimpleJSON
                 return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (int)d : 0;
             }
         }
-
-        public float AsFloat
-        {
-            get
-            {
-                float f;
-                return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? f : 0f;
-            }
-        }
-
-        public bool AsBool
-        {
-            get
-            {
-                bool v;
-                return bool.TryParse(Value, out v) ? v : AsInt != 0;
-            }
-        }
-
-        public JSONArray AsArray { get { return this as JSONArray; } }
-        public JSONClass AsObject { get { return this as JSONClass; } }
 
         public override string ToString()
         {
@@ -244,12 +222,6 @@ namespace SimpleJSON
             set { Add(aKey, value); }
         }
 
-        public override JSONNode this[int aIndex]
-        {
-            get { return aIndex >= 0 && aIndex < m_Fields.Count ? m_Fields[aIndex].Value : new JSONNode(); }
-            set { if (aIndex >= 0 && aIndex < m_Fields.Count) m_Fields[aIndex] = new KeyValuePair<string, JSONNode>(m_Fields[aIndex].Key, value); }
-        }
-
         public override int Count { get { return m_Fields.Count; } }
 
         // A field of the same name is replaced; a null name adds the item under a new unique name.
@@ -290,16 +262,6 @@ namespace SimpleJSON
     public class JSONArray : JSONNode
     {
         readonly List<JSONNode> m_List = new List<JSONNode>();
-
-        public override JSONNode this[int aIndex]
-        {
-            get { return aIndex >= 0 && aIndex < m_List.Count ? m_List[aIndex] : new JSONNode(); }
-            set
-            {
-                if (aIndex >= 0 && aIndex < m_List.Count) m_List[aIndex] = value;
-                else m_List.Add(value);
-            }
-        }
 
         public override int Count { get { return m_List.Count; } }
 

@@ -42,14 +42,11 @@ namespace UniLua
 	{
 		public const int LUA_MULTRET = -1;
 		public const int LUA_REGISTRYINDEX = -1001000;
-		public const int LUA_RIDX_MAINTHREAD = 1;
-		public const int LUA_RIDX_GLOBALS = 2;
 	}
 
 	public static class LuaConst
 	{
 		public const int LUA_NOREF = -2;
-		public const int LUA_REFNIL = -1;
 		public const int LUA_MULTRET = LuaDef.LUA_MULTRET;
 		public const int LUA_REGISTRYINDEX = LuaDef.LUA_REGISTRYINDEX;
 	}

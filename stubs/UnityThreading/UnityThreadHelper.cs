@@ -46,11 +46,6 @@ public class UnityThreadHelper
         get { return Instance.m_dispatcher; }
     }
 
-    public UnityThreading.Dispatcher CurrentDispatcher
-    {
-        get { return m_dispatcher; }
-    }
-
     // Runs the actions posted so far; call on the main thread.
     public void Update()
     {

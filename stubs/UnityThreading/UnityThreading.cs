@@ -46,12 +46,6 @@ namespace UnityThreading
             try { m_ended.Set(); } catch (ObjectDisposedException) { }
         }
 
-        public void Wait()
-        {
-            if (m_hasEnded) return;
-            try { m_ended.Wait(); } catch (ObjectDisposedException) { }
-        }
-
         // A task not yet run is dropped; one that is running is left to finish.
         public void Dispose()
         {

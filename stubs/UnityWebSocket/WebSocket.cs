@@ -60,7 +60,6 @@ namespace UnityWebSocket
         void ConnectAsync();
         void CloseAsync();
         void SendAsync(string text);
-        string Address { get; }
         WebSocketState ReadyState { get; }
         event EventHandler<OpenEventArgs> OnOpen;
         event EventHandler<CloseEventArgs> OnClose;

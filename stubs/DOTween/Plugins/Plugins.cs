@@ -21,10 +21,6 @@ namespace DG.Tweening.Plugins.Options
         public AxisConstraint axisConstraint;
         public bool snapping;
     }
-
-    public struct NoOptions
-    {
-    }
 }
 
 namespace DG.Tweening.Plugins
@@ -108,18 +104,6 @@ namespace DG.Tweening.Plugins
                 v.x = (float)System.Math.Round(v.x); v.y = (float)System.Math.Round(v.y); v.z = (float)System.Math.Round(v.z);
             }
             return v;
-        }
-    }
-
-    // Rotations: spherical interpolation from the start rotation to the end rotation.
-    public class QuaternionPlugin : ABSTweenPlugin<Quaternion, Quaternion, NoOptions>
-    {
-        public override Quaternion ConvertToStartValue(Quaternion value) { return value; }
-        // the "change" kept for a rotation is its end rotation
-        public override Quaternion GetChangeValue(NoOptions options, Quaternion startValue, Quaternion endValue) { return endValue; }
-        public override Quaternion Evaluate(NoOptions options, DOGetter<Quaternion> getter, Quaternion startValue, Quaternion changeValue, float easedProgress)
-        {
-            return Quaternion.SlerpUnclamped(startValue, changeValue, easedProgress);
         }
     }
 }

@@ -32,8 +32,6 @@ namespace ILRuntime.Runtime.Enviorment
 
         /// <summary>The script assemblies LoadAssembly has loaded.</summary>
         public List<Assembly> LoadedAssemblies { get; } = new List<Assembly>();
-        /// <summary>Every type of the script domain.</summary>
-        public IEnumerable<ILType> ScriptTypes { get { return scriptTypesByName.Values; } }
 
         public List<CrossBindingAdaptor> CrossBindingAdaptors { get; } = new List<CrossBindingAdaptor>();
         public Dictionary<Type, ValueTypeBinder> ValueTypeBinders { get; } = new Dictionary<Type, ValueTypeBinder>();

@@ -46,32 +46,6 @@ namespace ILRuntime.Runtime.Enviorment
             Convertors[typeof(T)] = action;
         }
 
-        /// <summary>
-        /// scriptDelegate as a delegate of type clrDelegateType. With a convertor for that type, it
-        /// is first rebound to the registered shape of the same signature, which the convertor
-        /// expects; without a convertor it is rebound to the type directly.
-        /// </summary>
-        public Delegate ConvertToDelegate(Type clrDelegateType, Delegate scriptDelegate)
-        {
-            if (scriptDelegate == null || clrDelegateType.IsInstanceOfType(scriptDelegate))
-                return scriptDelegate;
-            Func<Delegate, Delegate> convertor;
-            if (!Convertors.TryGetValue(clrDelegateType, out convertor))
-                return Delegate.CreateDelegate(clrDelegateType, scriptDelegate.Target, scriptDelegate.Method);
-            MethodInfo invoke = clrDelegateType.GetMethod("Invoke");
-            Type shape = MethodDelegates.Concat(FunctionDelegates).FirstOrDefault(t => SameSignature(t.GetMethod("Invoke"), invoke));
-            if (shape == null)
-                throw new KeyNotFoundException("No delegate shape is registered for " + clrDelegateType.FullName);
-            Delegate act = shape.IsInstanceOfType(scriptDelegate) ? scriptDelegate : Delegate.CreateDelegate(shape, scriptDelegate.Target, scriptDelegate.Method);
-            return convertor(act);
-        }
-
-        static bool SameSignature(MethodInfo a, MethodInfo b)
-        {
-            return a.ReturnType == b.ReturnType
-                && a.GetParameters().Select(p => p.ParameterType).SequenceEqual(b.GetParameters().Select(p => p.ParameterType));
-        }
-
         /// <summary>The project's SystemEX generic delegate (named by the callers), made with args.</summary>
         static Type SystemEX(string name, params Type[] args)
         {

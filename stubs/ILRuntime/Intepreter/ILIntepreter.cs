@@ -77,33 +77,11 @@ namespace ILRuntime.Runtime.Intepreter
             return esp + 1;
         }
 
-        public static StackObject* PushOne(StackObject* esp)
-        {
-            esp->ObjectType = ObjectTypes.Integer;
-            esp->Value = 1;
-            return esp + 1;
-        }
-
-        public static StackObject* PushZero(StackObject* esp)
-        {
-            esp->ObjectType = ObjectTypes.Integer;
-            esp->Value = 0;
-            return esp + 1;
-        }
-
         public static StackObject* PushNull(StackObject* esp)
         {
             esp->ObjectType = ObjectTypes.Null;
             esp->Value = -1;
             esp->ValueLow = 0;
-            return esp + 1;
-        }
-
-        /// <summary>Makes esp a reference to the slot target (an out/ref argument) and returns the next slot.</summary>
-        public static StackObject* PushReference(StackObject* esp, StackObject* target)
-        {
-            esp->ObjectType = ObjectTypes.StackObjectReference;
-            *(long*)&esp->Value = (long)target;
             return esp + 1;
         }
 

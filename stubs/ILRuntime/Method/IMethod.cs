@@ -11,8 +11,6 @@ namespace ILRuntime.CLR.Method
     public interface IMethod
     {
         string Name { get; }
-        int ParameterCount { get; }
-        bool IsStatic { get; }
     }
 
     public class ILMethod : IMethod

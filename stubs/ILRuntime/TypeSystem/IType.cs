@@ -15,9 +15,7 @@ namespace ILRuntime.CLR.TypeSystem
 {
     public interface IType
     {
-        string FullName { get; }
         string Name { get; }
-        AppDomain AppDomain { get; }
         /// <summary>The CLR type that host code sees for values of this type.</summary>
         Type TypeForCLR { get; }
         /// <summary>The System.Type that reflection over this type uses.</summary>
@@ -63,11 +61,6 @@ namespace ILRuntime.CLR.TypeSystem
                     fields = TypeMembers.InstanceFields(clrType).Concat(TypeMembers.StaticFields(clrType)).ToArray();
                 return fields;
             }
-        }
-
-        public int GetFieldIndex(string name)
-        {
-            return Array.FindIndex(Fields, f => f.Name == name);
         }
 
         public IMethod GetMethod(string name, int paramCount, bool declaredOnly = false)
@@ -160,13 +153,6 @@ namespace ILRuntime.CLR.TypeSystem
                     staticInstance = new ILTypeInstance(this);
                 return staticInstance;
             }
-        }
-
-        /// <summary>Index of an instance field in InstanceFields, else of a static one in StaticFields.</summary>
-        public int GetFieldIndex(string name)
-        {
-            int i = Array.FindIndex(InstanceFields, f => f.Name == name);
-            return i >= 0 ? i : Array.FindIndex(StaticFields, f => f.Name == name);
         }
 
         /// <summary>

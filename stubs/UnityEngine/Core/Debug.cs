@@ -15,16 +15,9 @@ namespace UnityEngine
 
     public interface ILogger : ILogHandler
     {
-        ILogHandler logHandler { get; set; }
-        bool logEnabled { get; set; }
-        LogType filterLogType { get; set; }
-        bool IsLogTypeAllowed(LogType logType);
         void Log(LogType logType, object message);
         void Log(object message);
         void Log(string tag, object message);
-        void LogWarning(string tag, object message);
-        void LogError(string tag, object message);
-        void LogException(Exception exception);
     }
 
     // the default handler: writes the line and raises the Application log events
@@ -59,8 +52,6 @@ namespace UnityEngine
         public void Log(LogType logType, string tag, object message) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, "{0}: {1}", tag, Text(message)); }
         public void Log(object message) { Log(LogType.Log, message); }
         public void Log(string tag, object message) { Log(LogType.Log, tag, message); }
-        public void LogWarning(string tag, object message) { Log(LogType.Warning, tag, message); }
-        public void LogError(string tag, object message) { Log(LogType.Error, tag, message); }
         public void LogFormat(LogType logType, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, format, args); }
         public void LogFormat(LogType logType, Object context, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, format, args); }
         public void LogException(Exception exception) { if (logEnabled) logHandler.LogException(exception, null); }
@@ -72,10 +63,7 @@ namespace UnityEngine
         static readonly object s_lock = new object();
         static readonly Logger s_logger = new Logger(new DebugLogHandler());
 
-        public static ILogger unityLogger { get { return s_logger; } }
-        [Obsolete] public static ILogger logger { get { return s_logger; } }
         public static bool isDebugBuild { get; set; } = true;
-        public static bool developerConsoleVisible { get; set; }
 
         // writes one message to standard output and raises the log events
         internal static void Write(LogType type, string message, string stackTrace, Exception exception = null)
@@ -90,41 +78,11 @@ namespace UnityEngine
             Application.RaiseLog(message, stackTrace, type);
         }
 
-        static string Text(object message) { return message == null ? "Null" : message.ToString(); }
-
         public static void Log(object message) { s_logger.Log(LogType.Log, message); }
         public static void Log(object message, Object context) { s_logger.Log(LogType.Log, message); }
         public static void LogFormat(string format, params object[] args) { s_logger.LogFormat(LogType.Log, format, args); }
-        public static void LogFormat(Object context, string format, params object[] args) { s_logger.LogFormat(LogType.Log, context, format, args); }
         public static void LogWarning(object message) { s_logger.Log(LogType.Warning, message); }
-        public static void LogWarning(object message, Object context) { s_logger.Log(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { s_logger.LogFormat(LogType.Warning, format, args); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { s_logger.LogFormat(LogType.Warning, context, format, args); }
         public static void LogError(object message) { s_logger.Log(LogType.Error, message); }
-        public static void LogError(object message, Object context) { s_logger.Log(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { s_logger.LogFormat(LogType.Error, format, args); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { s_logger.LogFormat(LogType.Error, context, format, args); }
         public static void LogException(Exception exception) { s_logger.LogException(exception); }
-        public static void LogException(Exception exception, Object context) { s_logger.LogException(exception); }
-        public static void LogAssertion(object message) { s_logger.Log(LogType.Assert, message); }
-        public static void LogAssertionFormat(string format, params object[] args) { s_logger.LogFormat(LogType.Assert, format, args); }
-
-        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition) { if (!condition) LogAssertion("Assertion failed"); }
-        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition, object message) { if (!condition) LogAssertion(message); }
-        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition, string message) { if (!condition) LogAssertion(message); }
-        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition, Object context) { if (!condition) LogAssertion("Assertion failed"); }
-        [Conditional("UNITY_ASSERTIONS")] public static void Assert(bool condition, object message, Object context) { if (!condition) LogAssertion(message); }
-        [Conditional("UNITY_ASSERTIONS")] public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) LogAssertionFormat(format, args); }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
-        public static void Break() { }
-        public static void ClearDeveloperConsole() { }
     }
 }

@@ -184,21 +184,6 @@ namespace UnityEngine
                 if (!mb.m_destroyed && mb.m_awoken) Messages.Call(mb, "OnApplicationQuit");
             return true;
         }
-        public static void SendApplicationPause(bool paused)
-        {
-            foreach (MonoBehaviour mb in s_behaviours.ToArray())
-                if (!mb.m_destroyed && mb.m_awoken) Messages.Call(mb, "OnApplicationPause", paused);
-        }
-        public static void SendApplicationFocus(bool focus)
-        {
-            Application.RaiseFocusChanged(focus);
-            foreach (MonoBehaviour mb in s_behaviours.ToArray())
-                if (!mb.m_destroyed && mb.m_awoken) Messages.Call(mb, "OnApplicationFocus", focus);
-        }
-        public static void SendLowMemory() { Application.RaiseLowMemory(); }
-
-        // runs an action at the start of the next frame (scene loads)
-        internal static void AtNextFrame(Action a) { s_frameStartActions.Enqueue(a); }
 
         // ---- destroy ----
         internal static void QueueDestroy(Object obj) { s_destroyQueue.Add(obj); }
@@ -340,19 +325,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_coroutines.ToArray())
-                if (co.m_owner == owner && ReferenceEquals(co.m_routine, routine)) Finish(co);
-        }
         internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
         {
             if (routine != null && routine.m_owner == owner) Finish(routine);
-        }
-        internal static void StopCoroutine(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in s_coroutines.ToArray())
-                if (co.m_owner == owner && co.m_methodName == methodName) Finish(co);
         }
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
@@ -367,20 +342,6 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
-        {
-            if (repeat == 0f) { Debug.LogError("Invoke repeat rate has to be larger than 0."); return; }
-            s_invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + Math.Max(0f, delay), repeat = repeat, frame = Time.frameCount });
-        }
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_invokes.Any(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
         static void RunInvokes()
         {
             float now = Time.time;

@@ -82,11 +82,6 @@ namespace UnityEngine
             object r = Invoke(target, name, null, false, out _);
             if (r is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
         }
-        internal static void Call(Object target, string name, object arg)
-        {
-            object r = Invoke(target, name, arg, true, out _);
-            if (r is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e);
-        }
 
         internal static IEnumerator CallForEnumerator(MonoBehaviour target, string name, object arg)
         {

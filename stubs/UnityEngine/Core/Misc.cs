@@ -9,25 +9,6 @@ namespace UnityEngine
     {
         public UnityException() : base("A Unity Runtime error occurred!") { }
         public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception innerException) : base(message, innerException) { }
-    }
-
-    public class MissingReferenceException : Exception
-    {
-        public MissingReferenceException() { }
-        public MissingReferenceException(string message) : base(message) { }
-    }
-
-    public class MissingComponentException : Exception
-    {
-        public MissingComponentException() { }
-        public MissingComponentException(string message) : base(message) { }
-    }
-
-    public class UnassignedReferenceException : Exception
-    {
-        public UnassignedReferenceException() { }
-        public UnassignedReferenceException(string message) : base(message) { }
     }
 
     public struct LayerMask
@@ -62,7 +43,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? Names[layer] ?? "" : ""; }
         public static int NameToLayer(string layerName)
         {
             string[] names = Names;
@@ -79,25 +59,11 @@ namespace UnityEngine
             }
             return mask;
         }
-        // names a user layer (the project settings' tag manager in the real engine)
-        public static void SetLayerName(int layer, string name) { Names[layer] = name; }
-    }
-
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
-
-    public static class Cursor
-    {
-        public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 }
 
 namespace UnityEngine.Scripting
 {
-    [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Constructor | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event | AttributeTargets.Interface | AttributeTargets.Delegate, Inherited = false)]
-    public class PreserveAttribute : Attribute { }
 }
 
 namespace AOT
@@ -113,33 +79,8 @@ namespace UnityEngine.Profiling
 {
     public static class Profiler
     {
-        [ThreadStatic] static Stack<string> s_samples;
         public static bool enabled { get; set; }
-        public static bool supported { get { return false; } }
-        public static string logFile { get; set; }
-        public static bool enableBinaryLog { get; set; }
-        public static int maxNumberOfSamplesPerFrame { get; set; }
-        public static long maxUsedMemory { get; set; }
-
-        public static void BeginSample(string name) { (s_samples ?? (s_samples = new Stack<string>())).Push(name); }
-        public static void BeginSample(string name, Object targetObject) { BeginSample(name); }
-        public static void EndSample() { if (s_samples != null && s_samples.Count > 0) s_samples.Pop(); }
-        public static void BeginThreadProfiling(string threadGroupName, string threadName) { }
-        public static void EndThreadProfiling() { }
 
         public static long GetTotalAllocatedMemoryLong() { return GC.GetTotalMemory(false); }
-        public static long GetTotalReservedMemoryLong() { return GC.GetGCMemoryInfo().HeapSizeBytes; }
-        public static long GetTotalUnusedReservedMemoryLong() { return Math.Max(0, GetTotalReservedMemoryLong() - GetTotalAllocatedMemoryLong()); }
-        public static long GetMonoHeapSizeLong() { return GC.GetGCMemoryInfo().HeapSizeBytes; }
-        public static long GetMonoUsedSizeLong() { return GC.GetTotalMemory(false); }
-        public static long GetTempAllocatorSize() { return 0; }
-        public static long GetAllocatedMemoryForGraphicsDriver() { return 0; }
-        public static long GetRuntimeMemorySizeLong(Object o) { return 0; }
-        [Obsolete] public static uint GetTotalAllocatedMemory() { return (uint)GetTotalAllocatedMemoryLong(); }
-        [Obsolete] public static uint GetTotalReservedMemory() { return (uint)GetTotalReservedMemoryLong(); }
-        [Obsolete] public static uint GetTotalUnusedReservedMemory() { return (uint)GetTotalUnusedReservedMemoryLong(); }
-        [Obsolete] public static uint GetMonoHeapSize() { return (uint)GetMonoHeapSizeLong(); }
-        [Obsolete] public static uint GetMonoUsedSize() { return (uint)GetMonoUsedSizeLong(); }
-        [Obsolete] public static int GetRuntimeMemorySize(Object o) { return 0; }
     }
 }

@@ -116,8 +116,6 @@ namespace UnityEngine
         {
             Debug.LogError("Destroying assets is not permitted to avoid data loss.\nIf you really want to remove an asset use DestroyImmediate (theObject, true);");
         }
-        public static void DestroyObject(Object obj) { Destroy(obj); }
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         // actually destroy: overridden by GameObject (whole hierarchy) and Component (messages)
         internal virtual void DestroyNow()
@@ -151,23 +149,12 @@ namespace UnityEngine
         {
             return CloneObject(original, parent, false, null, null);
         }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return CloneObject(original, parent, instantiateInWorldSpace, null, null);
-        }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return CloneObject(original, null, true, position, rotation);
         }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return CloneObject(original, parent, true, position, rotation);
-        }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
         static Object CloneObject(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {
@@ -203,7 +190,6 @@ namespace UnityEngine
             return null;
         }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T), false); }
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object { return (T)FindObjectOfType(typeof(T), includeInactive); }
         public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
         public static Object[] FindObjectsOfType(Type type, bool includeInactive)
         {
@@ -219,10 +205,5 @@ namespace UnityEngine
         {
             return LiveSnapshot().OfType<T>().Where(o => InScene(o, includeInactive)).ToArray();
         }
-        public static Object[] FindObjectsOfTypeAll(Type type)
-        {
-            return LiveSnapshot().Where(o => type.IsInstanceOfType(o) && !o.m_destroyed).ToArray();
-        }
-        public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
     }
 }

@@ -8,11 +8,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
-    }
-
     public static class PlayerPrefs
     {
         static readonly object s_lock = new object();
@@ -66,17 +61,11 @@ namespace UnityEngine
         static object Get(string key) { lock (s_lock) return Values.TryGetValue(key, out object v) ? v : null; }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key) is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Get(key) is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key) is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { lock (s_lock) return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { lock (s_lock) Values.Remove(key); }
-        public static void DeleteAll() { lock (s_lock) Values.Clear(); }
 
         public static void Save()
         {

@@ -60,12 +60,6 @@ namespace UnityEngine
             return so;
         }
 
-        // creates the objects of a scene file in the active scene
-        internal static void CreateScene(string file)
-        {
-            foreach (GameObject root in Build(file, out _)) Cloning.BringToScene(root, null);
-        }
-
         static List<GameObject> Build(string file, out ScriptableObject so)
         {
             so = null;

@@ -38,7 +38,6 @@ namespace UnityEngine
             }
         }
         public byte[] bytes { get { return m_bytes; } }
-        public long dataSize { get { return m_bytes.Length; } }
         public override string ToString() { return text; }
     }
 
@@ -46,10 +45,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
-        static readonly HashSet<string> s_textExt = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
-        {
-            ".txt", ".bytes", ".xml", ".json", ".csv", ".tsv", ".lua", ".html", ".htm", ".yaml", ".yml", ".fnt", ".md", ".ini", ".cfg", ".conf", ".sql", ".dat", ".bin", ".proto", ".pb", ".js",
-        };
         static readonly HashSet<string> s_imageExt = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
             ".png", ".jpg", ".jpeg", ".tga", ".bmp", ".psd", ".gif", ".tif", ".tiff", ".exr", ".hdr",
@@ -201,40 +196,10 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            var result = new List<Object>();
-            string dir = Path.Combine(Root, (path ?? "").Replace('\\', '/').Trim('/'));
-            if (Directory.Exists(dir))
-            {
-                foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
-                {
-                    if (f.EndsWith(".meta") || !Fits(f, systemTypeInstance)) continue;
-                    Object o = Pick(LoadFile(f), systemTypeInstance);
-                    if (o != null) result.Add(o);
-                }
-            }
-            else
-            {
-                Object one = Load(path, systemTypeInstance);
-                if (one != null) result.Add(one);
-            }
-            return result.ToArray();
-        }
-
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             return new ResourceRequest { m_load = () => Load(path, type) };
         }
-
-        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfTypeAll(type); }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return Object.FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray(); }
-        public static T GetBuiltinResource<T>(string path) where T : Object { return (T)GetBuiltinResource(typeof(T), path); }
-        public static Object GetBuiltinResource(Type type, string path) { return null; }
 
         public static void UnloadAsset(Object assetToUnload)
         {

@@ -14,25 +14,17 @@ namespace UnityEngine
         public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; } }
         public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
         public static float smoothDeltaTime { get { return s_smoothDeltaTime; } }
-        public static float fixedTime { get { return s_fixedTime; } }
-        public static float fixedUnscaledTime { get { return s_fixedTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
-        public static float maximumParticleDeltaTime { get; set; } = 0.03f;
         public static float realtimeSinceStartup { get { return s_realtime; } }
-        public static double realtimeSinceStartupAsDouble { get { return s_realtime; } }
-        public static double timeAsDouble { get { return time; } }
         public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
         public static int frameCount { get { return s_frameCount; } }
-        public static int renderedFrameCount { get { return s_frameCount; } }
         public static float timeScale
         {
             get { return s_timeScale; }
             set { s_timeScale = value < 0f ? 0f : value; }
         }
         public static int captureFramerate { get; set; }
-        public static bool inFixedTimeStep { get { return s_inFixedStep; } }
 
         internal static void Reset()
         {

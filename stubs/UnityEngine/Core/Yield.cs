@@ -27,23 +27,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_waitUntil = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_waitUntil < 0f) m_waitUntil = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < m_waitUntil) return true;
-                m_waitUntil = -1f;
-                return false;
-            }
-        }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
@@ -53,20 +36,6 @@ namespace UnityEngine
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
     }
 
     // An operation that finishes over frames. Every AsyncOperation that is not done yet is ticked by
@@ -103,9 +72,6 @@ namespace UnityEngine
             }
             remove { m_completed -= value; }
         }
-
-        // progress so far (0..1) while not done
-        protected internal void SetProgress(float value) { m_progress = value; }
 
         // marks the operation done; the completed event is raised by the frame loop (at once on the main loop)
         protected internal void Finish()

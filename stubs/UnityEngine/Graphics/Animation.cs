@@ -17,7 +17,6 @@ namespace UnityEngine
 
     public class Motion : Object
     {
-        public virtual float averageDuration { get { return 0f; } }
         public virtual bool isLooping { get { return false; } }
         public bool legacy { get; set; }
     }
@@ -116,18 +115,8 @@ namespace UnityEngine
         public float length { get { return m_length; } }
         public float frameRate { get; set; }
         public WrapMode wrapMode { get; set; }
-        public Bounds localBounds { get; set; }
-        public bool humanMotion { get { return false; } }
-        public bool empty { get { return m_curves.Count == 0; } }
-        public bool hasGenericRootTransform { get { return false; } }
         public override bool isLooping { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; } }
-        public override float averageDuration { get { return m_length; } }
 
-        public AnimationEvent[] events
-        {
-            get { AnimationEvent[] a = new AnimationEvent[m_events.Count]; for (int i = 0; i < a.Length; i++) a[i] = m_events[i].Copy(); return a; }
-            set { m_events.Clear(); if (value != null) foreach (AnimationEvent e in value) Insert(e.Copy()); }
-        }
         internal AnimationEvent[] EventsNoCopy { get { return m_events.ToArray(); } }
 
         void Insert(AnimationEvent e)
@@ -148,8 +137,6 @@ namespace UnityEngine
             if (curve == null) m_curves.Remove(key); else m_curves[key] = curve;
             RecalculateLength();
         }
-        public void ClearCurves() { m_curves.Clear(); m_length = 0f; }
-        public void EnsureQuaternionContinuity() { }
 
         void RecalculateLength()
         {
@@ -158,9 +145,6 @@ namespace UnityEngine
                 foreach (Keyframe k in c.keys) len = Math.Max(len, k.time);
             m_length = len;
         }
-
-        // nothing is posed; the events are not sent either, as the engine does for sampling
-        public void SampleAnimation(GameObject go, float time) { }
     }
 
     public sealed class AnimationState : IEquatable<AnimationState>
@@ -224,10 +208,6 @@ namespace UnityEngine
         public AnimationClip clip { get { return m_clip; } internal set { m_clip = value; } }
         public string name { get { return m_name; } set { m_name = value; } }
         public AnimationBlendMode blendMode { get; set; }
-
-        public void AddMixingTransform(Transform mix) { }
-        public void AddMixingTransform(Transform mix, bool recursive) { }
-        public void RemoveMixingTransform(Transform mix) { }
 
         internal WrapMode EffectiveWrap
         {
@@ -324,10 +304,7 @@ namespace UnityEngine
         public AnimationClip clip { get { return m_clip; } set { m_clip = value; if (value != null && GetState(value.name) == null) AddClip(value, value.name); } }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
         public AnimationCullingType cullingType { get; set; } = AnimationCullingType.AlwaysAnimate;
-        [Obsolete] public bool animateOnlyIfVisible { get { return cullingType != AnimationCullingType.AlwaysAnimate; } set { cullingType = value ? AnimationCullingType.BasedOnRenderers : AnimationCullingType.AlwaysAnimate; } }
-        public Bounds localBounds { get; set; }
 
         // brings every state up to Time.time; a disabled or inactive Animation does not advance
         internal void Sync()
@@ -382,14 +359,11 @@ namespace UnityEngine
             if (s != null) { s.clip = clip; return; }
             m_states.Add(new AnimationState(this, clip, newName));
         }
-        public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-        public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
         public void RemoveClip(AnimationClip clip)
         {
             m_states.RemoveAll(s => s.clip == clip);
             if (m_clip == clip) m_clip = null;
         }
-        public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName || s.m_queuedSource == clipName); }
         public int GetClipCount() { int n = 0; foreach (AnimationState s in m_states) if (!s.m_isQueuedClone) n++; return n; }
         public AnimationClip GetClip(string name) { AnimationState s = GetState(name); return s?.clip; }
 
@@ -437,7 +411,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
         public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
         public void CrossFade(string animation, float fadeLength, PlayMode mode)
         {
@@ -458,19 +431,6 @@ namespace UnityEngine
             s.StartFade(1f, fadeLength, now, false);
         }
 
-        public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-        public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
-        public void Blend(string animation, float targetWeight, float fadeLength)
-        {
-            Sync();
-            AnimationState s = Require(animation);
-            if (s == null) return;
-            float now = Time.time;
-            if (!s.m_enabled) s.m_weight = 0f;
-            Begin(s, now);
-            s.StartFade(targetWeight, fadeLength, now, false);
-        }
-
         AnimationState MakeQueued(string animation)
         {
             AnimationState src = Require(animation);
@@ -487,7 +447,6 @@ namespace UnityEngine
         }
 
         public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-        public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
         public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
         {
             Sync();
@@ -507,9 +466,7 @@ namespace UnityEngine
             return q;
         }
 
-        public AnimationState CrossFadeQueued(string animation) { return CrossFadeQueued(animation, 0.3f, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
         public AnimationState CrossFadeQueued(string animation, float fadeLength) { return CrossFadeQueued(animation, fadeLength, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return CrossFadeQueued(animation, fadeLength, queue, PlayMode.StopSameLayer); }
         public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode)
         {
             Sync();
@@ -538,10 +495,7 @@ namespace UnityEngine
             m_states.RemoveAll(s => s.m_isQueuedClone && !s.m_enabled);
         }
 
-        public void Rewind() { Sync(); foreach (AnimationState s in m_states) s.time = 0f; }
-        public void Rewind(string name) { Sync(); foreach (AnimationState s in m_states) if (s.name == name) s.time = 0f; }
         public void Sample() { Sync(); }
-        public void SyncLayer(int layer) { Sync(); }
 
         // playAutomatically: the default clip starts when the component becomes enabled and active
         void IMediaTicked.EngineEnabled(bool on)

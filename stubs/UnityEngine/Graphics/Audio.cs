@@ -5,18 +5,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine.Audio;
 
 namespace UnityEngine
 {
     public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-    public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21, XMA = 22, VAG = 23, AUDIOQUEUE = 24 }
     public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
     public enum AudioClipLoadType { DecompressOnLoad = 0, CompressedInMemory = 1, Streaming = 2 }
-    public enum AudioSpeakerMode { Raw = 0, Mono = 1, Stereo = 2, Quad = 3, Surround = 4, Mode5point1 = 5, Mode7point1 = 6, Prologic = 7 }
-    public enum AudioVelocityUpdateMode { Auto = 0, Fixed = 1, Dynamic = 2 }
-    public enum AudioSourceCurveType { CustomRolloff = 0, SpatialBlend = 1, ReverbZoneMix = 2, Spread = 3 }
-    public enum FFTWindow { Rectangular = 0, Triangle = 1, Hamming = 2, Hanning = 3, Blackman = 4, BlackmanHarris = 5 }
 
     public sealed class AudioClip : Object
     {
@@ -35,14 +29,7 @@ namespace UnityEngine
         public int frequency { get; private set; }
         public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
         public AudioClipLoadType loadType { get; internal set; } = AudioClipLoadType.DecompressOnLoad;
-        public bool preloadAudioData { get; internal set; } = true;
-        public bool loadInBackground { get; internal set; }
-        public bool ambisonic { get { return false; } }
         public AudioDataLoadState loadState { get { return m_state; } }
-        [Obsolete] public bool isReadyToPlay { get { return m_state == AudioDataLoadState.Loaded; } }
-
-        public bool LoadAudioData() { m_state = AudioDataLoadState.Loaded; return true; }
-        public bool UnloadAudioData() { m_state = AudioDataLoadState.Unloaded; return true; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -80,27 +67,6 @@ namespace UnityEngine
                 m_reader(buf);
                 Array.Copy(buf, 0, m_data, at, n);
             }
-        }
-
-        public bool SetData(float[] data, int offsetSamples)
-        {
-            if (data == null) throw new ArgumentNullException("data");
-            if (m_data == null || channels <= 0) return false;
-            if (offsetSamples < 0 || offsetSamples >= samples) throw new ArgumentException("AudioClip.SetData failed; invalid offsetSamples");
-            long start = (long)offsetSamples * channels;
-            // writes wrap around to the clip's start, as the engine does
-            for (long i = 0; i < data.Length; i++) m_data[(start + i) % m_data.Length] = data[i];
-            return true;
-        }
-
-        public bool GetData(float[] data, int offsetSamples)
-        {
-            if (data == null) throw new ArgumentNullException("data");
-            if (m_data == null || m_data.Length == 0) return false;
-            if (loadType == AudioClipLoadType.Streaming && m_reader != null) ReadFromCallback(offsetSamples, data.Length);
-            long start = (long)offsetSamples * channels;
-            for (long i = 0; i < data.Length; i++) data[i] = m_data[(start + i) % m_data.Length];
-            return true;
         }
 
         // a clip from an audio file's bytes: WAV and Ogg Vorbis give their real size; other formats
@@ -192,32 +158,12 @@ namespace UnityEngine
             }
         }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public int priority { get; set; } = 128;
-        public float spatialBlend { get; set; }
         public float panStereo { get; set; }
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
         public AudioRolloffMode rolloffMode { get; set; } = AudioRolloffMode.Logarithmic;
-        public float dopplerLevel { get; set; } = 1f;
-        public float spread { get; set; }
-        public float reverbZoneMix { get; set; } = 1f;
-        public bool spatialize { get; set; }
-        public bool spatializePostEffects { get; set; }
-        public bool bypassEffects { get; set; }
-        public bool bypassListenerEffects { get; set; }
-        public bool bypassReverbZones { get; set; }
-        public bool ignoreListenerVolume { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public bool isVirtual { get { return false; } }
-        [Obsolete] public float minVolume { get; set; }
-        [Obsolete] public float maxVolume { get; set; } = 1f;
-        readonly Dictionary<AudioSourceCurveType, AnimationCurve> m_curves = new Dictionary<AudioSourceCurveType, AnimationCurve>();
-        public AnimationCurve GetCustomCurve(AudioSourceCurveType type) { return m_curves.TryGetValue(type, out AnimationCurve c) ? c : null; }
-        public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve) { m_curves[type] = curve; }
 
         float ClipLength { get { return m_clip != null ? m_clip.length : 0f; } }
         bool PlayingNow { get { Sync(); return m_playing && !m_paused; } }
@@ -264,11 +210,6 @@ namespace UnityEngine
                 else m_time = v;
             }
         }
-        public int timeSamples
-        {
-            get { return m_clip != null ? (int)(time * m_clip.frequency) : 0; }
-            set { if (m_clip != null && m_clip.frequency > 0) time = (float)value / m_clip.frequency; }
-        }
 
         bool CanPlay()
         {
@@ -281,11 +222,6 @@ namespace UnityEngine
         }
 
         public void Play() { PlayAt(Clock); }
-        [Obsolete] public void Play(ulong delay) { PlayAt(Clock + (float)delay / 44100f); }
-        public void PlayDelayed(float delay) { PlayAt(Clock + Math.Max(0f, delay)); }
-        public void PlayScheduled(double time) { PlayAt((float)Math.Max(time - AudioSettings.dspTime, 0.0) + Clock); }
-        public void SetScheduledStartTime(double time) { if (m_playing) m_start = (float)(time - AudioSettings.dspTime) + Clock; }
-        public void SetScheduledEndTime(double time) { }
 
         // playing starts from the time set while stopped, or from where a pause left off
         void PlayAt(float startClock)
@@ -297,15 +233,6 @@ namespace UnityEngine
             m_playing = true;
             m_paused = false;
             m_time = 0f;
-        }
-
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null) { Debug.LogWarning("PlayOneShot was called with a null AudioClip."); return; }
-            if (!CanPlay()) return;
-            float end = Clock + (m_pitch > 0f ? clip.length / m_pitch : 0f);
-            if (end > m_oneShotEnd) m_oneShotEnd = end;
         }
 
         public void Stop() { Stop(true); }
@@ -334,25 +261,6 @@ namespace UnityEngine
             m_time = 0f;
         }
 
-        public void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
-        public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { Array.Clear(samples, 0, samples.Length); }
-        public bool SetSpatializerFloat(int index, float value) { return false; }
-        public bool GetSpatializerFloat(int index, out float value) { value = 0f; return false; }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
-        // a temporary object plays the clip and is destroyed when it has played
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-        {
-            GameObject go = new GameObject("One shot audio");
-            go.transform.position = position;
-            AudioSource s = go.AddComponent<AudioSource>();
-            s.clip = clip;
-            s.spatialBlend = 1f;
-            s.volume = volume;
-            s.Play();
-            Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
-        }
-
         void IMediaTicked.EngineEnabled(bool on)
         {
             if (on) { if (playOnAwake && m_clip != null && !m_playing) Play(); }
@@ -364,88 +272,9 @@ namespace UnityEngine
     {
         public static float volume { get; set; } = 1f;
         public static bool pause { get; set; }
-        public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
-        public static void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
-        public static void GetSpectrumData(float[] samples, int channel, FFTWindow window) { Array.Clear(samples, 0, samples.Length); }
-    }
-
-    public struct AudioConfiguration
-    {
-        public AudioSpeakerMode speakerMode;
-        public int dspBufferSize;
-        public int sampleRate;
-        public int numRealVoices;
-        public int numVirtualVoices;
-    }
-
-    public sealed class AudioSettings
-    {
-        static AudioConfiguration s_config = new AudioConfiguration
-        {
-            speakerMode = AudioSpeakerMode.Stereo, dspBufferSize = 1024, sampleRate = 48000, numRealVoices = 32, numVirtualVoices = 512,
-        };
-
-        public delegate void AudioConfigurationChangeHandler(bool deviceWasChanged);
-        public static event AudioConfigurationChangeHandler OnAudioConfigurationChanged;
-
-        // the audio clock runs with real time
-        public static double dspTime { get { return Time.unscaledTime; } }
-        public static int outputSampleRate { get { return s_config.sampleRate; } set { s_config.sampleRate = value; } }
-        public static AudioSpeakerMode driverCapabilities { get { return AudioSpeakerMode.Stereo; } }
-        public static AudioSpeakerMode speakerMode { get { return s_config.speakerMode; } set { s_config.speakerMode = value; } }
-        public static AudioConfiguration GetConfiguration() { return s_config; }
-        public static bool Reset(AudioConfiguration config)
-        {
-            s_config = config;
-            OnAudioConfigurationChanged?.Invoke(false);
-            return true;
-        }
-        public static void GetDSPBufferSize(out int bufferLength, out int numBuffers)
-        {
-            bufferLength = s_config.dspBufferSize;
-            numBuffers = 4;
-        }
-        public static string GetSpatializerPluginName() { return ""; }
     }
 }
 
 namespace UnityEngine.Audio
 {
-    public enum AudioMixerUpdateMode { Normal = 0, UnscaledTime = 1 }
-
-    public class AudioMixer : Object
-    {
-        readonly Dictionary<string, float> m_params = new Dictionary<string, float>();
-        internal readonly List<AudioMixerGroup> m_groups = new List<AudioMixerGroup>();
-        internal readonly List<AudioMixerSnapshot> m_snapshots = new List<AudioMixerSnapshot>();
-
-        internal AudioMixer() { }
-
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public AudioMixerUpdateMode updateMode { get; set; }
-        public bool SetFloat(string name, float value) { m_params[name] = value; return true; }
-        public bool GetFloat(string name, out float value) { return m_params.TryGetValue(name, out value); }
-        public bool ClearFloat(string name) { return m_params.Remove(name); }
-        public AudioMixerGroup[] FindMatchingGroups(string subPath)
-        {
-            List<AudioMixerGroup> r = new List<AudioMixerGroup>();
-            foreach (AudioMixerGroup g in m_groups) if (string.IsNullOrEmpty(subPath) || g.name.Contains(subPath)) r.Add(g);
-            return r.ToArray();
-        }
-        public AudioMixerSnapshot FindSnapshot(string name) { return m_snapshots.Find(s => s.name == name); }
-        public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach) { }
-    }
-
-    public class AudioMixerGroup : Object
-    {
-        internal AudioMixerGroup() { }
-        public AudioMixer audioMixer { get; internal set; }
-    }
-
-    public class AudioMixerSnapshot : Object
-    {
-        internal AudioMixerSnapshot() { }
-        public AudioMixer audioMixer { get; internal set; }
-        public void TransitionTo(float timeToReach) { }
-    }
 }

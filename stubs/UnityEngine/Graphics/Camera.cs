@@ -9,9 +9,6 @@ using UnityEngine.Rendering;
 
 namespace UnityEngine
 {
-    public enum CameraType { Game = 1, SceneView = 2, Preview = 4, VR = 8, Reflection = 16 }
-    public enum TransparencySortMode { Default = 0, Perspective = 1, Orthographic = 2, CustomAxis = 3 }
-
     public sealed class Camera : Behaviour
     {
         public delegate void CameraCallback(Camera cam);
@@ -24,7 +21,6 @@ namespace UnityEngine
         bool m_orthographic;
         Rect m_rect = new Rect(0f, 0f, 1f, 1f);
         Matrix4x4? m_worldToCamera, m_projection;
-        readonly Dictionary<CameraEvent, List<CommandBuffer>> m_commandBuffers = new Dictionary<CameraEvent, List<CommandBuffer>>();
 
         public float fieldOfView { get { return m_fov; } set { m_fov = value; } }
         public float nearClipPlane { get { return m_near; } set { m_near = value; } }
@@ -39,24 +35,13 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
-        public RenderingPath actualRenderingPath { get { return renderingPath == RenderingPath.UsePlayerSettings ? RenderingPath.Forward : renderingPath; } }
         public bool allowHDR { get; set; }
-        public bool hdr { get { return allowHDR; } set { allowHDR = value; } }
         public bool allowMSAA { get; set; } = true;
         public bool useOcclusionCulling { get; set; } = true;
         public bool layerCullSpherical { get; set; }
         public float[] layerCullDistances { get; set; } = new float[32];
-        public bool clearStencilAfterLightingPass { get; set; }
-        public bool forceIntoRenderTexture { get; set; }
-        public int targetDisplay { get; set; }
-        public CameraType cameraType { get; set; } = CameraType.Game;
-        public OpaqueSortMode opaqueSortMode { get; set; }
-        public TransparencySortMode transparencySortMode { get; set; }
-        public Vector3 transparencySortAxis { get; set; } = new Vector3(0f, 0f, 1f);
-        public Vector3 velocity { get { return Vector3.zero; } }
         public Shader replacementShader { get; private set; }
         public string replacementTag { get; private set; }
-        public int commandBufferCount { get { return m_commandBuffers.Values.Sum(l => l.Count); } }
 
         // ---- viewport ----
         public Rect rect
@@ -91,8 +76,6 @@ namespace UnityEngine
         }
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
-        public int scaledPixelWidth { get { return pixelWidth; } }
-        public int scaledPixelHeight { get { return pixelHeight; } }
 
         public float aspect
         {
@@ -104,7 +87,6 @@ namespace UnityEngine
             }
             set { m_aspect = value; }
         }
-        public void ResetAspect() { m_aspect = -1f; }
 
         // ---- matrices ----
         // the engine's view space looks down -Z: the transform's inverse (without scale) with Z flipped
@@ -120,7 +102,6 @@ namespace UnityEngine
             set { m_worldToCamera = value; }
         }
         public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-        public void ResetWorldToCameraMatrix() { m_worldToCamera = null; }
 
         public Matrix4x4 projectionMatrix
         {
@@ -131,9 +112,6 @@ namespace UnityEngine
             }
             set { m_projection = value; }
         }
-        public Matrix4x4 nonJitteredProjectionMatrix { get { return projectionMatrix; } set { projectionMatrix = value; } }
-        public void ResetProjectionMatrix() { m_projection = null; }
-        public Matrix4x4 previousViewProjectionMatrix { get { return projectionMatrix * worldToCameraMatrix; } }
 
         internal static Matrix4x4 PerspectiveMatrix(float fovY, float aspect, float near, float far)
         {
@@ -173,58 +151,7 @@ namespace UnityEngine
             return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return new Vector3(r.width == 0f ? 0f : (position.x - r.x) / r.width, r.height == 0f ? 0f : (position.y - r.y) / r.height, position.z);
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-
-        // the view-space points where the viewport position meets the near and far planes
-        void ViewportLine(Vector2 viewport, out Vector3 nearPt, out Vector3 farPt)
-        {
-            Matrix4x4 inv = projectionMatrix.inverse;
-            float nx = viewport.x * 2f - 1f, ny = viewport.y * 2f - 1f;
-            nearPt = inv.MultiplyPoint(new Vector3(nx, ny, -1f));
-            farPt = inv.MultiplyPoint(new Vector3(nx, ny, 1f));
-        }
-
-        // z is the distance in front of the camera, in world units
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            ViewportLine(new Vector2(position.x, position.y), out Vector3 n, out Vector3 f);
-            float dz = f.z - n.z;
-            float t = dz == 0f ? 0f : (-position.z - n.z) / dz;
-            Vector3 view = n + (f - n) * t;
-            return cameraToWorldMatrix.MultiplyPoint3x4(view);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            ViewportLine(new Vector2(position.x, position.y), out Vector3 n, out Vector3 f);
-            Matrix4x4 c2w = cameraToWorldMatrix;
-            Vector3 origin = c2w.MultiplyPoint3x4(n);
-            Vector3 end = c2w.MultiplyPoint3x4(f);
-            return new Ray(origin, (end - origin).normalized);
-        }
-
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-        public void CalculateFrustumCorners(Rect viewport, float z, MonoOrStereoscopicEye eye, Vector3[] outCorners)
-        {
-            if (outCorners == null || outCorners.Length < 4) throw new ArgumentException("outCorners minimum size is 4", "outCorners");
-            Vector2[] vp = { new Vector2(viewport.xMin, viewport.yMin), new Vector2(viewport.xMin, viewport.yMax), new Vector2(viewport.xMax, viewport.yMax), new Vector2(viewport.xMax, viewport.yMin) };
-            for (int i = 0; i < 4; i++)
-            {
-                ViewportLine(vp[i], out Vector3 n, out Vector3 f);
-                float dz = f.z - n.z;
-                float t = dz == 0f ? 0f : (-z - n.z) / dz;
-                outCorners[i] = n + (f - n) * t;
-            }
-        }
 
         // ---- cameras in the scene ----
         static IEnumerable<Camera> Enabled()
@@ -236,13 +163,6 @@ namespace UnityEngine
         public static Camera current { get; private set; }
         public static Camera[] allCameras { get { return Enabled().ToArray(); } }
         public static int allCamerasCount { get { return Enabled().Count(); } }
-        public static int GetAllCameras(Camera[] cameras)
-        {
-            Camera[] all = allCameras;
-            int n = Math.Min(all.Length, cameras.Length);
-            Array.Copy(all, cameras, n);
-            return n;
-        }
 
         public void CopyFrom(Camera other)
         {
@@ -280,30 +200,5 @@ namespace UnityEngine
             finally { replacementShader = keepShader; this.replacementTag = keepTag; }
         }
         public void SetReplacementShader(Shader shader, string replacementTag) { replacementShader = shader; this.replacementTag = replacementTag; }
-        public void ResetReplacementShader() { replacementShader = null; replacementTag = null; }
-        public bool RenderToCubemap(Cubemap cubemap) { return true; }
-        public bool RenderToCubemap(RenderTexture cubemap) { return true; }
-        public void SetTargetBuffers(RenderBuffer colorBuffer, RenderBuffer depthBuffer) { targetTexture = colorBuffer.m_owner; }
-        public void ResetCullingMatrix() { }
-        public Matrix4x4 cullingMatrix { get { return projectionMatrix * worldToCameraMatrix; } set { } }
-
-        public void AddCommandBuffer(CameraEvent evt, CommandBuffer buffer)
-        {
-            if (!m_commandBuffers.TryGetValue(evt, out List<CommandBuffer> l)) m_commandBuffers[evt] = l = new List<CommandBuffer>();
-            l.Add(buffer);
-        }
-        public void RemoveCommandBuffer(CameraEvent evt, CommandBuffer buffer)
-        {
-            if (m_commandBuffers.TryGetValue(evt, out List<CommandBuffer> l)) l.Remove(buffer);
-        }
-        public void RemoveCommandBuffers(CameraEvent evt) { m_commandBuffers.Remove(evt); }
-        public void RemoveAllCommandBuffers() { m_commandBuffers.Clear(); }
-        public CommandBuffer[] GetCommandBuffers(CameraEvent evt)
-        {
-            return m_commandBuffers.TryGetValue(evt, out List<CommandBuffer> l) ? l.ToArray() : new CommandBuffer[0];
-        }
-
-        public enum MonoOrStereoscopicEye { Left = 0, Right = 1, Mono = 2 }
-        public enum StereoscopicEye { Left = 0, Right = 1 }
     }
 }

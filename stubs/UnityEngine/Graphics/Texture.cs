@@ -22,21 +22,12 @@ namespace UnityEngine
         public virtual int height { get { return m_height; } set { m_height = value; } }
         public virtual TextureDimension dimension { get { return TextureDimension.Tex2D; } set { } }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public virtual int mipmapCount { get { return 1; } }
-        public virtual bool isReadable { get { return true; } }
         public uint updateCount { get; private set; }
         public void IncrementUpdateCount() { updateCount++; }
-        public Vector2 texelSize { get { return new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f); } }
         public TextureWrapMode wrapMode { get { return m_wrapU; } set { m_wrapU = m_wrapV = m_wrapW = value; } }
         public TextureWrapMode wrapModeU { get { return m_wrapU; } set { m_wrapU = value; } }
         public TextureWrapMode wrapModeV { get { return m_wrapV; } set { m_wrapV = value; } }
-        public TextureWrapMode wrapModeW { get { return m_wrapW; } set { m_wrapW = value; } }
-        public IntPtr GetNativeTexturePtr() { return new IntPtr(GetInstanceID()); }
-        public static int masterTextureLimit { get; set; }
         public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Enable;
-        public static void SetGlobalAnisotropicFilteringLimits(int forcedMin, int globalMax) { }
 
         internal static int Wrap(int v, int size, TextureWrapMode mode)
         {
@@ -77,15 +68,10 @@ namespace UnityEngine
         }
 
         public TextureFormat format { get; private set; }
-        public override int mipmapCount { get { return m_mipCount; } }
-        public override bool isReadable { get { return m_readable; } }
-        public bool alphaIsTransparency { get; set; }
 
         static Texture2D s_white, s_black, s_gray, s_normal;
         public static Texture2D whiteTexture { get { return s_white ? s_white : (s_white = Solid("UnityWhite", Color.white)); } }
         public static Texture2D blackTexture { get { return s_black ? s_black : (s_black = Solid("UnityBlack", new Color(0f, 0f, 0f, 0f))); } }
-        public static Texture2D grayTexture { get { return s_gray ? s_gray : (s_gray = Solid("UnityGrey", new Color(0.5f, 0.5f, 0.5f, 0.5f))); } }
-        public static Texture2D normalTexture { get { return s_normal ? s_normal : (s_normal = Solid("UnityNormalMap", new Color(0.5f, 0.5f, 1f, 0.5f))); } }
 
         static Texture2D Solid(string texName, Color c)
         {
@@ -102,31 +88,12 @@ namespace UnityEngine
             if (m_width == 0 || m_height == 0) return new Color(0f, 0f, 0f, 0f);
             return m_pixels[Wrap(y, m_height, wrapModeV) * m_width + Wrap(x, m_width, wrapModeU)];
         }
-        public Color GetPixelBilinear(float u, float v)
-        {
-            if (m_width == 0 || m_height == 0) return new Color(0f, 0f, 0f, 0f);
-            float fx = u * m_width - 0.5f, fy = v * m_height - 0.5f;
-            int x0 = (int)Math.Floor(fx), y0 = (int)Math.Floor(fy);
-            float tx = fx - x0, ty = fy - y0;
-            Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-            Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-            return Color.Lerp(a, b, ty);
-        }
-        public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-        public Color[] GetPixels(int miplevel) { return GetPixels(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             Color[] r = new Color[blockWidth * blockHeight];
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++)
                     r[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return r;
-        }
-        public Color32[] GetPixels32() { return GetPixels32(0); }
-        public Color32[] GetPixels32(int miplevel)
-        {
-            Color32[] r = new Color32[m_pixels.Length];
-            for (int i = 0; i < r.Length; i++) r[i] = m_pixels[i];
             return r;
         }
 
@@ -137,7 +104,6 @@ namespace UnityEngine
             m_imageBytes = null;
         }
         public void SetPixels(Color[] colors) { SetPixels(0, 0, m_width, m_height, colors); }
-        public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             if (colors == null) throw new ArgumentNullException("colors");
@@ -147,32 +113,14 @@ namespace UnityEngine
                     SetPixel(x + i, y + j, colors[j * blockWidth + i]);
             m_imageBytes = null;
         }
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors, int miplevel) { SetPixels(x, y, blockWidth, blockHeight, colors); }
-        public void SetPixels32(Color32[] colors) { SetPixels32(colors, 0); }
-        public void SetPixels32(Color32[] colors, int miplevel)
-        {
-            if (colors == null) throw new ArgumentNullException("colors");
-            if (colors.Length < m_pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            for (int i = 0; i < m_pixels.Length; i++) m_pixels[i] = colors[i];
-            m_imageBytes = null;
-        }
 
         public void Apply() { Apply(true, false); }
-        public void Apply(bool updateMipmaps) { Apply(updateMipmaps, false); }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
             if (!m_readable) throw new UnityException("Texture '" + name + "' is not readable.");
             IncrementUpdateCount();
             if (makeNoLongerReadable) m_readable = false;
         }
-
-        public bool Resize(int width, int height) { Allocate(width, height); return true; }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            return Resize(width, height);
-        }
-        public void Compress(bool highQuality) { }
 
         // reads from the active render target: nothing is ever drawn, so it is the clear color (black)
         public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
@@ -183,25 +131,6 @@ namespace UnityEngine
             for (int j = 0; j < h; j++)
                 for (int i = 0; i < w; i++)
                     SetPixel(destX + i, destY + j, black);
-        }
-
-        public byte[] GetRawTextureData()
-        {
-            byte[] b = new byte[m_pixels.Length * 4];
-            for (int i = 0; i < m_pixels.Length; i++)
-            {
-                Color32 c = m_pixels[i];
-                b[i * 4] = c.r; b[i * 4 + 1] = c.g; b[i * 4 + 2] = c.b; b[i * 4 + 3] = c.a;
-            }
-            return b;
-        }
-        public void LoadRawTextureData(byte[] data)
-        {
-            if (data == null) throw new ArgumentNullException("data");
-            int n = Math.Min(m_pixels.Length, data.Length / 4);
-            for (int i = 0; i < n; i++)
-                m_pixels[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
-            m_imageBytes = null;
         }
 
         // ---- image files ----
@@ -230,7 +159,6 @@ namespace UnityEngine
             if (m_imageBytes != null && !ImageCodec.IsPng(m_imageBytes)) return (byte[])m_imageBytes.Clone();
             return ImageCodec.EncodePng(m_width, m_height, m_pixels, false);
         }
-        public byte[] EncodeToTGA() { return EncodeToPNG(); }
     }
 
     // PNG writing and image-size reading for Texture2D
@@ -350,38 +278,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderTextureMemoryless { None = 0, Color = 1, Depth = 2, MSAA = 4 }
-
-    public struct RenderBuffer
-    {
-        internal RenderTexture m_owner;
-        internal bool m_depth;
-        public IntPtr GetNativeRenderBufferPtr() { return IntPtr.Zero; }
-    }
-
-    public struct RenderTextureDescriptor
-    {
-        public RenderTextureDescriptor(int width, int height) : this(width, height, RenderTextureFormat.Default, 0) { }
-        public RenderTextureDescriptor(int width, int height, RenderTextureFormat colorFormat) : this(width, height, colorFormat, 0) { }
-        public RenderTextureDescriptor(int width, int height, RenderTextureFormat colorFormat, int depthBufferBits)
-        {
-            this.width = width; this.height = height; this.colorFormat = colorFormat; this.depthBufferBits = depthBufferBits;
-            msaaSamples = 1; volumeDepth = 1; dimension = TextureDimension.Tex2D; sRGB = false; useMipMap = false; autoGenerateMips = true;
-            enableRandomWrite = false;
-        }
-        public int width { get; set; }
-        public int height { get; set; }
-        public int msaaSamples { get; set; }
-        public int volumeDepth { get; set; }
-        public RenderTextureFormat colorFormat { get; set; }
-        public int depthBufferBits { get; set; }
-        public TextureDimension dimension { get; set; }
-        public bool sRGB { get; set; }
-        public bool useMipMap { get; set; }
-        public bool autoGenerateMips { get; set; }
-        public bool enableRandomWrite { get; set; }
-    }
-
     public class RenderTexture : Texture
     {
         static RenderTexture s_active;
@@ -397,58 +293,22 @@ namespace UnityEngine
             antiAliasing = 1;
             dimension = TextureDimension.Tex2D;
         }
-        public RenderTexture(RenderTextureDescriptor desc) : this(desc.width, desc.height, desc.depthBufferBits, desc.colorFormat)
-        {
-            antiAliasing = Math.Max(1, desc.msaaSamples);
-            useMipMap = desc.useMipMap; autoGenerateMips = desc.autoGenerateMips; enableRandomWrite = desc.enableRandomWrite;
-            volumeDepth = desc.volumeDepth; dimension = desc.dimension;
-        }
-        public RenderTexture(RenderTexture textureToCopy) : this(textureToCopy.descriptor) { }
 
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public RenderTextureReadWrite readWrite { get; private set; }
         public int antiAliasing { get; set; }
-        public bool useMipMap { get; set; }
-        public bool autoGenerateMips { get; set; } = true;
-        public bool enableRandomWrite { get; set; }
-        public int volumeDepth { get; set; } = 1;
-        public bool isPowerOfTwo { get { return IsPow2(width) && IsPow2(height); } set { } }
-        public bool sRGB { get { return readWrite == RenderTextureReadWrite.sRGB; } }
-        public RenderTextureMemoryless memorylessMode { get; set; }
         public override TextureDimension dimension { get; set; }
-        public RenderBuffer colorBuffer { get { return new RenderBuffer { m_owner = this, m_depth = false }; } }
-        public RenderBuffer depthBuffer { get { return new RenderBuffer { m_owner = this, m_depth = true }; } }
-        public RenderTextureDescriptor descriptor
-        {
-            get
-            {
-                return new RenderTextureDescriptor(width, height, format, depth)
-                {
-                    msaaSamples = antiAliasing, useMipMap = useMipMap, autoGenerateMips = autoGenerateMips,
-                    enableRandomWrite = enableRandomWrite, volumeDepth = volumeDepth, dimension = dimension,
-                };
-            }
-        }
-
-        static bool IsPow2(int v) { return v > 0 && (v & (v - 1)) == 0; }
 
         public static RenderTexture active { get { return s_active ? s_active : null; } set { s_active = value; } }
 
         public bool Create() { m_created = true; return true; }
         public void Release() { m_created = false; }
-        public bool IsCreated() { return m_created; }
-        public void DiscardContents() { }
-        public void DiscardContents(bool discardColor, bool discardDepth) { }
         public void MarkRestoreExpected() { }
-        public void GenerateMips() { }
-        public void SetGlobalShaderProperty(string propertyName) { Shader.SetGlobalTexture(propertyName, this); }
 
         // ---- temporary pool: a released texture of the same description is handed out again ----
-        public static RenderTexture GetTemporary(int width, int height) { return GetTemporary(width, height, 0, RenderTextureFormat.Default, RenderTextureReadWrite.Default, 1); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default, RenderTextureReadWrite.Default, 1); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return GetTemporary(width, height, depthBuffer, format, RenderTextureReadWrite.Default, 1); }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite) { return GetTemporary(width, height, depthBuffer, format, readWrite, 1); }
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite, int antiAliasing)
         {
             lock (s_pool)
@@ -472,10 +332,6 @@ namespace UnityEngine
                 return n;
             }
         }
-        public static RenderTexture GetTemporary(RenderTextureDescriptor desc)
-        {
-            return GetTemporary(desc.width, desc.height, desc.depthBufferBits, desc.colorFormat, RenderTextureReadWrite.Default, desc.msaaSamples);
-        }
         public static void ReleaseTemporary(RenderTexture temp)
         {
             if ((object)temp == null) return;
@@ -485,30 +341,7 @@ namespace UnityEngine
 
     public sealed class Cubemap : Texture
     {
-        public Cubemap(int width, TextureFormat format, bool mipmap) { m_width = m_height = width; this.format = format; }
-        public TextureFormat format { get; private set; }
         public override TextureDimension dimension { get { return TextureDimension.Cube; } set { } }
-        public void Apply() { IncrementUpdateCount(); }
-    }
-
-    public sealed class Texture3D : Texture
-    {
-        Color[] m_pixels;
-        public Texture3D(int width, int height, int depth, TextureFormat format, bool mipmap)
-        {
-            m_width = width; m_height = height; this.depth = depth; this.format = format;
-            m_pixels = new Color[width * height * depth];
-        }
-        public int depth { get; private set; }
-        public TextureFormat format { get; private set; }
-        public override TextureDimension dimension { get { return TextureDimension.Tex3D; } set { } }
-        public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
-        public void SetPixels(Color[] colors)
-        {
-            if (colors == null || colors.Length < m_pixels.Length) throw new ArgumentException("Array size must be at least width*height*depth");
-            Array.Copy(colors, m_pixels, m_pixels.Length);
-        }
-        public void Apply() { IncrementUpdateCount(); }
     }
 
     public sealed class Sprite : Object
@@ -517,19 +350,9 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public Vector4 border { get; private set; }
-        public Bounds bounds
-        {
-            get
-            {
-                Vector3 size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
-                Vector3 center = new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f);
-                return new Bounds(center, size);
-            }
-        }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero); }

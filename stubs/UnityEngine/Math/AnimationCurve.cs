@@ -59,8 +59,6 @@ namespace UnityEngine
             set { SetKeys(value); }
         }
 
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
-
         public int length { get { return m_Keys.Count; } }
 
         void SetKeys(Keyframe[] keys)
@@ -81,48 +79,6 @@ namespace UnityEngine
             return i;
         }
 
-        int IndexOfTime(float time)
-        {
-            for (int i = 0; i < m_Keys.Count; i++)
-                if (m_Keys[i].time == time) return i;
-            return -1;
-        }
-
-        // -1 when a key already stands at that time
-        public int AddKey(Keyframe key)
-        {
-            if (IndexOfTime(key.time) >= 0) return -1;
-            return Insert(key);
-        }
-
-        // the new key takes the slope of the curve where it is placed
-        public int AddKey(float time, float value)
-        {
-            if (IndexOfTime(time) >= 0) return -1;
-            float slope = Slope(time);
-            return Insert(new Keyframe(time, value, slope, slope));
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            if (index < 0 || index >= m_Keys.Count) throw new ArgumentOutOfRangeException(nameof(index));
-            Keyframe old = m_Keys[index];
-            m_Keys.RemoveAt(index);
-            int clash = IndexOfTime(key.time);
-            if (clash >= 0)
-            {
-                // another key holds that time: the moved key keeps its old time
-                key.time = old.time;
-            }
-            return Insert(key);
-        }
-
-        public void RemoveKey(int index)
-        {
-            if (index < 0 || index >= m_Keys.Count) throw new ArgumentOutOfRangeException(nameof(index));
-            m_Keys.RemoveAt(index);
-        }
-
         public float Evaluate(float time)
         {
             int count = m_Keys.Count;
@@ -140,25 +96,6 @@ namespace UnityEngine
             int i = 1;
             while (i < count - 1 && m_Keys[i].time < time) i++;
             return EvaluateSegment(m_Keys[i - 1], m_Keys[i], time);
-        }
-
-        float Slope(float time)
-        {
-            int count = m_Keys.Count;
-            if (count < 2) return 0f;
-            float start = m_Keys[0].time, end = m_Keys[count - 1].time;
-            if (time < start) time = Wrap(time, start, end - start, preWrapMode);
-            else if (time > end) time = Wrap(time, start, end - start, postWrapMode);
-            if (time <= start || time >= end) return 0f;
-            int i = 1;
-            while (i < count - 1 && m_Keys[i].time < time) i++;
-            Keyframe k0 = m_Keys[i - 1], k1 = m_Keys[i];
-            float dt = k1.time - k0.time;
-            if (dt <= 0f || float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return 0f;
-            float t = (time - k0.time) / dt, t2 = t * t;
-            float d = (6f * t2 - 6f * t) * k0.value + (3f * t2 - 4f * t + 1f) * k0.outTangent * dt
-                + (-6f * t2 + 6f * t) * k1.value + (3f * t2 - 2f * t) * k1.inTangent * dt;
-            return d / dt;
         }
 
         static float Wrap(float time, float start, float span, WrapMode mode)
@@ -193,17 +130,6 @@ namespace UnityEngine
             if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
             float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd) return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return Linear(timeStart, value, timeEnd, value);
         }
 
         public override bool Equals(object o) { return Equals(o as AnimationCurve); }

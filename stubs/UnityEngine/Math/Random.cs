@@ -54,11 +54,6 @@ namespace UnityEngine
             }
         }
 
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); }
-        }
-
         public static Vector2 insideUnitCircle
         {
             get

@@ -49,11 +49,8 @@ namespace UnityEngine
 
         AssetBundle() { m_isAsset = true; }
 
-        public bool isStreamedSceneAssetBundle { get { return m_scenes.Count > 0; } }
-
         // ---- loading bundles ----
         public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0u, 0UL); }
-        public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path, crc, 0UL); }
         public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
         {
             byte[] data;
@@ -70,35 +67,6 @@ namespace UnityEngine
         {
             if (binary == null) throw new ArgumentNullException(nameof(binary));
             return Read(binary, 0, binary.Length, "", "memory");
-        }
-        public static AssetBundle LoadFromStream(Stream stream) { return LoadFromStream(stream, 0u, 0u); }
-        public static AssetBundle LoadFromStream(Stream stream, uint crc) { return LoadFromStream(stream, crc, 0u); }
-        public static AssetBundle LoadFromStream(Stream stream, uint crc, uint managedReadBufferSize)
-        {
-            if (stream == null) throw new ArgumentNullException(nameof(stream));
-            var ms = new MemoryStream();
-            stream.CopyTo(ms);
-            return Read(ms.GetBuffer(), 0, (int)ms.Length, "", "stream");
-        }
-
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return LoadFromFileAsync(path, 0u, 0UL); }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) { return LoadFromFileAsync(path, crc, 0UL); }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc, ulong offset)
-        {
-            return new AssetBundleCreateRequest(() => LoadFromFile(path, crc, offset));
-        }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return LoadFromMemoryAsync(binary, 0u); }
-        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc)
-        {
-            if (binary == null) throw new ArgumentNullException(nameof(binary));
-            return new AssetBundleCreateRequest(() => LoadFromMemory(binary, crc));
-        }
-        public static AssetBundleCreateRequest LoadFromStreamAsync(Stream stream) { return LoadFromStreamAsync(stream, 0u, 0u); }
-        public static AssetBundleCreateRequest LoadFromStreamAsync(Stream stream, uint crc) { return LoadFromStreamAsync(stream, crc, 0u); }
-        public static AssetBundleCreateRequest LoadFromStreamAsync(Stream stream, uint crc, uint managedReadBufferSize)
-        {
-            if (stream == null) throw new ArgumentNullException(nameof(stream));
-            return new AssetBundleCreateRequest(() => LoadFromStream(stream, crc, managedReadBufferSize));
         }
 
         // reads the archive in data[start, end); null (with an error logged) when it is not one
@@ -150,10 +118,6 @@ namespace UnityEngine
         }
 
         // ---- what the bundle holds ----
-        public string[] GetAllAssetNames() { Alive(); return m_entries.Select(e => e.path.ToLowerInvariant()).ToArray(); }
-        public string[] GetAllScenePaths() { Alive(); return m_scenes.ToArray(); }
-        public bool Contains(string name) { Alive(); return Find(name) != null; }
-
         void Alive()
         {
             if (!IsAlive(this)) throw new NullReferenceException("The AssetBundle has been unloaded.");
@@ -216,7 +180,6 @@ namespace UnityEngine
         }
 
         // ---- loading assets ----
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
         public Object LoadAsset(string name, Type type)
         {
@@ -228,42 +191,12 @@ namespace UnityEngine
             return e == null ? null : Pick(AssetOf(e), type);
         }
 
-        public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
-        public T[] LoadAllAssets<T>() where T : Object { return LoadAllAssets(typeof(T)).Cast<T>().ToArray(); }
-        public Object[] LoadAllAssets(Type type)
-        {
-            Alive();
-            if (type == null) throw new NullReferenceException("The input type cannot be null.");
-            var found = new List<Object>();
-            foreach (Entry e in m_entries)
-            {
-                Object o = Pick(AssetOf(e), type);
-                if (o != null) found.Add(o);
-            }
-            return found.ToArray();
-        }
-        public Object[] LoadAssetWithSubAssets(string name) { return LoadAssetWithSubAssets(name, typeof(Object)); }
-        public Object[] LoadAssetWithSubAssets(string name, Type type)
-        {
-            Object o = LoadAsset(name, type);
-            return o == null ? new Object[0] : new[] { o };
-        }
-
-        public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-        public AssetBundleRequest LoadAssetAsync<T>(string name) { return LoadAssetAsync(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type)
         {
             Alive();
             if (name == null) throw new NullReferenceException("The input asset name cannot be null.");
             if (type == null) throw new NullReferenceException("The input type cannot be null.");
             return new AssetBundleRequest(() => { Object o = IsAlive(this) ? LoadAsset(name, type) : null; return o == null ? new Object[0] : new[] { o }; });
-        }
-        public AssetBundleRequest LoadAllAssetsAsync() { return LoadAllAssetsAsync(typeof(Object)); }
-        public AssetBundleRequest LoadAllAssetsAsync<T>() { return LoadAllAssetsAsync(typeof(T)); }
-        public AssetBundleRequest LoadAllAssetsAsync(Type type)
-        {
-            Alive();
-            return new AssetBundleRequest(() => IsAlive(this) ? LoadAllAssets(type) : new Object[0]);
         }
 
         // ---- unloading ----
@@ -276,36 +209,6 @@ namespace UnityEngine
             foreach (Entry e in m_entries) e.asset = null;
             s_loaded.Remove(this);
             MarkDestroyed();
-        }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects)
-        {
-            foreach (AssetBundle b in s_loaded.ToArray()) b.Unload(unloadAllObjects);
-        }
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() { return s_loaded.ToArray(); }
-    }
-
-    // finishes on the frame after it is made, reading the bundle then
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        readonly Func<AssetBundle> m_load;
-        AssetBundle m_bundle;
-        bool m_loaded;
-
-        internal AssetBundleCreateRequest(Func<AssetBundle> load) { m_load = load; }
-
-        public AssetBundle assetBundle
-        {
-            get
-            {
-                if (!m_loaded) { m_loaded = true; m_bundle = m_load(); }
-                return m_bundle;
-            }
-        }
-
-        protected internal override void OnFrame()
-        {
-            object _ = assetBundle;
-            Finish();
         }
     }
 
@@ -345,31 +248,6 @@ namespace UnityEngine
                 m_deps[f[0]] = f.Skip(2).ToArray();
             }
         }
-
-        public string[] GetAllAssetBundles() { return m_order.ToArray(); }
-        public string[] GetAllAssetBundlesWithVariant() { return m_order.Where(n => n.Contains('.')).ToArray(); }
-        public Hash128 GetAssetBundleHash(string assetBundleName)
-        {
-            return assetBundleName != null && m_hashes.TryGetValue(assetBundleName, out Hash128 h) ? h : new Hash128();
-        }
-        public string[] GetDirectDependencies(string assetBundleName)
-        {
-            return assetBundleName != null && m_deps.TryGetValue(assetBundleName, out string[] d) ? (string[])d.Clone() : new string[0];
-        }
-        // every bundle reached through dependencies, nearest first
-        public string[] GetAllDependencies(string assetBundleName)
-        {
-            var all = new List<string>();
-            var queue = new Queue<string>(GetDirectDependencies(assetBundleName));
-            while (queue.Count > 0)
-            {
-                string d = queue.Dequeue();
-                if (d == assetBundleName || all.Contains(d)) continue;
-                all.Add(d);
-                foreach (string next in GetDirectDependencies(d)) queue.Enqueue(next);
-            }
-            return all.ToArray();
-        }
     }
 
     public struct Hash128 : IEquatable<Hash128>, IComparable<Hash128>
@@ -377,8 +255,6 @@ namespace UnityEngine
         readonly uint m_u32_0, m_u32_1, m_u32_2, m_u32_3;
 
         public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { m_u32_0 = u32_0; m_u32_1 = u32_1; m_u32_2 = u32_2; m_u32_3 = u32_3; }
-
-        public bool isValid { get { return (m_u32_0 | m_u32_1 | m_u32_2 | m_u32_3) != 0; } }
 
         // 32 hex digits, eight per 32-bit part, first part first; fewer digits are padded with zeros
         public static Hash128 Parse(string hashString)
@@ -397,39 +273,12 @@ namespace UnityEngine
         public override bool Equals(object obj) { return obj is Hash128 h && Equals(h); }
         public override int GetHashCode() { return HashCode.Combine(m_u32_0, m_u32_1, m_u32_2, m_u32_3); }
         public int CompareTo(Hash128 rhs) { return string.CompareOrdinal(ToString(), rhs.ToString()); }
-        public static bool operator ==(Hash128 a, Hash128 b) { return a.Equals(b); }
-        public static bool operator !=(Hash128 a, Hash128 b) { return !a.Equals(b); }
-        public static bool operator <(Hash128 a, Hash128 b) { return a.CompareTo(b) < 0; }
-        public static bool operator >(Hash128 a, Hash128 b) { return a.CompareTo(b) > 0; }
-    }
-
-    public struct CachedAssetBundle
-    {
-        public CachedAssetBundle(string name, Hash128 hash) { this.name = name; this.hash = hash; }
-        public string name { get; set; }
-        public Hash128 hash { get; set; }
     }
 
     // bundles are never written to a cache here: nothing is cached, clearing always succeeds
     public static class Caching
     {
-        public static bool ready { get { return true; } }
         public static bool enabled { get; set; } = true;
-        public static bool compressionEnabled { get; set; } = true;
-        public static long spaceOccupied { get { return 0L; } }
-        public static long spaceFree { get { return maximumAvailableDiskSpace; } }
-        public static long maximumAvailableDiskSpace { get; set; } = long.MaxValue;
-        public static int expirationDelay { get; set; } = 12960000;
         public static bool ClearCache() { return true; }
-        public static bool ClearCache(int expiration) { return true; }
-        public static bool ClearAllCachedVersions(string assetBundleName) { return true; }
-        public static bool ClearCachedVersion(string assetBundleName, Hash128 hash) { return true; }
-        public static bool ClearOtherCachedVersions(string assetBundleName, Hash128 hash) { return true; }
-        public static void GetCachedVersions(string assetBundleName, List<Hash128> outCachedVersions) { outCachedVersions.Clear(); }
-        public static bool IsVersionCached(string url, int version) { return false; }
-        public static bool IsVersionCached(string url, Hash128 hash) { return false; }
-        public static bool IsVersionCached(CachedAssetBundle cachedBundle) { return false; }
-        public static bool MarkAsUsed(string url, int version) { return false; }
-        public static bool MarkAsUsed(string url, Hash128 hash) { return false; }
     }
 }

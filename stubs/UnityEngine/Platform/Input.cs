@@ -69,31 +69,13 @@ namespace UnityEngine
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
     public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
-    public enum DeviceOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, FaceUp = 5, FaceDown = 6 }
-    public enum IMECompositionMode { Auto = 0, On = 1, Off = 2 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
-        public float maximumPossiblePressure { get; set; }
         public TouchType type { get; set; }
-        public float altitudeAngle { get; set; }
-        public float azimuthAngle { get; set; }
-        public float radius { get; set; }
-        public float radiusVariance { get; set; }
-    }
-
-    public struct AccelerationEvent
-    {
-        public Vector3 acceleration { get; set; }
-        public float deltaTime { get; set; }
     }
 
     // the device's gyroscope: no sensor here, so every reading is what was set (zero by default)
@@ -101,21 +83,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; }
         public float updateInterval { get; set; } = 0.0167f;
-        public Quaternion attitude { get; set; } = Quaternion.identity;
-        public Vector3 gravity { get; set; }
-        public Vector3 rotationRate { get; set; }
         public Vector3 rotationRateUnbiased { get; set; }
-        public Vector3 userAcceleration { get; set; }
-    }
-
-    public class Compass
-    {
-        public bool enabled { get; set; }
-        public float magneticHeading { get; set; }
-        public float trueHeading { get; set; }
-        public float headingAccuracy { get; set; }
-        public Vector3 rawVector { get; set; }
-        public double timestamp { get; set; }
     }
 
     public static class Input
@@ -123,37 +91,13 @@ namespace UnityEngine
         sealed class State { public bool held; public int downFrame = -1, upFrame = -1; }
 
         static readonly Dictionary<KeyCode, State> s_keys = new Dictionary<KeyCode, State>();
-        static readonly Dictionary<string, State> s_buttons = new Dictionary<string, State>();
-        static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
         static Touch[] s_touches = new Touch[0];
 
         public static Gyroscope gyro { get; } = new Gyroscope();
-        public static Compass compass { get; } = new Compass();
-        public static Vector3 acceleration { get; set; }
-        public static AccelerationEvent[] accelerationEvents { get; set; } = new AccelerationEvent[0];
-        public static int accelerationEventCount { get { return accelerationEvents.Length; } }
-        public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.Unknown;
         public static Vector3 mousePosition { get; set; }
-        public static Vector2 mouseScrollDelta { get; set; }
-        public static bool mousePresent { get; set; } = true;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static bool touchSupported { get; set; }
-        public static bool touchPressureSupported { get; set; }
-        public static bool stylusTouchSupported { get; set; }
-        public static bool compensateSensors { get; set; } = true;
-        public static bool backButtonLeavesApp { get; set; }
-        public static string inputString { get; set; } = "";
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static string compositionString { get; set; } = "";
-        public static Vector2 compositionCursorPos { get; set; }
-        public static bool imeIsSelected { get; set; }
 
         // ---- stand-in: setting the state ----
         public static void SetKey(KeyCode key, bool down) { Set(Get(s_keys, key, true), down); }
-        public static void SetButton(string buttonName, bool down) { Set(Get(s_buttons, buttonName, true), down); }
-        public static void SetAxis(string axisName, float value) { s_axes[axisName] = value; }
-        public static void SetTouches(params Touch[] touches) { s_touches = touches ?? new Touch[0]; }
 
         static void Set(State s, bool down)
         {
@@ -171,39 +115,6 @@ namespace UnityEngine
         // ---- keys ----
         public static bool GetKey(KeyCode key) { State s = Get(s_keys, key, false); return s != null && s.held; }
         public static bool GetKeyDown(KeyCode key) { State s = Get(s_keys, key, false); return s != null && s.downFrame == Time.frameCount; }
-        public static bool GetKeyUp(KeyCode key) { State s = Get(s_keys, key, false); return s != null && s.upFrame == Time.frameCount; }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-
-        // "a", "space", "left shift", "[1]" (keypad), "mouse 0", "f1"...
-        static KeyCode KeyFromName(string name)
-        {
-            string n = (name ?? "").Trim().ToLowerInvariant();
-            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
-            if (n.Length == 3 && n[0] == '[' && n[2] == ']' && n[1] >= '0' && n[1] <= '9') return KeyCode.Keypad0 + (n[1] - '0');
-            if (n.StartsWith("mouse ") && int.TryParse(n.Substring(6), out int b) && b >= 0 && b <= 6) return KeyCode.Mouse0 + b;
-            if (n == "enter") return KeyCode.KeypadEnter;
-            if (Enum.TryParse(n.Replace(" ", ""), true, out KeyCode key) && !int.TryParse(n, out int _)) return key;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
-
-        public static bool anyKey
-        {
-            get
-            {
-                foreach (State s in s_keys.Values) if (s.held) return true;
-                return s_touches.Length > 0;
-            }
-        }
-        public static bool anyKeyDown
-        {
-            get
-            {
-                foreach (State s in s_keys.Values) if (s.downFrame == Time.frameCount) return true;
-                return false;
-            }
-        }
 
         // ---- mouse ----
         static KeyCode Mouse(int button)
@@ -212,35 +123,13 @@ namespace UnityEngine
             return KeyCode.Mouse0 + button;
         }
         public static bool GetMouseButton(int button) { return GetKey(Mouse(button)); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(Mouse(button)); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(Mouse(button)); }
-
-        // ---- buttons and axes ----
-        public static bool GetButton(string buttonName) { State s = Get(s_buttons, buttonName, false); return s != null && s.held; }
-        public static bool GetButtonDown(string buttonName) { State s = Get(s_buttons, buttonName, false); return s != null && s.downFrame == Time.frameCount; }
-        public static bool GetButtonUp(string buttonName) { State s = Get(s_buttons, buttonName, false); return s != null && s.upFrame == Time.frameCount; }
-        public static float GetAxis(string axisName) { return s_axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName)
-        {
-            float v = GetAxis(axisName);
-            return v > 0f ? 1f : (v < 0f ? -1f : 0f);
-        }
-        public static string[] GetJoystickNames() { return new string[0]; }
-        public static void ResetInputAxes()
-        {
-            s_axes.Clear();
-            foreach (State s in s_keys.Values) s.held = false;
-            foreach (State s in s_buttons.Values) s.held = false;
-        }
 
         // ---- touches ----
         public static int touchCount { get { return s_touches.Length; } }
-        public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
         public static Touch GetTouch(int index)
         {
             if (index < 0 || index >= s_touches.Length) throw new ArgumentException("Index out of bounds.");
             return s_touches[index];
         }
-        public static AccelerationEvent GetAccelerationEvent(int index) { return accelerationEvents[index]; }
     }
 }

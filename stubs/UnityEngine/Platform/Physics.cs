@@ -9,19 +9,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
-    [Flags]
-    public enum CollisionFlags { None = 0, Sides = 1, CollidedSides = 1, Above = 2, CollidedAbove = 2, Below = 4, CollidedBelow = 4 }
-
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32,
-        FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126,
-    }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
 
     public struct RaycastHit
     {
@@ -29,77 +16,21 @@ namespace UnityEngine
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Vector3 barycentricCoordinate { get; set; }
-        public int triangleIndex { get { return -1; } }
-        public Vector2 textureCoord { get { return Vector2.zero; } }
         public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
-    }
-
-    public struct ContactPoint
-    {
-        internal Collider m_this, m_other;
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public float separation { get; internal set; }
-        public Collider thisCollider { get { return m_this; } }
-        public Collider otherCollider { get { return m_other; } }
     }
 
     public class Collision
     {
-        internal ContactPoint[] m_contacts = new ContactPoint[0];
-        public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Vector3 relativeVelocity { get; internal set; }
-        public Vector3 impulse { get; internal set; }
-        public ContactPoint[] contacts { get { return m_contacts; } }
-        public int contactCount { get { return m_contacts.Length; } }
-        public ContactPoint GetContact(int index) { return m_contacts[index]; }
-        public int GetContacts(ContactPoint[] contacts)
-        {
-            int n = Math.Min(contacts.Length, m_contacts.Length);
-            Array.Copy(m_contacts, contacts, n);
-            return n;
-        }
-    }
-
-    public sealed class PhysicMaterial : Object
-    {
-        public float dynamicFriction { get; set; } = 0.6f;
-        public float staticFriction { get; set; } = 0.6f;
-        public float bounciness { get; set; }
-        public PhysicMaterial() { }
-        public PhysicMaterial(string name) { this.name = name; }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
-        public float contactOffset { get; set; } = 0.01f;
-        public PhysicMaterial sharedMaterial { get; set; }
-        public PhysicMaterial material { get { return sharedMaterial ?? (sharedMaterial = new PhysicMaterial()); } set { sharedMaterial = value; } }
-        public Rigidbody attachedRigidbody { get { return gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null; } }
 
         // world-space axis-aligned box around the shape
         public Bounds bounds { get { return WorldBounds(); } }
-
-        // the point on the shape nearest to position (the position itself when inside)
-        public Vector3 ClosestPoint(Vector3 position) { return Closest(position); }
-        public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
-
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default(RaycastHit);
-            Vector3 dir = ray.direction.normalized;
-            if (!Intersect(ray.origin, dir, 0f, out float t, out Vector3 normal) || t > maxDistance) return false;
-            hitInfo = new RaycastHit { m_Collider = this, distance = t, point = ray.origin + dir * t, normal = normal };
-            return true;
-        }
 
         internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
         internal virtual Vector3 Closest(Vector3 p) { return p; }
@@ -185,7 +116,6 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        [Obsolete] public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
 
         internal override Bounds WorldBounds()
         {
@@ -280,105 +210,14 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-        public bool inflateMesh { get; set; }
-
-        internal override Bounds WorldBounds()
-        {
-            if (sharedMesh == null) return base.WorldBounds();
-            Bounds local = sharedMesh.bounds;
-            var b = new Bounds(transform.TransformPoint(local.min), Vector3.zero);
-            Vector3 e = local.extents;
-            for (int i = 1; i < 8; i++)
-                b.Encapsulate(transform.TransformPoint(local.center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
-            return b;
-        }
-        internal override Vector3 Closest(Vector3 p) { return WorldBounds().ClosestPoint(p); }
-    }
-
     // a capsule standing on the Y axis. Move translates the object by the motion as given (nothing
     // blocks it); SimpleMove moves by the horizontal speed times the frame's deltaTime (no gravity,
     // since there is no ground to stop it). isGrounded stays false.
     public class CharacterController : CapsuleCollider
     {
-        public float slopeLimit { get; set; } = 45f;
         public float stepOffset { get; set; } = 0.3f;
-        public float skinWidth { get; set; } = 0.08f;
-        public float minMoveDistance { get; set; } = 0.001f;
-        public bool detectCollisions { get; set; } = true;
-        public bool enableOverlapRecovery { get; set; } = true;
-        public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
 
         internal override int Axis { get { return 1; } }
-
-        public CollisionFlags Move(Vector3 motion)
-        {
-            if (!enabled || !gameObject.activeInHierarchy)
-            {
-                Debug.LogError("CharacterController.Move called on inactive controller");
-                return CollisionFlags.None;
-            }
-            if (motion.magnitude >= minMoveDistance) transform.position += motion;
-            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-            collisionFlags = CollisionFlags.None;
-            return collisionFlags;
-        }
-
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime);
-            return isGrounded;
-        }
-    }
-
-    // keeps the state that is set; forces change the velocity, nothing integrates it
-    public class Rigidbody : Component
-    {
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public bool freezeRotation { get; set; }
-        public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
-        public RigidbodyInterpolation interpolation { get; set; }
-        public CollisionDetectionMode collisionDetectionMode { get; set; }
-        public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public Vector3 centerOfMass { get; set; }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public float sleepThreshold { get; set; } = 0.005f;
-        bool m_sleeping;
-
-        public void MovePosition(Vector3 position) { transform.position = position; }
-        public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematic) return;
-            m_sleeping = false;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-            }
-        }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-        public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
-        public void AddTorque(Vector3 torque) { }
-        public void AddTorque(Vector3 torque, ForceMode mode) { }
-        public void Sleep() { m_sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-        public void WakeUp() { m_sleeping = false; }
-        public bool IsSleeping() { return m_sleeping; }
     }
 
     public static class Physics
@@ -387,30 +226,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = -1;
 
-        static readonly uint[] s_ignoredPairs = new uint[32];
-
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers { get; set; } = true;
-        public static bool queriesHitBackfaces { get; set; }
-        public static bool autoSimulation { get; set; } = true;
-        public static bool autoSyncTransforms { get; set; }
-        public static float defaultContactOffset { get; set; } = 0.01f;
-        public static float bounceThreshold { get; set; } = 2f;
-        public static int defaultSolverIterations { get; set; } = 6;
-
-        public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
-        {
-            if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
-                throw new ArgumentException("layer numbers must be between 0 and 31");
-            if (ignore) { s_ignoredPairs[layer1] |= 1u << layer2; s_ignoredPairs[layer2] |= 1u << layer1; }
-            else { s_ignoredPairs[layer1] &= ~(1u << layer2); s_ignoredPairs[layer2] &= ~(1u << layer1); }
-        }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_ignoredPairs[layer1] & (1u << layer2)) != 0; }
-        public static void IgnoreCollision(Collider collider1, Collider collider2) { }
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
-        public static void SyncTransforms() { }
-        public static void Simulate(float step) { }
 
         // ---- the colliders a query sees ----
         static IEnumerable<Collider> Candidates(int layerMask, QueryTriggerInteraction triggers)
@@ -445,29 +261,13 @@ namespace UnityEngine
         }
 
         // ---- Raycast ----
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction).Count > 0;
-        }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return First(Cast(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction), out hitInfo);
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Raycast(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
-        }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction).ToArray();
-        }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
         }
         public static int RaycastNonAlloc(Ray ray, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -485,33 +285,6 @@ namespace UnityEngine
             return n;
         }
 
-        // ---- Linecast / SphereCast ----
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Linecast(start, end, out RaycastHit _, layerMask, queryTriggerInteraction);
-        }
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            Vector3 d = end - start;
-            return Raycast(start, d, out hitInfo, d.magnitude, layerMask, queryTriggerInteraction);
-        }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return First(Cast(origin, direction, radius, maxDistance, layerMask, queryTriggerInteraction), out hitInfo);
-        }
-        public static bool SphereCast(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(ray.origin, ray.direction, radius, maxDistance, layerMask, queryTriggerInteraction).Count > 0;
-        }
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return SphereCast(ray.origin, radius, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        }
-        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(ray.origin, ray.direction, radius, maxDistance, layerMask, queryTriggerInteraction).ToArray();
-        }
-
         // ---- overlaps ----
         static List<Collider> Overlap(Vector3 position, float radius, int layerMask, QueryTriggerInteraction triggers)
         {
@@ -523,14 +296,6 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Overlap(position, radius, layerMask, queryTriggerInteraction).ToArray();
-        }
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Fill(Overlap(position, radius, layerMask, queryTriggerInteraction), results);
-        }
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return Overlap(position, radius, layerMask, queryTriggerInteraction).Count > 0;
         }
     }
 }

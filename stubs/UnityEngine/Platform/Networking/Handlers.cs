@@ -12,7 +12,6 @@ namespace UnityEngine.Networking
         internal bool m_isDone;
         internal string m_error;
 
-        public bool isDone { get { return m_isDone; } }
         public string error { get { return m_error; } }
         public byte[] data { get { return GetData(); } }
         public string text { get { return GetText(); } }
@@ -55,14 +54,6 @@ namespace UnityEngine.Networking
             return true;
         }
         protected override byte[] GetData() { return m_data ?? (m_data = m_stream.ToArray()); }
-        public static string GetContent(UnityWebRequest www) { return www.downloadHandler?.text; }
-    }
-
-    // base for handlers written by users: the virtuals above are called as data arrives
-    public class DownloadHandlerScript : DownloadHandler
-    {
-        public DownloadHandlerScript() { }
-        public DownloadHandlerScript(byte[] preallocatedBuffer) { }
     }
 
     public sealed class DownloadHandlerFile : DownloadHandler
@@ -70,9 +61,6 @@ namespace UnityEngine.Networking
         readonly string m_path;
         bool m_append;
         public bool removeFileOnAbort { get; set; }
-
-        public DownloadHandlerFile(string path) : this(path, false) { }
-        public DownloadHandlerFile(string path, bool append) { m_path = path; m_append = append; }
 
         protected override bool ReceiveData(byte[] data, int dataLength)
         {
@@ -96,9 +84,6 @@ namespace UnityEngine.Networking
         AssetBundle m_bundle;
 
         public DownloadHandlerAssetBundle(string url, uint crc) { }
-        public DownloadHandlerAssetBundle(string url, uint version, uint crc) { }
-        public DownloadHandlerAssetBundle(string url, Hash128 hash, uint crc) { }
-        public DownloadHandlerAssetBundle(string url, CachedAssetBundle cachedBundle, uint crc) { }
 
         public AssetBundle assetBundle { get { return m_bundle; } }
 
@@ -117,32 +102,6 @@ namespace UnityEngine.Networking
         }
     }
 
-    public sealed class DownloadHandlerTexture : DownloadHandler
-    {
-        readonly MemoryStream m_stream = new MemoryStream();
-        byte[] m_data;
-        Texture2D m_texture;
-
-        public DownloadHandlerTexture() { }
-        public DownloadHandlerTexture(bool readable) { }
-
-        public Texture2D texture { get { return m_texture; } }
-
-        protected override bool ReceiveData(byte[] data, int dataLength) { m_stream.Write(data, 0, dataLength); return true; }
-        protected override void CompleteContent()
-        {
-            m_data = m_stream.ToArray();
-            m_texture = new Texture2D(2, 2);
-            if (!m_texture.LoadImage(m_data)) m_error = "Failed to decode texture data";
-        }
-        protected override byte[] GetData() { return m_data; }
-
-        public static Texture2D GetContent(UnityWebRequest www)
-        {
-            return (www.downloadHandler as DownloadHandlerTexture)?.texture;
-        }
-    }
-
     public class UploadHandler : IDisposable
     {
         internal byte[] m_data;
@@ -155,11 +114,6 @@ namespace UnityEngine.Networking
     public sealed class UploadHandlerRaw : UploadHandler
     {
         public UploadHandlerRaw(byte[] data) { m_data = data; }
-    }
-
-    public sealed class UploadHandlerFile : UploadHandler
-    {
-        public UploadHandlerFile(string filePath) { m_data = File.ReadAllBytes(filePath); }
     }
 
     public class CertificateHandler : IDisposable

@@ -24,8 +24,6 @@ namespace UnityEngine.Networking
         public const string kHttpVerbHEAD = "HEAD";
         public const string kHttpVerbPOST = "POST";
         public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbCREATE = "CREATE";
-        public const string kHttpVerbDELETE = "DELETE";
 
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
@@ -50,12 +48,9 @@ namespace UnityEngine.Networking
         ulong m_downloadedBytes;
 
         public string url { get; set; }
-        public Uri uri { get { return new Uri(url); } set { url = value.OriginalString; } }
         public string method { get; set; } = kHttpVerbGET;
         public int timeout { get; set; }
         public int redirectLimit { get; set; } = 32;
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; } = true;
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
         public bool disposeCertificateHandlerOnDispose { get; set; } = true;
@@ -65,30 +60,18 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(Uri uri) { this.url = uri.OriginalString; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(Uri uri, string method) : this(uri.OriginalString, method) { }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
             this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;
         }
-        public UnityWebRequest(Uri uri, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
-            : this(uri.OriginalString, method, downloadHandler, uploadHandler) { }
 
         // ---- factories ----
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
-        public static UnityWebRequest Get(Uri uri) { return Get(uri.OriginalString); }
-        public static UnityWebRequest Head(string uri) { return new UnityWebRequest(uri, kHttpVerbHEAD); }
-        public static UnityWebRequest Head(Uri uri) { return Head(uri.OriginalString); }
-        public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
-        public static UnityWebRequest Delete(Uri uri) { return Delete(uri.OriginalString); }
         public static UnityWebRequest Put(string uri, byte[] bodyData)
         {
             return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
         }
         public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData ?? "")); }
-        public static UnityWebRequest Put(Uri uri, byte[] bodyData) { return Put(uri.OriginalString, bodyData); }
-        public static UnityWebRequest Put(Uri uri, string bodyData) { return Put(uri.OriginalString, bodyData); }
         // the string body is sent url-encoded as a form (application/x-www-form-urlencoded)
         public static UnityWebRequest Post(string uri, string postData)
         {
@@ -97,7 +80,6 @@ namespace UnityEngine.Networking
             if (req.uploadHandler != null) req.uploadHandler.contentType = "application/x-www-form-urlencoded";
             return req;
         }
-        public static UnityWebRequest Post(Uri uri, string postData) { return Post(uri.OriginalString, postData); }
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
             var req = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), null);
@@ -109,12 +91,6 @@ namespace UnityEngine.Networking
             }
             return req;
         }
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            var form = new WWWForm();
-            if (formFields != null) foreach (var kv in formFields) form.AddField(kv.Key, kv.Value);
-            return Post(uri, form);
-        }
 
         // ---- headers ----
         public void SetRequestHeader(string name, string value)
@@ -123,24 +99,14 @@ namespace UnityEngine.Networking
             if (value == null) throw new ArgumentException("Cannot set a Request header with a null");
             m_requestHeaders[name] = value;
         }
-        public string GetRequestHeader(string name) { return m_requestHeaders.TryGetValue(name, out string v) ? v : null; }
-        public string GetResponseHeader(string name)
-        {
-            Poll();
-            return m_responseHeaders != null && m_responseHeaders.TryGetValue(name, out string v) ? v : null;
-        }
-        public Dictionary<string, string> GetResponseHeaders() { Poll(); return m_responseHeaders; }
 
         // ---- state ----
         public bool isDone { get { Poll(); return m_done; } }
-        public bool isModifiable { get { return !m_sent; } }
         public string error { get { Poll(); return m_error; } }
         public long responseCode { get { Poll(); return m_responseCode; } }
         public Result result { get { Poll(); return m_result; } }
         public bool isNetworkError { get { return result == Result.ConnectionError; } }
         public bool isHttpError { get { return result == Result.ProtocolError; } }
-        public ulong downloadedBytes { get { Poll(); return m_downloadedBytes; } }
-        public ulong uploadedBytes { get { Poll(); return m_done && uploadHandler?.data != null ? (ulong)uploadHandler.data.Length : 0UL; } }
         public float downloadProgress
         {
             get
@@ -150,7 +116,6 @@ namespace UnityEngine.Networking
                 return m_sent ? (downloadHandler?.progress ?? 0f) : -1f;
             }
         }
-        public float uploadProgress { get { Poll(); return m_done ? 1f : (m_sent ? 0f : -1f); } }
 
         // ---- sending ----
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -162,7 +127,6 @@ namespace UnityEngine.Networking
             Start();
             return m_operation;
         }
-        public UnityWebRequestAsyncOperation Send() { return SendWebRequest(); }
 
         public void Abort()
         {
@@ -348,24 +312,6 @@ namespace UnityEngine.Networking
             }
             return sb.ToString();
         }
-        public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
-        public static string UnEscapeURL(string s, Encoding e)
-        {
-            if (s == null) return null;
-            var bytes = new List<byte>(s.Length);
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c == '+') bytes.Add((byte)' ');
-                else if (c == '%' && i + 2 < s.Length && Uri.IsHexDigit(s[i + 1]) && Uri.IsHexDigit(s[i + 2]))
-                {
-                    bytes.Add(Convert.ToByte(s.Substring(i + 1, 2), 16));
-                    i += 2;
-                }
-                else bytes.AddRange(Encoding.UTF8.GetBytes(c.ToString()));
-            }
-            return (e ?? Encoding.UTF8).GetString(bytes.ToArray());
-        }
     }
 
     // finishes when its request is done: at once for files and refused hosts, else on the frame
@@ -379,17 +325,6 @@ namespace UnityEngine.Networking
         protected internal override void OnFrame() { if (webRequest.isDone) Finish(); }
     }
 
-    public static class UnityWebRequestTexture
-    {
-        public static UnityWebRequest GetTexture(string uri) { return GetTexture(uri, false); }
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable)
-        {
-            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(!nonReadable), null);
-        }
-        public static UnityWebRequest GetTexture(Uri uri) { return GetTexture(uri.OriginalString, false); }
-        public static UnityWebRequest GetTexture(Uri uri, bool nonReadable) { return GetTexture(uri.OriginalString, nonReadable); }
-    }
-
     public static class UnityWebRequestAssetBundle
     {
         public static UnityWebRequest GetAssetBundle(string uri) { return GetAssetBundle(uri, 0u); }
@@ -397,19 +332,5 @@ namespace UnityEngine.Networking
         {
             return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null);
         }
-        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc)
-        {
-            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, version, crc), null);
-        }
-        public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc = 0)
-        {
-            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, hash, crc), null);
-        }
-        public static UnityWebRequest GetAssetBundle(string uri, CachedAssetBundle cachedAssetBundle, uint crc = 0)
-        {
-            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, cachedAssetBundle, crc), null);
-        }
-        public static UnityWebRequest GetAssetBundle(Uri uri) { return GetAssetBundle(uri.OriginalString, 0u); }
-        public static UnityWebRequest GetAssetBundle(Uri uri, uint crc) { return GetAssetBundle(uri.OriginalString, crc); }
     }
 }
