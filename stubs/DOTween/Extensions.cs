@@ -1,6 +1,6 @@
-// Stand-in for DOTween (DG.Tweening): the shortcut extensions on engine objects (DOMove, DOScale,
-// DOLocalMoveX, DOLookAt, DOSizeDelta), the chained settings (SetTarget, SetEase, SetDelay,
-// OnComplete) and Play.
+// Stand-in for DOTween (DG.Tweening): the shortcut extensions on engine objects (DOScale,
+// DOLocalMoveX, DOSizeDelta), the chained settings (SetTarget, SetEase, SetDelay)
+// and Play.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins;
 using DG.Tweening.Plugins.Options;

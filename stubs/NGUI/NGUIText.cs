@@ -1,7 +1,7 @@
-// Stand-in for the project's customized NGUI: NGUIText, the shared print settings and text measuring
-// that labels use. No font is rasterized: every glyph has a fixed width (half the font size, the full
-// size for CJK and full-width characters) and a line is the font size high, so printed sizes and
-// wrapping come out the same everywhere. Markup in [brackets] (colors, [b], [-], [url=...]...) has no
+// Stand-in for the project's customized NGUI: NGUIText, the shared print settings and text measuring.
+// No font is rasterized: every glyph has a fixed width (half the font size, the full
+// size for CJK and full-width characters) and a line is the font size high, so printed sizes
+// come out the same everywhere. Markup in [brackets] (colors, [b], [-], [url=...]...) has no
 // width when encoding is on.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the project's customized NGUI: EventDelegate (callback lists) and the components that
-// react to the UI events NGUI delivers by SendMessage (OnClick, OnPress(bool), OnDrag(Vector2)...):
+// react to the UI events NGUI delivers by SendMessage (OnClick):
 // UIEventListener, UIButton, UIToggle, UIInput and UIProgressBar. Nothing reads devices here: whoever
 // plays the input sends those messages to the object.
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 // Stand-in for the project's customized NGUI: UIFont (a font asset: its size, dynamic font, material,
-// replacement) and UILabel (the text widget: it keeps its text and settings, wraps and sizes the text
-// through NGUIText's fixed-width measuring by its overflow method, and reports the printed size).
+// replacement) and UILabel (the text widget: it keeps its text and settings).
 using UnityEngine;
 
 public class UIFont : MonoBehaviour

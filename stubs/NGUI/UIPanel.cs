@@ -1,4 +1,4 @@
-// Stand-in for the project's customized NGUI: UIPanel (alpha, depth, sorting order, the clip region
+// Stand-in for the project's customized NGUI: UIPanel (alpha, sorting order, the clip region
 // and its offset, softness and the ranges handed to clipping shaders, the view size) and UIRoot (the
 // scaling styles, the height the UI is laid out for and the root's scale; AnchorX is this project's
 // own inset for notched screens), and UIDrawCall, which keeps the hooks the project installs into it

@@ -1,6 +1,6 @@
 // Stand-in for the project's customized NGUI: scrolling and layout. UIScrollView moves its panel (the
 // panel's position one way, its clip offset the other, so the clip window stays put while the content
-// moves), SpringPanel eases a panel to a target position, UIDragScrollView hands drag events on to
+// moves), SpringPanel eases a panel to a target position, UIDragScrollView finds
 // its scroll view, UIGrid lays its children out in cells; UITable is only named by the bindings.
 using System.Collections.Generic;
 using UnityEngine;

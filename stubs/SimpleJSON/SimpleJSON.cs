@@ -1,5 +1,5 @@
 // Stand-in for the SimpleJSON plug-in: JSON.Parse builds a tree of JSONClass (objects), JSONArray and
-// JSONData (strings, numbers, booleans held as text). Reading a missing field or index gives an empty
+// JSONData (strings, numbers, booleans held as text). Reading a missing field gives an empty
 // node whose Value is "" and AsInt 0, so chains such as json["ret"].AsInt never throw. Text that is
 // not JSON comes back as one JSONData holding it; empty text gives null.
 using System.Collections.Generic;

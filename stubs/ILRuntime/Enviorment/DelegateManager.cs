@@ -1,6 +1,6 @@
 // Stand-in for ILRuntime.Runtime.Enviorment.DelegateManager: keeps the delegate shapes scripts use
 // (as the delegate types Action<...>, Func<...> or the project's SystemEX ones) and the convertors
-// that turn a delegate of such a shape into a host delegate type, and applies them.
+// that turn a delegate of such a shape into a host delegate type.
 using System;
 using System.Collections.Generic;
 using System.Linq;

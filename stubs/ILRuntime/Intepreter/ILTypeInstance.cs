@@ -1,6 +1,6 @@
 // Stand-in for ILRuntime.Runtime.Intepreter.ILTypeInstance: an object of a script type. Script
 // types are loaded with the CLR, so it wraps a real CLR object of that type (ScriptObject); field
-// indexes follow the type's field list (ILType.GetFieldIndex).
+// indexes follow the type's field list.
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Application and its enums: paths come from EngineLoop.Configure (or the
 // repo's Assets/ folder and a temp folder), the platform is a Linux player on a local network,
-// Quit/OpenURL are only recorded.
+// Quit is only recorded.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Component, Behaviour, MonoBehaviour and ScriptableObject: components live
 // on a GameObject; MonoBehaviour messages (Awake, Start, Update...) are found by name and sent by the
-// frame loop (EngineLoop); coroutines and Invoke timers are run there too.
+// frame loop (EngineLoop); coroutines are run there too.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent with 0-4 arguments (runtime
-// listeners; no inspector-set calls).
+// Stand-in for UnityEngine.Events: the UnityAction delegate.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,5 +1,5 @@
-// Stand-in for small engine types: UnityException, LayerMask, Cursor, UnityEngine.Scripting.Preserve,
-// AOT.MonoPInvokeCallback and UnityEngine.Profiling.Profiler (counts samples, measures the managed heap).
+// Stand-in for small engine types: UnityException, LayerMask,
+// AOT.MonoPInvokeCallback and UnityEngine.Profiling.Profiler (measures the managed heap).
 using System;
 using System.Collections.Generic;
 

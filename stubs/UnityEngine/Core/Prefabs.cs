@@ -1,5 +1,5 @@
-// Part of the engine stand-in: the plain text form of prefabs ("<name>.prefab" under Resources),
-// scenes ("Scenes/<name>.scene") and ScriptableObject assets ("<name>.asset"), and the cloning that
+// Part of the engine stand-in: the plain text form of prefabs ("<name>.prefab" under Resources)
+// and ScriptableObject assets ("<name>.asset"), and the cloning that
 // Instantiate does. The real engine stores these in its own serialized form; this text form holds only
 // the objects, components and values that the code looks up.
 //

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.SceneManagement: one active scene at a time. Loading a scene (at the start of
-// the next frame) destroys the objects that are not marked DontDestroyOnLoad and, when the Assets
-// folder holds "Scenes/<name>.scene" (the prefab text format, see Prefabs.cs), creates its objects.
+// Stand-in for UnityEngine.SceneManagement: one active scene at a time.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the legacy animation system: Animation (clips by name, Play/CrossFade/Blend/queued
+// Stand-in for the legacy animation system: Animation (clips by name, Play/CrossFade/queued
 // plays/Stop), AnimationState (time, speed, weight, wrap mode, layer), AnimationClip (length from
 // its curves, events, wrap mode) and AnimationEvent. State advances with Time: non-looping clips end
 // after their length, weights fade over the cross-fade time, and clip events are sent to the

@@ -1,7 +1,7 @@
-// Stand-in for the Mecanim animation system: Animator (parameters by name and hash, the current state
-// per layer with its normalized time advancing with Time and Update, Play/CrossFade, speed, events of
-// the state's clip sent as time passes them), RuntimeAnimatorController, AnimatorOverrideController,
-// AnimatorStateInfo, AnimatorClipInfo and Avatar. A state's length and looping come from the
+// Stand-in for the Mecanim animation system: Animator (the current state
+// per layer with its normalized time advancing with Time and Update, Play, speed, events of
+// the state's clip sent as time passes them), RuntimeAnimatorController,
+// AnimatorStateInfo and AnimatorClipInfo. A state's length and looping come from the
 // controller's clip of the same name (one second, not looping, when there is none). No state machine
 // transitions run and nothing is posed.
 using System;

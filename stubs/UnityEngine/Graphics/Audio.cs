@@ -1,7 +1,7 @@
 // Stand-in for the engine's audio: AudioSource (keeps every setting; plays with the clock: isPlaying
 // holds from Play until Stop or until the clip's length has passed, scaled by pitch, unless looping),
 // AudioClip (samples/channels/frequency, PCM data kept, WAV and Ogg Vorbis headers read for the
-// length), AudioListener, AudioSettings and the mixer types. No sound is made.
+// length) and AudioListener. No sound is made.
 using System;
 using System.Collections.Generic;
 using System.IO;

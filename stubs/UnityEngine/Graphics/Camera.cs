@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Camera: keeps every setting; view and projection matrices are computed
 // from the transform and the fields (perspective or orthographic), and the screen/viewport/world
-// conversions and rays use real math over the Screen size (or the target texture's). Rendering
+// conversions use real math over the Screen size (or the target texture's). Rendering
 // draws nothing: Render/RenderWithShader only run the camera callbacks.
 using System;
 using System.Collections.Generic;

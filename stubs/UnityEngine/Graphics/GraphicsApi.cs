@@ -1,7 +1,7 @@
-// Stand-in for the engine's immediate drawing APIs: Graphics (Blit and draw calls are recorded, the
+// Stand-in for the engine's immediate drawing APIs: Graphics (Blit calls are recorded, the
 // render target is kept), GL (immediate-mode calls checked for Begin/End pairing and counted),
-// Gizmos, the immediate GUI (GUI, GUILayout, GUIStyle, GUIContent, GUILayoutOption, GUISkin: state
-// kept, nothing shown) and Font (dynamic font with fixed glyph metrics: half-width Latin, full-width CJK).
+// Gizmos, the immediate GUI (GUI, GUILayout, GUIStyle, GUILayoutOption: state
+// kept, nothing shown) and Font (dynamic font).
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Shader, Material and MaterialPropertyBlock: shaders found by name,
+// Stand-in for UnityEngine.Shader and Material: shaders found by name,
 // stable property ids, global shader values and keywords, and materials that keep every property,
 // keyword, tag and render queue set on them. Nothing is compiled or drawn.
 using System;

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.Mesh, MeshFilter, BoneWeight and GeometryUtility: meshes keep their
-// vertex streams, sub-mesh indices and bounds (RecalculateBounds/Normals computed for real);
-// frustum planes and plane/box tests use real math. Nothing is uploaded to a GPU.
+// Stand-in for UnityEngine.Mesh, MeshFilter and BoneWeight: meshes keep their
+// vertex streams, sub-mesh indices and bounds (RecalculateBounds computed for real).
+// Nothing is uploaded to a GPU.
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.ParticleSystem and ParticleSystemRenderer: the modules are views over the
-// system that keep every value set; playing, pausing, stopping and simulating follow Time, and the
-// particle count is worked out from the emission rate, bursts, Emit calls and the start lifetime.
+// system that keep every value set; playing, stopping and simulating follow Time, and the
+// particle count is worked out from the emission rate, bursts and the start lifetime.
 // Nothing is drawn.
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@
 // a real playable graph (nodes, ports, weights, time, speed, play state, outputs) whose Play/
 // Evaluate/Stop/Destroy call the PlayableBehaviour hooks in the engine's order, and a
 // PlayableDirector that builds the graph from its PlayableAsset and advances it with Time.
-// Animation playables keep their clip and target; nothing is posed.
+// Nothing is posed.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Animations;

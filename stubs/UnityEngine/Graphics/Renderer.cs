@@ -1,7 +1,7 @@
 // Stand-in for the engine's renderer components: Renderer (materials with the engine's clone-on-read
-// rule, bounds from the mesh and transform, visibility from the cameras' frustums, sorting, shadows,
-// lightmap and property-block state), MeshRenderer, SkinnedMeshRenderer, TrailRenderer, LineRenderer,
-// SpriteRenderer, Light, Projector and LODGroup. Settings are kept; nothing is drawn.
+// rule, bounds from the mesh and transform, sorting, shadows
+// and lightmap state), MeshRenderer, SkinnedMeshRenderer, TrailRenderer
+// and Light. Settings are kept; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Rendering;

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Rendering types: SphericalHarmonicsL2 (27 coefficients), CommandBuffer
-// (records its commands by name; nothing is drawn) and RenderTargetIdentifier.
+// Stand-in for UnityEngine.Rendering types: SphericalHarmonicsL2 (27 coefficients).
 using System.Collections.Generic;
 
 namespace UnityEngine.Rendering

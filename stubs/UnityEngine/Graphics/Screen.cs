@@ -1,5 +1,5 @@
-// Stand-in for the engine's display and device settings: Screen (a 1280x720 window, settable
-// through SetResolution), Resolution, ScreenOrientation, SleepTimeout, SystemInfo (read from this
+// Stand-in for the engine's display and device settings: Screen (a 1280x720 window),
+// ScreenOrientation, SleepTimeout, SystemInfo (read from this
 // machine), QualitySettings, RenderSettings and LightmapSettings. Values set are kept; nothing is shown.
 using System;
 using System.IO;

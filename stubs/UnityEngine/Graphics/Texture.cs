@@ -1,6 +1,6 @@
 // Stand-in for the engine's textures: Texture, Texture2D (a real pixel array with Get/SetPixels,
 // LoadImage reading a PNG/JPEG's size and keeping its bytes, EncodeToPNG writing a valid PNG),
-// RenderTexture (with the temporary pool and the active target), Cubemap, Texture3D and Sprite.
+// RenderTexture (with the temporary pool and the active target), Cubemap and Sprite.
 // Nothing is uploaded or drawn.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Color (RGBA colour with float channels 0..1, HSV and gamma helpers).
+// Stand-in for UnityEngine.Color (RGBA colour with float channels 0..1).
 using System;
 using System.Globalization;
 

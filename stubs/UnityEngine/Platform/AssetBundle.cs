@@ -1,5 +1,5 @@
-// Stand-in for the engine's asset bundles: AssetBundle, AssetBundleCreateRequest, AssetBundleRequest,
-// AssetBundleManifest, Hash128, CachedAssetBundle and Caching.
+// Stand-in for the engine's asset bundles: AssetBundle, AssetBundleRequest,
+// AssetBundleManifest, Hash128 and Caching.
 //
 // The real bundle format is the engine's own; the stand-in reads a small archive of named files instead:
 //
@@ -12,8 +12,7 @@
 // An entry loads as Resources loads a file of that name: "*.prefab" is a GameObject in the engine
 // stand-in's prefab text form (see Core/Prefabs.cs), "*.asset" a ScriptableObject, an image
 // (png, jpg, tga, ...) a blank Texture2D of the image's size, anything else a TextAsset (text and
-// bytes). "*.unity" entries are scenes: they are listed by GetAllScenePaths and make the bundle a
-// streamed-scene bundle. An entry named "AssetBundleManifest" loads as an AssetBundleManifest whose
+// bytes). "*.unity" entries are scenes. An entry named "AssetBundleManifest" loads as an AssetBundleManifest whose
 // text holds one line per bundle: "<bundle name> <hash, 32 hex digits> [<dependency> ...]".
 // Assets are found by their full path or by their file name (with or without extension), ignoring
 // case; a loaded asset is kept and handed out again until the bundle is unloaded.

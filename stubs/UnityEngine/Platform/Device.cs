@@ -1,9 +1,7 @@
-// Stand-in for the engine's device services: Handheld, TouchScreenKeyboard, Microphone, Ping,
-// CrashReport and the Android bridge (AndroidJavaObject / AndroidJavaClass). There is no phone, no
-// microphone and no Java VM here: the keyboard opens and keeps the text it is given, the
-// microphone has no devices, the Java calls do nothing and return default values, and the crash
-// report list is empty. Ping answers for loopback addresses only; any other address fails
-// (time -1) without sending anything.
+// Stand-in for the engine's device services:
+// CrashReport and the Android bridge (AndroidJavaObject / AndroidJavaClass). There is no phone
+// and no Java VM here: the Java calls do nothing and return default values, and the crash
+// report list is empty.
 using System;
 using System.Collections.Generic;
 using System.Net;

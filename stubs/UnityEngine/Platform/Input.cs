@@ -1,8 +1,8 @@
-// Stand-in for the engine's input module: Input (keys, mouse, touches, axes, buttons, gyroscope,
-// compass, acceleration), Touch, KeyCode and the device enums. Nothing is pressed by default; a
-// host or test sets the state through the setters marked "stand-in" (SetKey, SetTouches, SetAxis,
-// SetButton, and the settable properties). A key or button set down (or up) in a frame reports
-// GetKeyDown (GetKeyUp) during that frame (Time.frameCount).
+// Stand-in for the engine's input module: Input (keys, mouse, touches, gyroscope),
+// Touch, KeyCode and the device enums. Nothing is pressed by default; a
+// host or test sets the state through the setter marked "stand-in" (SetKey
+// and the settable properties). A key set down in a frame reports
+// GetKeyDown during that frame (Time.frameCount).
 using System;
 using System.Collections.Generic;
 

@@ -1,8 +1,7 @@
 // Stand-in for the engine's 3D physics module: Physics queries, colliders, CharacterController,
-// Rigidbody, Collision, ContactPoint and RaycastHit. Nothing is simulated (no forces, no contacts,
+// Collision and RaycastHit. Nothing is simulated (no forces, no contacts,
 // no trigger messages); the queries are answered over the enabled colliders of the active scene
-// objects: sphere, box, capsule and character-controller shapes exactly, mesh colliders never
-// (they report no hit). A ray that starts inside a collider does not hit it, as in the engine.
+// objects: sphere, box, capsule and character-controller shapes exactly. A ray that starts inside a collider does not hit it, as in the engine.
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
-// Stand-in for UnityEngine.Canvas and UnityEngine.UI (the engine's uGUI package): the graphics and controls keep the state
-// that is set and draw nothing. Setting a control's value raises its onValueChanged event, as the
-// engine does; nothing here reads pointer input.
+// Stand-in for UnityEngine.UI (the engine's uGUI package): Selectable keeps no state
+// and draws nothing; nothing here reads pointer input.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

@@ -1,6 +1,4 @@
-// Stand-in for UnityEngine.WWW and UnityEngine.WWWForm (the engine's legacy web access). WWW runs a
-// UnityWebRequest underneath, so it reaches the same places: files, file:// URLs and loopback http;
-// any other host fails at once with an error.
+// Stand-in for UnityEngine.WWWForm (the engine's legacy web access).
 using System;
 using System.Collections.Generic;
 using System.IO;
