@@ -87,7 +87,7 @@ namespace UnityEngine
                 Messages.Disable(b);
             if (this is MonoBehaviour mb)
             {
-                EngineLoop.StopAllFor(mb);
+                EngineLoop.StopAllCoroutines(mb);
                 if (mb.m_awoken) Messages.Call(mb, "OnDestroy");
             }
             if (single) m_gameObject?.m_components.Remove(this);

@@ -1,7 +1,7 @@
 // Part of the engine stand-in (no counterpart in the real engine): the frame loop that the host program
 // and the tests drive. One Frame() advances Time by frameStep and sends Start/FixedUpdate/Update/
-// LateUpdate (in DefaultExecutionOrder order, creation order among equals), resumes coroutines, fires
-// Invoke timers, ticks AsyncOperations and destroys the objects that Destroy() queued. Reset() wipes all
+// LateUpdate (in DefaultExecutionOrder order, creation order among equals), resumes coroutines,
+// ticks AsyncOperations and destroys the objects that Destroy() queued. Reset() wipes all
 // engine state between tests.
 using System;
 using System.Collections;
@@ -22,7 +22,6 @@ namespace UnityEngine
 
         internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
         static readonly List<AsyncOperation> s_operations = new List<AsyncOperation>();
         static readonly List<Object> s_destroyQueue = new List<Object>();
         static readonly List<(Object obj, float time)> s_delayedDestroys = new List<(Object, float)>();
@@ -30,15 +29,6 @@ namespace UnityEngine
         static readonly object s_opLock = new object();
         static readonly object s_nextFrame = new object();
         static bool s_inEndOfFrame;
-
-        sealed class InvokeEntry
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float time;
-            public float repeat;
-            public int frame;
-        }
 
         // raised at the start of each frame (after Time advanced) and at its very end (after destroys):
         // per-frame state of other stand-ins (input, UI events) hangs here
@@ -86,7 +76,6 @@ namespace UnityEngine
             ForEachRunning("Update");
             TickOperations();
             ResumeCoroutines(false);
-            RunInvokes();
             ForEachRunning("LateUpdate");
 
             float now = Time.time;
@@ -334,33 +323,11 @@ namespace UnityEngine
             foreach (Coroutine co in s_coroutines.ToArray())
                 if (ReferenceEquals(co.m_owner, owner)) Finish(co);
         }
-        // a destroyed behaviour: its coroutines and timers end
-        internal static void StopAllFor(MonoBehaviour owner)
-        {
-            StopAllCoroutines(owner);
-            s_invokes.RemoveAll(i => ReferenceEquals(i.owner, owner));
-        }
-
-        // ---- Invoke ----
-        static void RunInvokes()
-        {
-            float now = Time.time;
-            foreach (InvokeEntry e in s_invokes.ToArray())
-            {
-                if (!s_invokes.Contains(e)) continue;
-                if (e.owner.m_destroyed) { s_invokes.Remove(e); continue; }
-                if (now < e.time || Time.frameCount <= e.frame) continue;
-                if (e.repeat > 0f) e.time += e.repeat; else s_invokes.Remove(e);
-                Messages.Call(e.owner, e.method);
-            }
-        }
-
         // ---- test isolation ----
         public static void Reset()
         {
             s_mainThreadId = Thread.CurrentThread.ManagedThreadId;
             s_coroutines.Clear();
-            s_invokes.Clear();
             s_frameStartActions.Clear();
             s_delayedDestroys.Clear();
             foreach (Object o in Object.LiveSnapshot())
