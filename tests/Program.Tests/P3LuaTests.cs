@@ -101,6 +101,16 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ThreadRunOfAFailingChunkReturnsFailed()
+        {
+            string error = null;
+            int threadId = 0;
+            Assert.Equal(LuaTasker.ResultCode.Failed, LuaTasker.RunString("error('boom')", ref threadId,
+                runtimeErrorCallback: s => { error = s.L_ToString(-1); return 1; }));
+            Assert.Contains("boom", error);
+        }
+
+        [Fact]
         public void CallsGlobalFunctionsFromCSharp()
         {
             Assert.Equal(LuaTasker.ResultCode.OK, LuaTasker.RunStringOnMainThread("function add(a, b) return a + b end", EnvType.None));

@@ -1473,7 +1473,7 @@ namespace UniLuax
 		static ResultCode InternalRun(SourceLoaderFunc loader, string loaderArg, string entry, LuaThread script, LuaThreadBank bank, EnvType envType, System.Func<ILuaState, object, int> preCall, object userData, CSharpFunctionDelegate compileErrorCallback, CSharpFunctionDelegate runtimeErrorCallback, ref int threadId)
 		{
 			LuaThread t = script;
-			ResultCode retCode = ResultCode.OK;
+			ResultCode retCode = ResultCode.Failed;
 			ILuaState mainThread = _CurrentContext != null ? _CurrentContext.mainThread : null;
 			// A supplied thread that is suspended in a yield cannot load a new chunk.
 			if (mainThread == null /* 宿主环境破坏 */ || (t != null && t.handle.Status == ThreadStatus.LUA_YIELD))
