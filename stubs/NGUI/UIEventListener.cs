@@ -192,7 +192,7 @@ public class UIToggle : MonoBehaviour
 
 /// <summary>
 /// A text field: value is the text typed (shown on label), defaultText what the label shows while
-/// it is empty; onValidate is the check a typed character goes through (returning 0 refuses it).
+/// it is empty.
 /// </summary>
 public class UIInput : MonoBehaviour
 {

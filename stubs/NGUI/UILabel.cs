@@ -62,8 +62,6 @@ public class UILabel : UIWidget
     [HideInInspector][SerializeField] Font mTrueTypeFont;
     [HideInInspector][Multiline(6)][SerializeField] string mText = "";
 
-    [System.NonSerialized] bool mShouldBeProcessed = true;
-
     public string text
     {
         get { return mText; }
@@ -85,11 +83,5 @@ public class UILabel : UIWidget
             return mTrueTypeFont != null ? mTrueTypeFont.material : null;
         }
         set { base.material = value; }
-    }
-
-    public override void MarkAsChanged()
-    {
-        mShouldBeProcessed = true;
-        base.MarkAsChanged();
     }
 }

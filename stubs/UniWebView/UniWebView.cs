@@ -15,7 +15,6 @@ public class UniWebView : MonoBehaviour
     public event ShouldCloseDelegate OnShouldClose;
 
     bool m_zoomEnabled;
-    bool m_shown;
 
     public Rect Frame { get; set; }
 
@@ -28,7 +27,6 @@ public class UniWebView : MonoBehaviour
 
     public bool Show(bool fade, UniWebViewTransitionEdge edge)
     {
-        m_shown = true;
         return true;
     }
 

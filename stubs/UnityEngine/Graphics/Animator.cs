@@ -15,7 +15,7 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal int m_fullPath, m_shortName, m_tag;
+        internal int m_fullPath, m_shortName;
         internal float m_normalizedTime, m_length, m_speed, m_speedMultiplier;
         internal bool m_loop;
 

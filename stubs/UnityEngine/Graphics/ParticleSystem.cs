@@ -96,7 +96,6 @@ namespace UnityEngine
         readonly Data d = new Data();
         // playback state (not copied by Instantiate)
         [NonSerialized] State m_state;
-        [NonSerialized] bool m_emitting;
         [NonSerialized] bool m_touched;            // played, stopped, paused or simulated by a caller
         [NonSerialized] float m_startTime;         // clock time at which system time 0 was
         [NonSerialized] float m_pausedAt;          // system time while paused
@@ -122,7 +121,7 @@ namespace UnityEngine
                 {
                     if (!d.playOnAwake) return State.Stopped;
                     m_touched = true;
-                    m_state = State.Playing; m_emitting = true; m_startTime = m_created; m_stopAt = -1f;
+                    m_state = State.Playing; m_startTime = m_created; m_stopAt = -1f;
                 }
                 if (m_state == State.Playing && Finished(SystemTime)) m_state = State.Stopped;
                 return m_state;
@@ -203,7 +202,6 @@ namespace UnityEngine
             else if (s == State.Stopped) { m_startTime = Clock; m_emitted.Clear(); m_clearedAt = -1f; }
             m_stopAt = -1f;
             m_state = State.Playing;
-            m_emitting = true;
             if (withChildren) foreach (ParticleSystem c in Children()) c.Play(false);
         }
 
@@ -219,7 +217,6 @@ namespace UnityEngine
                 m_emitted.Clear();
             }
             else if (m_stopAt < 0f || m_stopAt > SystemTime) m_stopAt = SystemTime;
-            m_emitting = false;
             if (withChildren) foreach (ParticleSystem c in Children()) c.Stop(false, stopBehavior);
         }
 
@@ -241,7 +238,6 @@ namespace UnityEngine
             if (restart) { m_emitted.Clear(); m_stopAt = -1f; m_clearedAt = -1f; }
             m_pausedAt = baseTime + t;
             m_state = State.Paused;
-            m_emitting = true;
             if (withChildren) foreach (ParticleSystem c in Children()) c.Simulate(t, false, restart, fixedTimeStep);
         }
 

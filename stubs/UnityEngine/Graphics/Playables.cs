@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Playables, UnityEngine.Animations (playables) and UnityEngine.Timeline:
-// a real playable graph (nodes, ports, weights, time, speed, play state, outputs) whose Play/
+// a real playable graph (nodes, ports, weights, time, outputs) whose Play/
 // Evaluate/Stop/Destroy call the PlayableBehaviour hooks in the engine's order, and a
 // PlayableDirector that builds the graph from its PlayableAsset and advances it with Time.
 // Nothing is posed.
@@ -19,7 +19,6 @@ namespace UnityEngine.Playables
     public enum PlayState { Paused = 0, Playing = 1, Delayed = 2 }
     public enum DirectorWrapMode { Hold = 0, Loop = 1, None = 2 }
     public enum DirectorUpdateMode { DSPClock = 0, GameTime = 1, UnscaledGameTime = 2, Manual = 3 }
-    public enum PlayableTraversalMode { Mix = 0, Passthrough = 1 }
 
     public interface IPlayable { PlayableHandle GetHandle(); }
     public interface IPlayableOutput { PlayableOutputHandle GetHandle(); }
@@ -40,10 +39,7 @@ namespace UnityEngine.Playables
     // ---- graph internals ----
     internal sealed class GraphData
     {
-        public string name;
         public bool valid = true, playing, started;
-        public ulong frameId;
-        public IExposedPropertyTable resolver;
         public readonly List<PlayableNode> nodes = new List<PlayableNode>();
         public readonly List<OutputData> outputs = new List<OutputData>();
     }
@@ -51,28 +47,19 @@ namespace UnityEngine.Playables
     internal sealed class PlayableNode
     {
         public GraphData graph;
-        public Type type;
         public readonly List<PlayableNode> inputs = new List<PlayableNode>();
         public readonly List<float> weights = new List<float>();
         public readonly List<PlayableNode> outputs = new List<PlayableNode>();
-        public double time, previousTime, duration = double.MaxValue, speed = 1.0, delay;
-        public PlayState state = PlayState.Playing;
-        public bool done, propagateSetTime, behaviourPlaying, destroyed;
-        public PlayableTraversalMode traversal = PlayableTraversalMode.Mix;
+        public double time;
+        public bool behaviourPlaying, destroyed;
         public IPlayableBehaviour behaviour;
-        public object extra;            // the clip of a clip playable, the options of a mixer
         public bool Valid { get { return !destroyed && graph != null && graph.valid; } }
     }
 
     internal sealed class OutputData
     {
         public GraphData graph;
-        public string name;
-        public Type type;
         public PlayableNode source;
-        public int sourcePort;
-        public float weight = 1f;
-        public Object userData, referenceObject, target;
         public bool destroyed;
     }
 
@@ -118,14 +105,6 @@ namespace UnityEngine.Playables
 
     public struct FrameData
     {
-        public enum EvaluationType { Evaluate = 0, Playback = 1 }
-
-        internal ulong m_frameId;
-        internal float m_deltaTime, m_weight, m_effectiveWeight, m_effectiveSpeed;
-        internal EvaluationType m_evaluationType;
-        internal bool m_seekOccurred, m_timeLooped, m_timeHeld;
-        internal PlayState m_effectivePlayState;
-        internal PlayableOutput m_output;
     }
 
     public struct Playable : IPlayable, IEquatable<Playable>
@@ -137,7 +116,7 @@ namespace UnityEngine.Playables
         public static Playable Create(PlayableGraph graph) { return Create(graph, 0); }
         public static Playable Create(PlayableGraph graph, int inputCount)
         {
-            return new Playable(graph.CreateNode(typeof(Playable), inputCount, null));
+            return new Playable(graph.CreateNode(inputCount, null));
         }
 
         public PlayableHandle GetHandle() { return m_handle; }
@@ -151,8 +130,7 @@ namespace UnityEngine.Playables
         internal GraphData m_data;
         internal PlayableGraph(GraphData d) { m_data = d; }
 
-        public static PlayableGraph Create() { return Create(null); }
-        public static PlayableGraph Create(string name) { return new PlayableGraph(new GraphData { name = name }); }
+        public static PlayableGraph Create() { return new PlayableGraph(new GraphData()); }
 
         GraphData Data
         {
@@ -164,11 +142,10 @@ namespace UnityEngine.Playables
         }
 
         public bool IsValid() { return m_data != null && m_data.valid; }
-        public void SetResolver(IExposedPropertyTable resolver) { Data.resolver = resolver; }
 
-        internal PlayableHandle CreateNode(Type type, int inputCount, IPlayableBehaviour behaviour)
+        internal PlayableHandle CreateNode(int inputCount, IPlayableBehaviour behaviour)
         {
-            PlayableNode n = new PlayableNode { graph = Data, type = type, behaviour = behaviour };
+            PlayableNode n = new PlayableNode { graph = Data, behaviour = behaviour };
             for (int i = 0; i < inputCount; i++) { n.inputs.Add(null); n.weights.Add(0f); }
             m_data.nodes.Add(n);
             PlayableHandle h = new PlayableHandle(n);
@@ -176,9 +153,9 @@ namespace UnityEngine.Playables
             return h;
         }
 
-        internal OutputData CreateOutput(Type type, string name)
+        internal OutputData CreateOutput()
         {
-            OutputData o = new OutputData { graph = Data, type = type, name = name };
+            OutputData o = new OutputData { graph = Data };
             m_data.outputs.Add(o);
             return o;
         }
@@ -216,7 +193,7 @@ namespace UnityEngine.Playables
                 g.started = true;
                 foreach (PlayableNode n in g.nodes.ToArray()) n.behaviour?.OnGraphStart(new Playable(new PlayableHandle(n)));
             }
-            foreach (PlayableNode n in g.nodes.ToArray()) SetBehaviourPlaying(n, n.state == PlayState.Playing);
+            foreach (PlayableNode n in g.nodes.ToArray()) SetBehaviourPlaying(n, true);
         }
 
         public void Stop()
@@ -236,61 +213,29 @@ namespace UnityEngine.Playables
         {
             if (n.behaviour == null || n.behaviourPlaying == playing || n.destroyed) return;
             n.behaviourPlaying = playing;
-            FrameData info = new FrameData { m_frameId = n.graph.frameId, m_effectivePlayState = playing ? PlayState.Playing : PlayState.Paused, m_weight = 1f, m_effectiveWeight = 1f, m_effectiveSpeed = (float)n.speed };
             Playable p = new Playable(new PlayableHandle(n));
-            if (playing) n.behaviour.OnBehaviourPlay(p, info); else n.behaviour.OnBehaviourPause(p, info);
+            if (playing) n.behaviour.OnBehaviourPlay(p, new FrameData()); else n.behaviour.OnBehaviourPause(p, new FrameData());
         }
 
-        // advances the playing nodes by deltaTime (times their speed) and runs the frame hooks from each output down
+        // runs the frame hooks from each output down: PrepareFrame over the whole graph, then ProcessFrame
         public void Evaluate(float deltaTime)
         {
             GraphData g = Data;
-            g.frameId++;
-            FrameData.EvaluationType type = g.playing ? FrameData.EvaluationType.Playback : FrameData.EvaluationType.Evaluate;
             HashSet<PlayableNode> visited = new HashSet<PlayableNode>();
             foreach (OutputData o in g.outputs.ToArray())
-            {
-                if (o.destroyed || o.source == null || o.source.destroyed) continue;
-                PlayableOutput po = new PlayableOutput(new PlayableOutputHandle(o));
-                Walk(o.source, deltaTime, o.weight, o.weight, 1f, type, po, o.userData ?? o.target, visited, true);
-            }
+                if (!o.destroyed && o.source != null) Walk(o.source, visited, true);
             visited.Clear();
             foreach (OutputData o in g.outputs.ToArray())
-            {
-                if (o.destroyed || o.source == null || o.source.destroyed) continue;
-                PlayableOutput po = new PlayableOutput(new PlayableOutputHandle(o));
-                Walk(o.source, deltaTime, o.weight, o.weight, 1f, type, po, o.userData ?? o.target, visited, false);
-            }
+                if (!o.destroyed && o.source != null) Walk(o.source, visited, false);
         }
 
-        static void Walk(PlayableNode n, float dt, float weight, float effWeight, float parentSpeed, FrameData.EvaluationType type,
-            PlayableOutput output, object playerData, HashSet<PlayableNode> visited, bool prepare)
+        static void Walk(PlayableNode n, HashSet<PlayableNode> visited, bool prepare)
         {
             if (n == null || n.destroyed || !visited.Add(n)) return;
-            float speed = parentSpeed * (float)n.speed;
-            FrameData info = new FrameData
-            {
-                m_frameId = n.graph.frameId, m_deltaTime = dt * speed, m_weight = weight, m_effectiveWeight = effWeight,
-                m_effectiveSpeed = speed, m_evaluationType = type, m_output = output,
-                m_effectivePlayState = n.state,
-            };
             Playable p = new Playable(new PlayableHandle(n));
-            if (prepare)
-            {
-                if (n.state == PlayState.Playing)
-                {
-                    n.previousTime = n.time;
-                    n.time += dt * speed;
-                    if (n.time >= n.duration) { n.done = true; info.m_timeHeld = true; }
-                }
-                n.behaviour?.PrepareFrame(p, info);
-            }
-            else n.behaviour?.ProcessFrame(p, info, playerData);
-            for (int i = 0; i < n.inputs.Count; i++)
-            {
-                float w = n.traversal == PlayableTraversalMode.Passthrough ? weight : n.weights[i];
-                Walk(n.inputs[i], n.state == PlayState.Playing ? dt : 0f, w, effWeight * w, speed, type, output, playerData, visited, prepare);
-            }
+            if (prepare) n.behaviour?.PrepareFrame(p, new FrameData());
+            else n.behaviour?.ProcessFrame(p, new FrameData(), null);
+            foreach (PlayableNode i in n.inputs) Walk(i, visited, prepare);
         }
 
         public void Destroy()
@@ -313,10 +258,7 @@ namespace UnityEngine.Playables
         public static PlayableGraph GetGraph<U>(this U playable) where U : struct, IPlayable { return new PlayableGraph(N(playable).graph); }
         public static void SetTime<U>(this U playable, double value) where U : struct, IPlayable
         {
-            PlayableNode n = N(playable);
-            n.previousTime = value; n.time = value; n.done = value >= n.duration;
-            if (n.propagateSetTime)
-                foreach (PlayableNode i in n.inputs) if (i != null) new Playable(new PlayableHandle(i)).SetTime(value);
+            N(playable).time = value;
         }
 
         public static int GetInputCount<U>(this U playable) where U : struct, IPlayable { return N(playable).inputs.Count; }
@@ -366,7 +308,7 @@ namespace UnityEngine.Playables
         public static ScriptPlayableOutput Null { get { return new ScriptPlayableOutput(PlayableOutputHandle.Null); } }
         public static ScriptPlayableOutput Create(PlayableGraph graph, string name)
         {
-            return new ScriptPlayableOutput(new PlayableOutputHandle(graph.CreateOutput(typeof(ScriptPlayableOutput), name)));
+            return new ScriptPlayableOutput(new PlayableOutputHandle(graph.CreateOutput()));
         }
         public PlayableOutputHandle GetHandle() { return m_handle; }
     }
@@ -379,7 +321,6 @@ namespace UnityEngine.Playables
         {
             OutputData o = O(output);
             o.source = value.GetHandle().m_node;
-            o.sourcePort = port;
         }
     }
 
@@ -456,8 +397,7 @@ namespace UnityEngine.Playables
         public void RebuildGraph()
         {
             if (m_graph.IsValid()) m_graph.Destroy();
-            m_graph = PlayableGraph.Create(name);
-            m_graph.SetResolver(this);
+            m_graph = PlayableGraph.Create();
             m_root = playableAsset != null ? playableAsset.CreatePlayable(m_graph, gameObject) : Playable.Null;
             if (m_root.IsValid())
             {
@@ -509,9 +449,7 @@ namespace UnityEngine.Animations
         public static AnimationMixerPlayable Null { get { return new AnimationMixerPlayable(PlayableHandle.Null); } }
         public static AnimationMixerPlayable Create(PlayableGraph graph, int inputCount = 0, bool normalizeWeights = false)
         {
-            PlayableHandle h = graph.CreateNode(typeof(AnimationMixerPlayable), inputCount, null);
-            h.m_node.extra = normalizeWeights;
-            return new AnimationMixerPlayable(h);
+            return new AnimationMixerPlayable(graph.CreateNode(inputCount, null));
         }
         public PlayableHandle GetHandle() { return m_handle; }
         public bool Equals(AnimationMixerPlayable other) { return m_handle == other.m_handle; }

@@ -69,7 +69,7 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        static Texture2D s_white, s_black, s_gray, s_normal;
+        static Texture2D s_white, s_black;
         public static Texture2D whiteTexture { get { return s_white ? s_white : (s_white = Solid("UnityWhite", Color.white)); } }
         public static Texture2D blackTexture { get { return s_black ? s_black : (s_black = Solid("UnityBlack", new Color(0f, 0f, 0f, 0f))); } }
 
@@ -282,7 +282,6 @@ namespace UnityEngine
     {
         static RenderTexture s_active;
         static readonly List<RenderTexture> s_pool = new List<RenderTexture>();
-        bool m_created;
         internal bool m_temporary, m_inUse;
 
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default, RenderTextureReadWrite.Default) { }
@@ -302,8 +301,8 @@ namespace UnityEngine
 
         public static RenderTexture active { get { return s_active ? s_active : null; } set { s_active = value; } }
 
-        public bool Create() { m_created = true; return true; }
-        public void Release() { m_created = false; }
+        public bool Create() { return true; }
+        public void Release() { }
         public void MarkRestoreExpected() { }
 
         // ---- temporary pool: a released texture of the same description is handed out again ----

@@ -56,28 +56,6 @@ namespace UnityEngine.Networking
         protected override byte[] GetData() { return m_data ?? (m_data = m_stream.ToArray()); }
     }
 
-    public sealed class DownloadHandlerFile : DownloadHandler
-    {
-        readonly string m_path;
-        bool m_append;
-        public bool removeFileOnAbort { get; set; }
-
-        protected override bool ReceiveData(byte[] data, int dataLength)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_path)));
-            using (var fs = new FileStream(m_path, m_append ? FileMode.Append : FileMode.Create, FileAccess.Write)) fs.Write(data, 0, dataLength);
-            m_append = true;
-            return true;
-        }
-        protected override void CompleteContent()
-        {
-            if (!m_append || !File.Exists(m_path)) ReceiveData(new byte[0], 0);
-        }
-        protected override byte[] GetData() { throw new NotSupportedException("Raw data access is not supported"); }
-        protected override string GetText() { throw new NotSupportedException("String access is not supported"); }
-        internal void RemoveOnAbort() { if (removeFileOnAbort && File.Exists(m_path)) File.Delete(m_path); }
-    }
-
     public sealed class DownloadHandlerAssetBundle : DownloadHandler
     {
         readonly MemoryStream m_stream = new MemoryStream();

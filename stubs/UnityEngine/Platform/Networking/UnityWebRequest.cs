@@ -133,7 +133,6 @@ namespace UnityEngine.Networking
             if (!m_sent || m_done || m_finishing) return;
             m_cancel?.Cancel();
             Finish(new Response { error = "Request aborted", result = Result.ConnectionError });
-            (downloadHandler as DownloadHandlerFile)?.RemoveOnAbort();
         }
 
         public void Dispose()
