@@ -290,17 +290,6 @@ namespace UnityEngine.Playables
         public virtual object Clone() { return MemberwiseClone(); }
     }
 
-    public struct PlayableOutput : IPlayableOutput, IEquatable<PlayableOutput>
-    {
-        PlayableOutputHandle m_handle;
-        internal PlayableOutput(PlayableOutputHandle h) { m_handle = h; }
-        public static PlayableOutput Null { get { return new PlayableOutput(PlayableOutputHandle.Null); } }
-        public PlayableOutputHandle GetHandle() { return m_handle; }
-        public bool Equals(PlayableOutput other) { return m_handle.Equals(other.m_handle); }
-        public override bool Equals(object other) { return other is PlayableOutput o && Equals(o); }
-        public override int GetHashCode() { return m_handle.GetHashCode(); }
-    }
-
     public struct ScriptPlayableOutput : IPlayableOutput
     {
         PlayableOutputHandle m_handle;
