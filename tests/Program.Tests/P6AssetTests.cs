@@ -67,13 +67,12 @@ namespace Program.Tests
             return abm;
         }
 
-        // runs frames about 5 ms apart (requests wait on the wall clock) until done or 5 s passed
+        // runs frames back to back, as the host does, until done or 5 s passed
         static void Pump(Func<bool> done, Action tick = null)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
             while (!done() && clock.ElapsedMilliseconds < 5000)
             {
-                System.Threading.Thread.Sleep(5);
                 EngineLoop.Frame();
                 if (tick != null)
                     tick();
@@ -151,6 +150,13 @@ namespace Program.Tests
         [Fact]
         public void BundleManagerLoadsSyncAndAsync()
         {
+            // as the launcher: 30 frames a second planned, frame-time statistics on the update proxies
+            Application.targetFrameRate = 30;
+            P1Engine.StartGlobalUpdates();
+            Singleton<FrameTimeStat>.Destroy();
+            Singleton<FrameTimeStat>.Create();
+            int frames = 0;
+            Pump(() => ++frames > 5);
             var abm = Manager();
             Assert.True(abm.loaded);
             Assert.Equal("hello", Text(abm.Load(HelloPath, typeof(TextAsset))));
@@ -169,10 +175,11 @@ namespace Program.Tests
             bool called = false;
             id = abm.LoadAsync(HelloPath, o => called = true);
             Assert.True(abm.CancelLoading(id));
-            int frames = 0;
+            frames = 0;
             Pump(() => ++frames > 20, abm.Update);
             Assert.False(called);
             Assert.Equal(0u, abm.LoadAsync("Assets/Resources/Sample/none.txt", o => called = true));
+            P1Engine.Finish();
         }
 
         [Fact]

@@ -1202,10 +1202,9 @@ namespace IxriNix.ArcReactor
                             else
                             {
                                 int num = Utils.GetSystemTicksMS() - value.reqBeginTimeMS;
-                                // The request stays pending only while 0 < elapsed < 30000 ms and
-                                // the request exists. An elapsed time of 0 or less also takes the
-                                // failure branch.
-                                if ((num > 0) && (num < Default_AssetBundleRequestOverTimeMS) && (value.req != null))
+                                // The request stays pending while 0 <= elapsed < 30000 ms and
+                                // the request exists.
+                                if ((num >= 0) && (num < Default_AssetBundleRequestOverTimeMS) && (value.req != null))
                                 {
                                     ++assetLoadingCount;
                                     // Progress for the asset step maps the request's 0..1 onto
