@@ -545,7 +545,11 @@ public class ABTreeViewer : MonoBehaviour
                         // and a hidden one is shown only inside the lazy distance. With 100 and
                         // offset 5, an object between 95 and 100 keeps its state, so it does not
                         // flicker at the boundary.
-                        if (active && distSq > cameraInfo.cullingDistanceSq)
+                        if (m_cullingDistance <= 0f)
+                        {
+                            active = true;
+                        }
+                        else if (active && distSq > cameraInfo.cullingDistanceSq)
                         {
                             active = false;
                         }
@@ -1223,14 +1227,15 @@ public class ABTreeViewer : MonoBehaviour
                     var obj = objs[ii];
                     if (obj != null)
                     {
-                        // The root's entries leave init_activeSelf false, so OnDisable deactivates
-                        // these objects rather than restoring their initial state.
+                        // The root's entries record init_activeSelf, so OnDisable restores these
+                        // objects to their initial state.
                         nodeExtra.dynamicObjects.Add(new DynamicObject()
                         {
                             bounds = obj,
                             gameObject = obj.gameObject,
                             transform = obj.transform,
-                            radius = obj.m_bounds.extents.magnitude
+                            radius = obj.m_bounds.extents.magnitude,
+                            init_activeSelf = (obj.gameObject.activeSelf)
                         });
                     }
                 }
