@@ -31,11 +31,12 @@ public partial class BloodTweenEff : MonoBehaviour
 			{
 				// After the 0.3 s pause the fill drops 0.5 per second, so a full bar (1 to 0)
 				// drains in 2 s; it is clamped so it never goes below the target.
-				float _currValue = from - (runTime - showEffWaitTime) / 2f;
+				float _currValue = from - Mathf.Min(Time.deltaTime, runTime - showEffWaitTime) / 2f;
 				this.setFormValue = (_currValue < to) ? to : _currValue;
 				
 				if ((from - to) < 0.001)
 				{
+					this.setFormValue = to;
 					needUpdate = false;
 					runTime = 0;
 				}
