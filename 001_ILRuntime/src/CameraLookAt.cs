@@ -36,6 +36,8 @@ public partial class CameraLookAt : MonoBehaviour
 			
 			m_oriAngles = m_camera.eulerAngles;
 			m_oriPosition = m_camera.position;
+			m_oriLocalAngles = m_camera.localEulerAngles;
+			m_oriLocalPosition = m_camera.localPosition;
 			
 			return true;
 		}
