@@ -148,6 +148,10 @@ class CameraStepBlur : MonoBehaviour
 		if (m_blur && source != null)
 		{
 			_CheckShader();
+			if (m_blurMat == null)
+			{
+				return;
+			}
 
 			int width = source.width;
 			int height = source.height;
@@ -199,8 +203,12 @@ class CameraStepBlur : MonoBehaviour
 			if (m_blitMat != null)
 			{
 				m_blitMat.SetColor(SolriTra.ShaderCache.PropId_TintColor, m_tintColor);
+				Graphics.Blit(m_rt, destination, m_blitMat);
 			}
-			Graphics.Blit(m_rt, destination, m_blitMat);
+			else
+			{
+				Graphics.Blit(m_rt, destination);
+			}
 		}
 	}
 
@@ -223,6 +231,7 @@ class CameraStepBlur : MonoBehaviour
 			// Detach the texture before destroying it so the camera is not left with a destroyed
 			// target.
 			m_camera.targetTexture = null;
+			m_camera.enabled = true;
 		}
 		if (m_rt != null)
 		{
