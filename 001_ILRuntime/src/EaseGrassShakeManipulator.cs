@@ -284,9 +284,9 @@ public class EaseGrassShakeManipulator : MonoBehaviour
                         animeFactorCur = vr.dist.Evaluate(vr.timeAccum / vr.time);
                         if (animeFactorCur < ANIME_LERP_ERRO_ZERO)
                         {
-                            vel.x += vr.vel.x;
-                            vel.y += vr.vel.y;
-                            vel.z += vr.vel.z;
+                            vel.x += vr.vel.x * animeFactorCur;
+                            vel.y += vr.vel.y * animeFactorCur;
+                            vel.z += vr.vel.z * animeFactorCur;
                         }
                         else
                         {
