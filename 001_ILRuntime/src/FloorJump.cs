@@ -71,9 +71,9 @@ public class FloorJump : MonoBehaviour
 
         if (m_increase)
         {
-            // m_decSpeedf does not change while growing, so the rate is constant. With the default
-            // fields, 0.11^0.96 ≈ 0.12 per second, reaching 0.05 in about 0.4 s.
-            m_incSpeedf = (float)Math.Pow(m_decSpeedf, m_incAcc);
+            // Raising a value below 1 to the power 0.96 grows it each frame, so the rise speeds up
+            // frame by frame.
+            m_incSpeedf = (float)Math.Pow(m_incSpeedf, m_incAcc);
 
             m_factor += Time.deltaTime * m_incSpeedf;
         }
