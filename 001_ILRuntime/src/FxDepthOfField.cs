@@ -64,7 +64,7 @@ public class FxDepthOfField : MonoBehaviour
     {
         Debug.LogError("OnEnable");
         // The depth camera is created in Awake, which runs before the first OnEnable.
-        m_depthCamera.enabled = true;
+        m_depthCamera.enabled = false;
     }
 
     void OnDisable()
@@ -78,8 +78,8 @@ public class FxDepthOfField : MonoBehaviour
     {
         Debug.LogError("OnDestroy");
         // These textures are made with new RenderTexture, not taken from the temporary pool.
-        RenderTexture.ReleaseTemporary(m_depthTexTransparentCutout);
-        RenderTexture.ReleaseTemporary(m_depthTexOpaque);
+        if (null != m_depthTexTransparentCutout) GameObject.Destroy(m_depthTexTransparentCutout);
+        if (null != m_depthTexOpaque) GameObject.Destroy(m_depthTexOpaque);
         GameObject.Destroy(m_depthCamera.gameObject);
         GameObject.Destroy(m_blurMat);
         m_depthCamera = null;
@@ -169,6 +169,8 @@ public class FxDepthOfField : MonoBehaviour
 
     void Update()
     {
+        m_depthCamera.transform.position = m_mainCamera.transform.position;
+        m_depthCamera.transform.rotation = m_mainCamera.transform.rotation;
         // Both depth textures share the one camera, so its target is switched before each render.
         if (m_useTransprent)
         {
