@@ -175,9 +175,9 @@ public class GVoiceCenter
         {
             m_gvoice = GCloudVoice.GCloudVoice.GetEngine();
             
-            // Time.time is passed as the third argument, so that value differs from one launch to
+            // A new GUID is passed as the third argument, so that value differs from one launch to
             // another.
-            m_gvoice.SetAppInfo("YOUR_GVOICE_APP_ID", "YOUR_GVOICE_APP_KEY", Time.time.ToString());
+            m_gvoice.SetAppInfo("YOUR_GVOICE_APP_ID", "YOUR_GVOICE_APP_KEY", System.Guid.NewGuid().ToString());
             m_gvoice.SetMicVolume(150);
 
             m_gvoice.Init();
@@ -447,6 +447,7 @@ public class GVoiceCenter
         {
             // unscaledTime is used, so the timeout still advances when Time.timeScale is 0.
             float endtime = Time.unscaledTime + timeout;
+            bool terminated = false;
             while (task.Count>0)
             {
                 EventParam evt = null;
@@ -471,6 +472,7 @@ public class GVoiceCenter
                             if (onTerminal != null)
                             {
                                 tick(string.Format("{3} Terminate with processor : task.Count={0}, m_event.Count={1} , task = {2}", task.Count, m_event.Count, task.Count > 0 ? task[0].m_event.ToString() : "None", t.m_id));
+                                terminated = true;
                                 onTerminal(evt);
                                 break;
                             }
@@ -525,7 +527,7 @@ public class GVoiceCenter
 
             // onFinish runs only when every step completed. If the task was terminated early, only
             // onTerminal has run.
-            if (task.Count == 0 && onFinish != null)
+            if (task.Count == 0 && !terminated && onFinish != null)
             {
                 onFinish();
             }
@@ -533,9 +535,9 @@ public class GVoiceCenter
         }
         else
         {
-            if (onFinish != null)
+            if (onTerminal != null)
             {
-                onFinish();
+                onTerminal(null);
             }
         }
 
