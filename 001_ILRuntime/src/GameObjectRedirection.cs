@@ -464,6 +464,8 @@ public class GameObjectRedirection
 
                 foreach (var i in arr)
                 {
+                    if (i.ILInstance == null)
+                        continue;
                     Type instanceType = i.ILInstance.Type.ReflectionType;
                     bool isRightTypeObject = type.IsAssignableFrom(instanceType);
 
