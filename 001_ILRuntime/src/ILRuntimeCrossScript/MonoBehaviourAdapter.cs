@@ -444,11 +444,11 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_IsInvoking)
                     {
-                        m_Method_IsInvoking = iLType.GetMethod("IsInvoking", 0, false);
+                        m_Method_IsInvoking = instance.Type.GetMethod("IsInvoking", 0, false);
                         m_bIfGotMethod_IsInvoking = true;
                     }
 
-                    if (m_bIfGotMethod_IsInvoking)
+                    if (m_Method_IsInvoking != null)
                     {
                         // An empty argument array is passed for a parameterless script method.
                         return (bool)appdomain.Invoke(m_Method_IsInvoking, instance, new object[] { });
@@ -465,11 +465,11 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_CancelInvoke)
                     {
-                        m_Method_CancelInvoke = iLType.GetMethod("CancelInvoke", 0, false);
+                        m_Method_CancelInvoke = instance.Type.GetMethod("CancelInvoke", 0, false);
                         m_bIfGotMethod_CancelInvoke = true;
                     }
 
-                    if (m_bIfGotMethod_CancelInvoke)
+                    if (m_Method_CancelInvoke != null)
                     {
                         appdomain.Invoke(m_Method_CancelInvoke, instance, new object[] { });
                     }
@@ -487,7 +487,7 @@ namespace ILRuntimeCrossScript
                     {
                         // The lookup goes by name and parameter count only. If a script declares
                         // two overloads with the same count, either one may be bound.
-                        m_Method_Invoke = iLType.GetMethod("Invoke", 2, false);
+                        m_Method_Invoke = instance.Type.GetMethod("Invoke", 2, false);
                         m_bIfGotMethod_Invoke = true;
                     }
 
@@ -503,7 +503,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_InvokeRepeating)
                     {
-                        m_Method_InvokeRepeating = iLType.GetMethod("InvokeRepeating", 3, false);
+                        m_Method_InvokeRepeating = instance.Type.GetMethod("InvokeRepeating", 3, false);
                         m_bIfGotMethod_InvokeRepeating = true;
                     }
 
@@ -523,7 +523,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_StartCoroutine)
                     {
-                        m_Method_StartCoroutine = iLType.GetMethod("StartCoroutine", 1, false);
+                        m_Method_StartCoroutine = instance.Type.GetMethod("StartCoroutine", 1, false);
                         m_bIfGotMethod_StartCoroutine = true;
                     }
 
@@ -545,7 +545,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_StartCoroutine_Auto)
                     {
-                        m_Method_StartCoroutine_Auto = iLType.GetMethod("StartCoroutine_Auto", 1, false);
+                        m_Method_StartCoroutine_Auto = instance.Type.GetMethod("StartCoroutine_Auto", 1, false);
                         m_bIfGotMethod_StartCoroutine_Auto = true;
                     }
 
@@ -563,7 +563,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_StopCoroutine)
                     {
-                        m_Method_StopCoroutine = iLType.GetMethod("StopCoroutine", 1, false);
+                        m_Method_StopCoroutine = instance.Type.GetMethod("StopCoroutine", 1, false);
                         m_bIfGotMethod_StopCoroutine = true;
                     }
 
@@ -579,7 +579,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_StopAllCoroutines)
                     {
-                        m_Method_StopAllCoroutines = iLType.GetMethod("StopAllCoroutines", 0, false);
+                        m_Method_StopAllCoroutines = instance.Type.GetMethod("StopAllCoroutines", 0, false);
                         m_bIfGotMethod_StopAllCoroutines = true;
                     }
 
@@ -597,7 +597,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_useGUILayout)
                         {
-                            m_Method_get_useGUILayout = iLType.GetMethod("get_useGUILayout", 0, false);
+                            m_Method_get_useGUILayout = instance.Type.GetMethod("get_useGUILayout", 0, false);
                             m_bIfGotMethod_get_useGUILayout = true;
                         }
 
@@ -616,7 +616,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_set_useGUILayout)
                         {
-                            m_Method_set_useGUILayout = iLType.GetMethod("set_useGUILayout", 1, false);
+                            m_Method_set_useGUILayout = instance.Type.GetMethod("set_useGUILayout", 1, false);
                             m_bIfGotMethod_set_useGUILayout = true;
                         }
 
@@ -635,7 +635,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_runInEditMode)
                         {
-                            m_Method_get_runInEditMode = iLType.GetMethod("get_runInEditMode", 0, false);
+                            m_Method_get_runInEditMode = instance.Type.GetMethod("get_runInEditMode", 0, false);
                             m_bIfGotMethod_get_runInEditMode = true;
                         }
 
@@ -654,7 +654,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_set_runInEditMode)
                         {
-                            m_Method_set_runInEditMode = iLType.GetMethod("set_runInEditMode", 1, false);
+                            m_Method_set_runInEditMode = instance.Type.GetMethod("set_runInEditMode", 1, false);
                             m_bIfGotMethod_set_runInEditMode = true;
                         }
 
@@ -697,7 +697,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_enabled)
                         {
-                            m_Method_get_enabled = iLType.GetMethod("get_enabled", 0, false);
+                            m_Method_get_enabled = instance.Type.GetMethod("get_enabled", 0, false);
                             m_bIfGotMethod_get_enabled = true;
                         }
 
@@ -716,7 +716,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_set_enabled)
                         {
-                            m_Method_set_enabled = iLType.GetMethod("set_enabled", 1, false);
+                            m_Method_set_enabled = instance.Type.GetMethod("set_enabled", 1, false);
                             m_bIfGotMethod_set_enabled = true;
                         }
 
@@ -735,7 +735,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_isActiveAndEnabled)
                         {
-                            m_Method_get_isActiveAndEnabled = iLType.GetMethod("get_isActiveAndEnabled", 0, false);
+                            m_Method_get_isActiveAndEnabled = instance.Type.GetMethod("get_isActiveAndEnabled", 0, false);
                             m_bIfGotMethod_get_isActiveAndEnabled = true;
                         }
 
@@ -760,7 +760,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_transform)
                         {
-                            m_Method_get_transform = iLType.GetMethod("get_transform", 0, false);
+                            m_Method_get_transform = instance.Type.GetMethod("get_transform", 0, false);
                             m_bIfGotMethod_get_transform = true;
                         }
 
@@ -781,7 +781,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_gameObject)
                         {
-                            m_Method_get_gameObject = iLType.GetMethod("get_gameObject", 0, false);
+                            m_Method_get_gameObject = instance.Type.GetMethod("get_gameObject", 0, false);
                             m_bIfGotMethod_get_gameObject = true;
                         }
 
@@ -800,7 +800,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetComponent)
                     {
-                        m_Method_GetComponent = iLType.GetMethod("GetComponent", 1, false);
+                        m_Method_GetComponent = instance.Type.GetMethod("GetComponent", 1, false);
                         m_bIfGotMethod_GetComponent = true;
                     }
 
@@ -822,7 +822,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetComponentT)
                     {
-                        m_Method_GetComponentT = iLType.GetMethod("GetComponent", 0, false);
+                        m_Method_GetComponentT = instance.Type.GetMethod("GetComponent", 0, false);
                         m_bIfGotMethod_GetComponentT = true;
                     }
 
@@ -842,7 +842,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetComponentInChildren)
                     {
-                        m_Method_GetComponentInChildren = iLType.GetMethod("GetComponentInChildren", 2, false);
+                        m_Method_GetComponentInChildren = instance.Type.GetMethod("GetComponentInChildren", 2, false);
                         m_bIfGotMethod_GetComponentInChildren = true;
                     }
 
@@ -863,7 +863,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetComponentsInChildren)
                     {
-                        m_Method_GetComponentsInChildren = iLType.GetMethod("GetComponentsInChildren", 2, false);
+                        m_Method_GetComponentsInChildren = instance.Type.GetMethod("GetComponentsInChildren", 2, false);
                         m_bIfGotMethod_GetComponentsInChildren = true;
                     }
 
@@ -881,7 +881,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetComponentInParent)
                     {
-                        m_Method_GetComponentInParent = iLType.GetMethod("GetComponentInParent", 1, false);
+                        m_Method_GetComponentInParent = instance.Type.GetMethod("GetComponentInParent", 1, false);
                         m_bIfGotMethod_GetComponentInParent = true;
                     }
 
@@ -899,7 +899,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetComponentsInParent)
                     {
-                        m_Method_GetComponentsInParent = iLType.GetMethod("GetComponentsInParent", 2, false);
+                        m_Method_GetComponentsInParent = instance.Type.GetMethod("GetComponentsInParent", 2, false);
                         m_bIfGotMethod_GetComponentsInParent = true;
                     }
 
@@ -917,7 +917,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetComponents)
                     {
-                        m_Method_GetComponents = iLType.GetMethod("GetComponents", 1, false);
+                        m_Method_GetComponents = instance.Type.GetMethod("GetComponents", 1, false);
                         m_bIfGotMethod_GetComponents = true;
                     }
 
@@ -937,7 +937,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_tag)
                         {
-                            m_Method_get_tag = iLType.GetMethod("get_tag", 0, false);
+                            m_Method_get_tag = instance.Type.GetMethod("get_tag", 0, false);
                             m_bIfGotMethod_get_tag = true;
                         }
 
@@ -956,7 +956,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_set_tag)
                         {
-                            m_Method_set_tag = iLType.GetMethod("set_tag", 1, false);
+                            m_Method_set_tag = instance.Type.GetMethod("set_tag", 1, false);
                             m_bIfGotMethod_set_tag = true;
                         }
 
@@ -973,7 +973,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_CompareTag)
                     {
-                        m_Method_CompareTag = iLType.GetMethod("CompareTag", 1, false);
+                        m_Method_CompareTag = instance.Type.GetMethod("CompareTag", 1, false);
                         m_bIfGotMethod_CompareTag = true;
                     }
 
@@ -991,7 +991,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_SendMessageUpwards)
                     {
-                        m_Method_SendMessageUpwards = iLType.GetMethod("SendMessageUpwards", 3, false);
+                        m_Method_SendMessageUpwards = instance.Type.GetMethod("SendMessageUpwards", 3, false);
                         m_bIfGotMethod_SendMessageUpwards = true;
                     }
 
@@ -1007,7 +1007,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_SendMessage)
                     {
-                        m_Method_SendMessage = iLType.GetMethod("SendMessage", 2, false);
+                        m_Method_SendMessage = instance.Type.GetMethod("SendMessage", 2, false);
                         m_bIfGotMethod_SendMessage = true;
                     }
 
@@ -1023,7 +1023,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_BroadcastMessage)
                     {
-                        m_Method_BroadcastMessage = iLType.GetMethod("BroadcastMessage", 3, false);
+                        m_Method_BroadcastMessage = instance.Type.GetMethod("BroadcastMessage", 3, false);
                         m_bIfGotMethod_BroadcastMessage = true;
                     }
 
@@ -1045,7 +1045,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_rigidbody)
                         {
-                            m_Method_get_rigidbody = iLType.GetMethod("get_rigidbody", 0, false);
+                            m_Method_get_rigidbody = instance.Type.GetMethod("get_rigidbody", 0, false);
                             m_bIfGotMethod_get_rigidbody = true;
                         }
 
@@ -1066,7 +1066,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_rigidbody2D)
                         {
-                            m_Method_get_rigidbody2D = iLType.GetMethod("get_rigidbody2D", 0, false);
+                            m_Method_get_rigidbody2D = instance.Type.GetMethod("get_rigidbody2D", 0, false);
                             m_bIfGotMethod_get_rigidbody2D = true;
                         }
 
@@ -1087,7 +1087,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_camera)
                         {
-                            m_Method_get_camera = iLType.GetMethod("get_camera", 0, false);
+                            m_Method_get_camera = instance.Type.GetMethod("get_camera", 0, false);
                             m_bIfGotMethod_get_camera = true;
                         }
 
@@ -1108,7 +1108,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_light)
                         {
-                            m_Method_get_light = iLType.GetMethod("get_light", 0, false);
+                            m_Method_get_light = instance.Type.GetMethod("get_light", 0, false);
                             m_bIfGotMethod_get_light = true;
                         }
 
@@ -1129,7 +1129,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_animation)
                         {
-                            m_Method_get_animation = iLType.GetMethod("get_animation", 0, false);
+                            m_Method_get_animation = instance.Type.GetMethod("get_animation", 0, false);
                             m_bIfGotMethod_get_animation = true;
                         }
 
@@ -1150,7 +1150,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_constantForce)
                         {
-                            m_Method_get_constantForce = iLType.GetMethod("get_constantForce", 0, false);
+                            m_Method_get_constantForce = instance.Type.GetMethod("get_constantForce", 0, false);
                             m_bIfGotMethod_get_constantForce = true;
                         }
 
@@ -1171,7 +1171,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_renderer)
                         {
-                            m_Method_get_renderer = iLType.GetMethod("get_renderer", 0, false);
+                            m_Method_get_renderer = instance.Type.GetMethod("get_renderer", 0, false);
                             m_bIfGotMethod_get_renderer = true;
                         }
 
@@ -1192,7 +1192,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_audio)
                         {
-                            m_Method_get_audio = iLType.GetMethod("get_audio", 0, false);
+                            m_Method_get_audio = instance.Type.GetMethod("get_audio", 0, false);
                             m_bIfGotMethod_get_audio = true;
                         }
 
@@ -1213,7 +1213,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_guiText)
                         {
-                            m_Method_get_guiText = iLType.GetMethod("get_guiText", 0, false);
+                            m_Method_get_guiText = instance.Type.GetMethod("get_guiText", 0, false);
                             m_bIfGotMethod_get_guiText = true;
                         }
 
@@ -1234,7 +1234,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_networkView)
                         {
-                            m_Method_get_networkView = iLType.GetMethod("get_networkView", 0, false);
+                            m_Method_get_networkView = instance.Type.GetMethod("get_networkView", 0, false);
                             m_bIfGotMethod_get_networkView = true;
                         }
 
@@ -1255,7 +1255,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_guiElement)
                         {
-                            m_Method_get_guiElement = iLType.GetMethod("get_guiElement", 0, false);
+                            m_Method_get_guiElement = instance.Type.GetMethod("get_guiElement", 0, false);
                             m_bIfGotMethod_get_guiElement = true;
                         }
 
@@ -1276,7 +1276,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_guiTexture)
                         {
-                            m_Method_get_guiTexture = iLType.GetMethod("get_guiTexture", 0, false);
+                            m_Method_get_guiTexture = instance.Type.GetMethod("get_guiTexture", 0, false);
                             m_bIfGotMethod_get_guiTexture = true;
                         }
 
@@ -1297,7 +1297,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_collider)
                         {
-                            m_Method_get_collider = iLType.GetMethod("get_collider", 0, false);
+                            m_Method_get_collider = instance.Type.GetMethod("get_collider", 0, false);
                             m_bIfGotMethod_get_collider = true;
                         }
 
@@ -1318,7 +1318,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_collider2D)
                         {
-                            m_Method_get_collider2D = iLType.GetMethod("get_collider2D", 0, false);
+                            m_Method_get_collider2D = instance.Type.GetMethod("get_collider2D", 0, false);
                             m_bIfGotMethod_get_collider2D = true;
                         }
 
@@ -1339,7 +1339,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_hingeJoint)
                         {
-                            m_Method_get_hingeJoint = iLType.GetMethod("get_hingeJoint", 0, false);
+                            m_Method_get_hingeJoint = instance.Type.GetMethod("get_hingeJoint", 0, false);
                             m_bIfGotMethod_get_hingeJoint = true;
                         }
 
@@ -1360,7 +1360,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_particleSystem)
                         {
-                            m_Method_get_particleSystem = iLType.GetMethod("get_particleSystem", 0, false);
+                            m_Method_get_particleSystem = instance.Type.GetMethod("get_particleSystem", 0, false);
                             m_bIfGotMethod_get_particleSystem = true;
                         }
 
@@ -1379,7 +1379,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetInstanceID)
                     {
-                        m_Method_GetInstanceID = iLType.GetMethod("GetInstanceID", 0, false);
+                        m_Method_GetInstanceID = instance.Type.GetMethod("GetInstanceID", 0, false);
                         m_bIfGotMethod_GetInstanceID = true;
                     }
 
@@ -1401,11 +1401,11 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetHashCode)
                     {
-                        m_Method_GetHashCode = iLType.GetMethod("GetHashCode", 0, false);
+                        m_Method_GetHashCode = instance.Type.GetMethod("GetHashCode", 0, false);
                         m_bIfGotMethod_GetHashCode = true;
                     }
 
-                    if (m_bIfGotMethod_GetHashCode)
+                    if (m_Method_GetHashCode != null)
                     {
                         return (int)appdomain.Invoke(m_Method_GetHashCode, instance, new object[] { });
                     }
@@ -1423,7 +1423,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_Equals)
                     {
-                        m_Method_Equals = iLType.GetMethod("Equals", 1, false);
+                        m_Method_Equals = instance.Type.GetMethod("Equals", 1, false);
                         m_bIfGotMethod_Equals = true;
                     }
 
@@ -1446,7 +1446,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_name)
                         {
-                            m_Method_get_name = iLType.GetMethod("get_name", 0, false);
+                            m_Method_get_name = instance.Type.GetMethod("get_name", 0, false);
                             m_bIfGotMethod_get_name = true;
                         }
 
@@ -1465,7 +1465,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_set_name)
                         {
-                            m_Method_set_name = iLType.GetMethod("set_name", 1, false);
+                            m_Method_set_name = instance.Type.GetMethod("set_name", 1, false);
                             m_bIfGotMethod_set_name = true;
                         }
 
@@ -1484,7 +1484,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_get_hideFlags)
                         {
-                            m_Method_get_hideFlags = iLType.GetMethod("get_hideFlags", 0, false);
+                            m_Method_get_hideFlags = instance.Type.GetMethod("get_hideFlags", 0, false);
                             m_bIfGotMethod_get_hideFlags = true;
                         }
 
@@ -1503,7 +1503,7 @@ namespace ILRuntimeCrossScript
                     {
                         if (!m_bIfGotMethod_set_hideFlags)
                         {
-                            m_Method_set_hideFlags = iLType.GetMethod("set_hideFlags", 1, false);
+                            m_Method_set_hideFlags = instance.Type.GetMethod("set_hideFlags", 1, false);
                             m_bIfGotMethod_set_hideFlags = true;
                         }
 
@@ -1524,11 +1524,11 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_ToString)
                     {
-                        m_Method_ToString = iLType.GetMethod("ToString", 0, false);
+                        m_Method_ToString = instance.Type.GetMethod("ToString", 0, false);
                         m_bIfGotMethod_ToString = true;
                     }
 
-                    if (m_bIfGotMethod_ToString)
+                    if (m_Method_ToString != null)
                     {
                         return (string)appdomain.Invoke(m_Method_ToString, instance, new object[] { });
                     }
@@ -1546,7 +1546,7 @@ namespace ILRuntimeCrossScript
                 {
                     if (!m_bIfGotMethod_GetType)
                     {
-                        m_Method_GetType = iLType.GetMethod("GetType", 0, false);
+                        m_Method_GetType = instance.Type.GetMethod("GetType", 0, false);
                         m_bIfGotMethod_GetType = true;
                     }
 
