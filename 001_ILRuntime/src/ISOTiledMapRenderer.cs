@@ -246,10 +246,11 @@ public class ISOTiledMapRenderer : MonoSingleton<ISOTiledMapRenderer>
 		}
 		if (m_cameraRef == null && !Application.isPlaying) // 编辑器模式，构建相机
 		{
-			// In edit mode every child is destroyed before the camera is built, including the tile
-			// root just made above, so CreateTiles finds no root and builds no tiles on this pass.
+			// In edit mode every child except the tile root just made above is destroyed before the
+			// camera is built, so CreateTiles still finds its root on this pass.
 			for (int i = transform.childCount - 1; i >= 0; i--)
-				DestroyImmediate(transform.GetChild(i).gameObject);
+				if (transform.GetChild(i).gameObject != m_tileRoot)
+					DestroyImmediate(transform.GetChild(i).gameObject);
 			name = string.Format("[{0}]", typeof(ISOTiledMapRenderer).Name);
 			var cameraGo = new GameObject("[Camera]");
 			cameraGo.tag = "MainCamera";
@@ -271,16 +272,18 @@ public class ISOTiledMapRenderer : MonoSingleton<ISOTiledMapRenderer>
 					var p = callbackList[i];
 					if (p != null && p.m_usageID == "ISOTiledMapRenderer")
 					{
-						// The proxy is turned off, not destroyed; removing it causes component
+						// The proxy is reused, not destroyed; removing it causes component
 						// compatibility problems.
-						p.enabled = false;  // 不能销毁，会有组件兼容问题
+						p.enabled = true;  // 不能销毁，会有组件兼容问题
+						p.onPostRender -= _OnPostRender;
+						p.onPostRender += _OnPostRender;
 						proxy = p;
 						break;
 					}
 				}
 			}
-			// The handler is added only when a proxy is created, so reloading never subscribes
-			// _OnPostRender twice to the same proxy.
+			// A reused proxy is unsubscribed before being subscribed again, so reloading never
+			// subscribes _OnPostRender twice to the same proxy.
 			if (proxy == null)
 			{
 				proxy = m_cameraRef.gameObject.AddComponent<CameraCallbackProxy>();
@@ -292,6 +295,7 @@ public class ISOTiledMapRenderer : MonoSingleton<ISOTiledMapRenderer>
 		if (m_info != null) // 直接读取内存数据
 		{
 			m_numX = m_info.m_numX;
+			m_viewSize = m_info.m_viewSize;
 			m_numY = m_info.m_numY;
 			m_original = m_info.m_original;
 			m_viewBounds = m_info.m_viewBounds;
