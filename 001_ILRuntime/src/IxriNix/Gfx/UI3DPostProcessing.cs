@@ -20,7 +20,7 @@ namespace IxriNix.Gfx
 
         private void LoadImageMateriaFinish(Material material)
         {
-            if (material != null)
+            if (material != null && m_texture != null)
             {
                 Shader s = ShaderCache.Find("Ares/JalvirenII/Scene/ui3d^uitexture");
 
