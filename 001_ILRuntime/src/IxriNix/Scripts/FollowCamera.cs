@@ -70,10 +70,10 @@ namespace IxriNix.Scripts
                     if (!string.IsNullOrEmpty(m_excludePattern))
                     {
                         currentPath = UnityUtils.GetHierarchyPath(c.transform);
-                        // The exclude pattern is tested against the camera name, while the search
-                        // pattern is tested against the hierarchy path.
+                        // The exclude pattern, like the search pattern, is tested against the
+                        // hierarchy path.
                         if (StringUtils.MatchWildcard(
-                            c.name, m_excludePattern))
+                            currentPath, m_excludePattern))
                         {
                             continue;
                         }
