@@ -226,11 +226,13 @@ namespace Launcher
 			yield return 0;
 			
 			#region [UIRoot] Fit screen
-			var root = logo.transform.parent.GetComponent<UIRoot>();
-			GameStart.Instance.SetUIRoot(root);
+			var root = logo != null ? logo.transform.parent.GetComponent<UIRoot>() : null;
+			if (root != null)
+				GameStart.Instance.SetUIRoot(root);
 			var uiRoot = UpdateCenter.LoadPrefabFromResources("Launcher/AppUpdater/UIRoot/UIRoot", "[UIRootForUpdate]").GetComponent<UIRoot>();
 			// The logo root is moved onto the update UIRoot's position so the two UIs line up.
-			root.transform.position = uiRoot.transform.position;
+			if (root != null)
+				root.transform.position = uiRoot.transform.position;
 			NotchHelper.FitNotchUIRoot(uiRoot);
 			#endregion
 			#region 显示LOGO
