@@ -9,6 +9,8 @@ public class LocalAxisCurve : EasyMath.ConstCurve
     public LocalAxisCurve(float totalCurveTime, Vector3 startPos, Vector3 targetPos, float rotation = 0f)
         : base(totalCurveTime, startPos, targetPos, rotation)
     {
+        DestroyPending();
+
         if (m_localAxis == null)
         {
             m_localAxis = new GameObject();
@@ -90,21 +92,41 @@ public class LocalAxisCurve : EasyMath.ConstCurve
     }
 
     /// <summary>
-    /// Also called from the finalizer, which runs off the main thread, where Unity may refuse
-    /// Destroy.
+    /// The finalizer runs off the main thread, where Unity may refuse Destroy, so the objects are
+    /// queued and destroyed on the main thread when the next curve is created.
     /// </summary>
     ~LocalAxisCurve()
     {
-        if (m_localAxis != null)
+        lock (s_pendingDestroy)
         {
-            UnityEngine.Object.Destroy(m_localAxis);
-        }
+            if ((object)m_localAxis != null)
+            {
+                s_pendingDestroy.Add(m_localAxis);
+            }
 
-        if (m_localPos != null)
-        {
-            UnityEngine.Object.Destroy(m_localPos);
+            if ((object)m_localPos != null)
+            {
+                s_pendingDestroy.Add(m_localPos);
+            }
         }
     }
+
+    private static void DestroyPending()
+    {
+        lock (s_pendingDestroy)
+        {
+            for (int i = 0; i < s_pendingDestroy.Count; i++)
+            {
+                if (s_pendingDestroy[i] != null)
+                {
+                    UnityEngine.Object.Destroy(s_pendingDestroy[i]);
+                }
+            }
+            s_pendingDestroy.Clear();
+        }
+    }
+
+    private static readonly System.Collections.Generic.List<GameObject> s_pendingDestroy = new System.Collections.Generic.List<GameObject>();
 
     protected GameObject m_localAxis;
     protected GameObject m_localPos;
