@@ -55,7 +55,7 @@ public static class MathCompter
         {
             Vector2 normalizedVec1 = (point - startPoint).normalized;
             Vector2 normalizedVec2 = (endPoint - startPoint).normalized;
-            if ((normalizedVec1.sqrMagnitude - normalizedVec2.sqrMagnitude) > 0.01)
+            if (point != startPoint && (normalizedVec1 - normalizedVec2).sqrMagnitude > 0.01)
             {
                 return false;
             }
@@ -101,7 +101,7 @@ public static class MathCompter
         {
             Vector3 normalizedVec1 = (point - startPoint).normalized;
             Vector3 normalizedVec2 = (endPoint - startPoint).normalized;
-            if ((normalizedVec1.sqrMagnitude - normalizedVec2.sqrMagnitude) > 0.01)
+            if (point != startPoint && (normalizedVec1 - normalizedVec2).sqrMagnitude > 0.01)
             {
                 return false;
             }
