@@ -127,7 +127,7 @@ public class NpcSkinUI : NpcSkin, IEntitySkinPlugin
             AnimationState state = animPlayer.GetCurrentPlayingAnimationState();
             // Re-pick near the end of a loop, past 95%. Example: length 2 s, time 3.92 s gives
             // 1.96 → 0.96 past the loop start, so re-pick. A missing state also forces a pick.
-            if (null == state || (state.time / m_animLen) % 1.0f > 0.95f)
+            if (null == state || m_animLen <= 0 || (state.time / m_animLen) % 1.0f > 0.95f)
             {
                 _ChooseAnimation();
             }
