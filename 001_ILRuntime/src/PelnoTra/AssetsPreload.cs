@@ -350,8 +350,8 @@ namespace PelnoTra
     }
 
     /// <summary>
-    /// Pins one sound effect; prepare and increase run at once, so m_loaded is never set and
-    /// IsAllLoaded stays false while this item is in a cache.
+    /// Pins one sound effect; prepare and increase run at once, so m_loaded is set as soon as
+    /// the count is raised.
     /// </summary>
     public class SoundPrefabCacheItem: AssetsPreloadCacheItem
     {
@@ -366,6 +366,7 @@ namespace PelnoTra
             m_soundPrefabPath = soundName;
             UniSoundSystem.sharedInstance.PrepareSoundFX(m_soundPrefabPath, false);
             UniSoundSystem.sharedInstance.IncreaseSoundFXImmortalCount(m_soundPrefabPath);
+            m_loaded = true;
         }
 
         private void DecreaseSoundImmortalCount(string prefabName)
