@@ -466,7 +466,7 @@ namespace PelnoTra
         {
             if( null != weaponSlot )
             {
-                for (int i = 0; i < weaponSlot.childCount; i++)
+                for (int i = weaponSlot.childCount - 1; i >= 0; i--)
                 {
                     VFXBase vfx = weaponSlot.GetChild(i).GetComponent<VFXBase>();
                     if( null != vfx )
@@ -713,7 +713,7 @@ namespace PelnoTra
 			ResHolder res = new ResHolder();
 			if ( null != GetEquipDefaultPathFunc )
 			{
-				res = LoadPlayerEquipModel(GetEquipDefaultPathFunc.Invoke(career,gender,RoleSkin.EquipType.Body), enablePlacehoder, userLod);
+				res = LoadPlayerEquipModel(GetEquipDefaultPathFunc.Invoke(career,gender,RoleSkin.EquipType.Body), enablePlacehoder, userLod, assetUsageScopeMask);
 			}
 			return res;
 		}
