@@ -34,6 +34,8 @@ namespace PelnoTra
                         // made.
                         if (getLoadRealPathCallback != null && getLoadRealPathCallback(path, m_enablePlaceholder, GetEquipModelLOD(e)) == e.res)
                         {
+                            e.asyncId = 0;
+                            AssetLoader.CancelAsyncLoading(ref e.asyncReqGUID);
                             return true;
                         }
                         // A new id makes any callback from an earlier request stale; stale results
