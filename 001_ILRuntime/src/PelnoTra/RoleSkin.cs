@@ -584,7 +584,7 @@ namespace PelnoTra {
 				DirtyLast(EquipType.HandR_DecoratedVFX);
 				DirtyLast(EquipType.Weapon_EnhanceVFX);
 				DirtyLast(EquipType.Offhand_EnhanceVFX);
-				// Unlike DisPolymorph, this also refreshes the foot effect.
+				// This also refreshes the foot effect.
 				DirtyLast(EquipType.Root_DecoratedVFX);
 				return true;
 			}
@@ -615,6 +615,7 @@ namespace PelnoTra {
 				DirtyLast(EquipType.HandR_DecoratedVFX);
 				DirtyLast(EquipType.Weapon_EnhanceVFX);
 				DirtyLast(EquipType.Offhand_EnhanceVFX);
+				DirtyLast(EquipType.Root_DecoratedVFX);
 
 				return true;
 			}
@@ -682,6 +683,7 @@ namespace PelnoTra {
 			// This throws if extraData is not an EquipExtraData. Only Body, Weapon, Offhand, Wing
 			// and Totem get one in the constructor.
 			_d.Show = show;
+			Dirty(type);
 			return SetEquipDataWithExtra(type, _info.id, _d) && _DirtyAddition(type);
 		}
 
@@ -1313,7 +1315,7 @@ namespace PelnoTra {
 									EquipInfo _offhandInfo = Get(EquipType.Offhand);
 									EquipInfo _weaponVFXInfo = Get(EquipType.Weapon_EnhanceVFX);
 									EquipInfo _offhandVFXInfo = Get(EquipType.Offhand_EnhanceVFX);
-									// Clearing res on the weapon, offhand and their VFX forces
+									// Clearing res on the weapon, offhand, wing and the VFX forces
 									// them to reload later against the new body, since the unload
 									// below removes their models from the old one.
 									_weaponInfo.asyncId = 0;
@@ -1324,6 +1326,9 @@ namespace PelnoTra {
 									_weaponVFXInfo.res = string.Empty;
 									_offhandVFXInfo.asyncId = 0;
 									_offhandVFXInfo.res = string.Empty;
+									EquipInfo _wingInfo = Get(EquipType.Wing);
+									_wingInfo.asyncId = 0;
+									_wingInfo.res = string.Empty;
 									UnloadAllSlotItem(false);
 									Transform newRoot = (Transform)rh_0;
 									if (newRoot != null) {
