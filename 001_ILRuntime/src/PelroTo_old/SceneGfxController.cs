@@ -51,7 +51,7 @@ namespace PelroTo_old
 				DyingEffect de = Common.UnityUtils.RequireComponent<DyingEffect>(camera.gameObject);
 				if (null != de)
 				{
-					de.enabled = false;
+					de.enabled = enable;
 				}
 			}
 		}
