@@ -105,6 +105,8 @@ public class PostEffect3DUI : MonoBehaviour
 
     private Material motionBlur_Material;
 
+    private RenderTexture motionBlur_AccumulationTexture;
+
     [Range(0f, 0.9f)]
     public float motionBlur_blurAmount = 0.5f;
 
@@ -244,8 +246,8 @@ public class PostEffect3DUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The tone mapping material is not among those destroyed here. Besides the materials, the
-    /// serialized postCamera is destroyed too.
+    /// The tone mapping material is not among those destroyed here. The serialized postCamera is
+    /// a scene camera, so only the reference to it is dropped.
     /// </summary>
     private void OnDestroy()
     {
@@ -255,7 +257,8 @@ public class PostEffect3DUI : MonoBehaviour
         DestroyObj(gaussianBlur_Material);
         DestroyObj(motionBlur_Material);
         DestroyObj(volumeLight_Material);
-        DestroyObj(postCamera);
+        DestroyObj(motionBlur_AccumulationTexture);
+        postCamera = null;
         currCamera = null;
     }
 
@@ -485,14 +488,14 @@ public class PostEffect3DUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike SetBloomValue, this does not clamp downSample, so 0 would divide by zero in
-    /// GaussianBlur.
+    /// Like SetBloomValue, this raises a downSample of 0 or below to 1, so GaussianBlur never
+    /// divides by zero.
     /// </summary>
     public void SetGaussianBlurValue(int gaussianBlur_iterations = 3, float gaussianBlur_blurSpread = 0.6f, int gaussianBlur_downSample = 2)
     {
         this.gaussianBlur_iterations = gaussianBlur_iterations;
         this.gaussianBlur_blurSpread = gaussianBlur_blurSpread;
-        this.gaussianBlur_downSample = gaussianBlur_downSample;
+        this.gaussianBlur_downSample = ((gaussianBlur_downSample <= 0) ? 1 : gaussianBlur_downSample);
     }
 
     public void OpenGaussianBlur()
@@ -514,7 +517,15 @@ public class PostEffect3DUI : MonoBehaviour
             // The shader receives the complement of the amount. For example, an amount of 0.5 is
             // sent as 0.5, and 0.9 is sent as 0.1.
             motionBlur_Material.SetFloat("_BlurAmount", 1f - motionBlur_blurAmount);
-            // This reads the shared buffer that earlier passes wrote during the same frame.
+            // This blends into a texture that keeps the result of the previous frames.
+            if (motionBlur_AccumulationTexture == null || motionBlur_AccumulationTexture.width != postRenderTexture.width || motionBlur_AccumulationTexture.height != postRenderTexture.height)
+            {
+                DestroyObj(motionBlur_AccumulationTexture);
+                motionBlur_AccumulationTexture = new RenderTexture(postRenderTexture.width, postRenderTexture.height, 0);
+                motionBlur_AccumulationTexture.hideFlags = HideFlags.HideAndDontSave;
+                Graphics.Blit(postRenderTexture, motionBlur_AccumulationTexture);
+            }
+            accumulationTexture = motionBlur_AccumulationTexture;
             Graphics.Blit(postRenderTexture, accumulationTexture, motionBlur_Material);
             Graphics.Blit(accumulationTexture, postRenderTexture);
         }
@@ -539,8 +550,8 @@ public class PostEffect3DUI : MonoBehaviour
 
     private void VolumeLight(RenderTexture buffer0, RenderTexture postRenderTexture)
     {
-        // When the debug flag is set, the pass runs even if the material was never created.
-        if (volumeLight_Debug || (volumeLight_Toggle && volumeLight_Material != null))
+        // When the debug flag is set, the pass runs even if the toggle is off.
+        if ((volumeLight_Debug || volumeLight_Toggle) && volumeLight_Material != null)
         {
             volumeLight_Material.SetVector("PI_sunShaftsParams", sunParams);
             volumeLight_Material.SetVector("PS_ProjSunPos", sunDir);
