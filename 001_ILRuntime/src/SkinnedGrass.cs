@@ -56,8 +56,6 @@ public class SkinnedGrass : MonoBehaviour
 
     void Init()
     {
-        // The leaf must exist before Update runs with motion set, because Update dereferences
-        // m_leaf without a check.
         m_leaf = transform.Find("root/leaf");
         if (m_leaf != null)
         {
@@ -81,7 +79,7 @@ public class SkinnedGrass : MonoBehaviour
         {
             ApplyWind(globalWind);
         }
-        if (m_motion)
+        if (m_motion && m_leaf != null)
         {
             float delta = Time.deltaTime;
             // A long frame is treated as 0.1 s so that a hitch cannot make the spring jump past
@@ -260,6 +258,7 @@ public class SkinnedGrassManager
     {
         m_root = null;
         Common.Root.coro.KillCoroutine(m_parallelWindCoro);
+        SkinnedGrass.globalWindEnable = false;
     }
 
     /// <summary>
@@ -436,7 +435,8 @@ public class SkinnedGrassManager
         List<Grid> grids = RaycastGrid(point, radius);
         for (int i = 0; i < grids.Count; i++)
         {
-            rets.AddRange(grids[i].grasses);
+            if (grids[i].grasses != null)
+                rets.AddRange(grids[i].grasses);
         }
         return rets;
     }
@@ -447,7 +447,8 @@ public class SkinnedGrassManager
         List<Grid> grids = RaycastGrid(minx, miny, maxx, maxy);
         for (int i = 0; i < grids.Count; i++)
         {
-            rets.AddRange(grids[i].grasses);
+            if (grids[i].grasses != null)
+                rets.AddRange(grids[i].grasses);
         }
         return rets;
     }
@@ -458,7 +459,8 @@ public class SkinnedGrassManager
         List<Grid> grids = RaycastGrid(from, to);
         for (int i = 0; i < grids.Count; i++)
         {
-            rets.AddRange(grids[i].grasses);
+            if (grids[i].grasses != null)
+                rets.AddRange(grids[i].grasses);
         }
         return rets;
     }
@@ -563,7 +565,8 @@ public class SkinnedGrassManager
             // Wind reaches half the line width plus the grass radius; the push falls off as
             // (1-d/max)², so d = max/2 gives a quarter of the strength.
             float maxDistance = lineSize * 0.5f + SkinnedGrass.globalGrassRadius;
-            List<SkinnedGrass> grasses = Raycast(from, to);
+            List<SkinnedGrass> grasses = Raycast(Mathf.FloorToInt(Mathf.Min(from.x, to.x) - maxDistance), Mathf.FloorToInt(Mathf.Min(from.y, to.y) - maxDistance),
+                Mathf.CeilToInt(Mathf.Max(from.x, to.x) + maxDistance), Mathf.CeilToInt(Mathf.Max(from.y, to.y) + maxDistance));
             for (int i = 0; i < grasses.Count; i++)
             {
                 SkinnedGrass grass = grasses[i];
