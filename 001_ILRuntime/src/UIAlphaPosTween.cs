@@ -50,8 +50,9 @@ public class UIAlphaPosTween : NGUIMonoBehaviour
 		// The callback is cleared before the next Play, so each Play fires it at most once.
 		if (this.finishAct != null)
 		{
-			this.finishAct();
+			System.Action act = this.finishAct;
 			this.finishAct = null;
+			act();
 		}
 	}
 	
