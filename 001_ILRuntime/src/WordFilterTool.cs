@@ -127,7 +127,7 @@ public class WordFilterTool
         for (int i = 0; i < rootNode.m_nextNodes.Count; i++)
         {
             WordNode node = FindEndofNode(rootNode.m_nextNodes[i],word, 0);
-            if (node != null)
+            if (node != null && node.level == word.Length)
             {
                 node.isWordEnd = false;
                 return true;
@@ -175,6 +175,7 @@ public class WordFilterTool
         while (start < str.Length)
         {
             WordNode endNode = null;
+            bool wordEnded = false;
             string tempText = "";
             // Grows the candidate while it is still a full prefix on one branch. temEId keeps the
             // last index where a whole word ended, so the longest word wins.
@@ -202,6 +203,7 @@ public class WordFilterTool
                             if (endNode.isWordEnd == true)
                             {
                                 temEId = end;
+                                wordEnded = true;
                             }
 
                             end++;
@@ -218,7 +220,7 @@ public class WordFilterTool
                 }
             }
             // If no word matched, temEId stays at start and start advances by one character.
-            if (start != temEId || (endNode != null && endNode.isWordEnd == true))
+            if (start != temEId || wordEnded)
             {
                 for (int i = start; i < temEId + 1; i++)
                 {
