@@ -280,16 +280,17 @@ public class WordwrapUtil
 	}
 	static int FindWithNoWhiteSpaceAtBegin(int pwsz)
 	{
-		// This reads past the array if the text ends in whitespace.
-		while (WordwrapUtil.IsWhiteSpace(WordwrapUtil.m_charArr[pwsz]))
+		// This stops at the end of the array if the text ends in whitespace, and then gives -1, as
+		// no line is left.
+		while (pwsz < WordwrapUtil.m_charArr.Length && WordwrapUtil.IsWhiteSpace(WordwrapUtil.m_charArr[pwsz]))
 		{
 			pwsz++;
 		}
-		if (WordwrapUtil.IsLineFeed(WordwrapUtil.m_charArr[pwsz]))
+		if (pwsz < WordwrapUtil.m_charArr.Length && WordwrapUtil.IsLineFeed(WordwrapUtil.m_charArr[pwsz]))
 		{
 			pwsz++;
 		}
-		return pwsz;
+		return pwsz < WordwrapUtil.m_charArr.Length ? pwsz : -1;
 	}
 	static int FindWithNonWhiteSpaceAtEnd(int pwsz, int pwszSource)
 	{
@@ -304,8 +305,8 @@ public class WordwrapUtil
 		}
 		else
 		{
-			// A line made only of whitespace gives 0, not an index inside this line.
-			result = 0;
+			// A line made only of whitespace gives the index just before this line, so it is empty.
+			result = pwszSource - 1;
 		}
 		return result;
 	}
@@ -332,6 +333,12 @@ public class WordwrapUtil
 		// feed.
 		if (pwszSource == i)
 		{
+			if (i >= WordwrapUtil.m_charArr.Length)
+			{
+				ppwszEOL = i - 1;
+				result = -1;
+				return result;
+			}
 			ppwszEOL = WordwrapUtil.FindWithNonWhiteSpaceAtEnd(i, pwszSource);
 			result = WordwrapUtil.FindWithNoWhiteSpaceAtBegin(i + 1);
 		}
