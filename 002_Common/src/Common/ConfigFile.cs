@@ -87,8 +87,8 @@ namespace Common
             public TreeNode firstChild = null;
             public TreeNode nextSibling = null;
             /// <summary>
-            /// Only the XML loader increments this; nodes read from binary keep zero, so
-            /// GetChildCount returns 0 for them.
+            /// The XML loader increments this; the binary loader sets it from the stored child
+            /// count.
             /// </summary>
             public int childCount = 0;
             public string name = string.Empty;
@@ -129,8 +129,8 @@ namespace Common
         #endregion
 
         /// <summary>
-        /// Although named a stack, this is a FIFO queue: currentPath peeks the oldest entry, and
-        /// PopPath removes the oldest, not the newest.
+        /// Although a queue, this is used as a stack: the newest entry is kept at the front, so
+        /// currentPath peeks the newest entry and PopPath removes the newest.
         /// </summary>
         private Queue<string> m_pathStack = new Queue<string>();
         private TreeNode m_root = null;
@@ -167,7 +167,7 @@ namespace Common
 
         public void PushPath(string currentPath)
         {
-            m_pathStack.Enqueue(currentPath);
+            m_pathStack = new Queue<string>(new[] { currentPath }.Concat(m_pathStack));
 
             // Only a warning is logged; entries past ten are still kept.
             if (m_pathStack.Count > 10)
@@ -175,14 +175,14 @@ namespace Common
         }
 
         /// <summary>
-        /// Replaces the oldest entry. When the queue is empty, this simply adds the path.
+        /// Replaces the newest entry. When the queue is empty, this simply adds the path.
         /// </summary>
         public void SetCurrentPath(string currentPath)
         {
             if (m_pathStack.Count > 0)
                 m_pathStack.Dequeue();
 
-            m_pathStack.Enqueue(currentPath);
+            PushPath(currentPath);
         }
 
         public void PopPath()
@@ -233,6 +233,7 @@ namespace Common
             toLoadItem.name = System.Text.Encoding.ASCII.GetString(nameBytes);
 
             int childCount = reader.ReadInt32();
+            toLoadItem.childCount = childCount;
             int propertyCount = reader.ReadInt32();
             for (int i = 0; i < propertyCount; ++i)
             {
