@@ -1033,6 +1033,8 @@ namespace Common
         DataTableEx.Reader<short>._invoke = (Func<DataTableEx.Value, short>) (s => (short) s.ToInteger());
         DataTableEx.Reader<ushort>._invoke = (Func<DataTableEx.Value, ushort>) (s => (ushort) s.ToInteger());
         DataTableEx.Reader<int>._invoke = (Func<DataTableEx.Value, int>) (s => s.ToInteger());
+        DataTableEx.Reader<long>._invoke = (Func<DataTableEx.Value, long>) (s => s.ToInt64());
+        DataTableEx.Reader<ulong>._invoke = (Func<DataTableEx.Value, ulong>) (s => (ulong) s.ToInt64());
         // A negative stored int reads back as a large uint. -1 gives 4294967295.
         DataTableEx.Reader<uint>._invoke = (Func<DataTableEx.Value, uint>) (s => (uint) s.ToInteger());
         DataTableEx.Reader<string>._invoke = (Func<DataTableEx.Value, string>) (s => s.ToString());
