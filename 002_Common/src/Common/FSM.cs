@@ -357,14 +357,14 @@ namespace Common
                 {
                     m_states[i].Destroy();
                 }
-                // m_states becomes null here, and _Destroy later reads its Count, so calling both
-                // throws.
+                // m_states becomes null here, and _Destroy later skips the state list when it is
+                // null.
                 m_states = null;
             }
         }
         protected void _Destroy()
         { 
-            if (m_states.Count > 0)
+            if (m_states != null && m_states.Count > 0)
             {
                 for (int i = 0; i < m_states.Count; ++i)
                 {
