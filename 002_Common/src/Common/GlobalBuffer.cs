@@ -59,9 +59,9 @@ namespace Common
 
 		static GlobalBuffer()
 		{
-			// Bytes per element for the estimate: marshalled size for value types, pointer size
-			// for references (8 on a 64-bit runtime).
-			ElementSize = typeof(T).IsValueType ? Marshal.SizeOf(typeof(T)) : IntPtr.Size;
+			// Bytes per element for the estimate: marshalled size for value types (pointer size when
+			// the type cannot be marshalled), pointer size for references (8 on a 64-bit runtime).
+			ElementSize = EstimateElementSize(typeof(T));
 			_poolOnStack = new List<GlobalBuffer<T>>();
 
 			// Registered once per closed type T.
@@ -73,6 +73,22 @@ namespace Common
 			{
 				return STuple.Create(typeof(T), GlobalBuffer<T>.GetTotalMemoryUsed());
 			});
+		}
+
+		static int EstimateElementSize(Type t)
+		{
+			if (!t.IsValueType)
+				return IntPtr.Size;
+			if (t.IsEnum)
+				t = Enum.GetUnderlyingType(t);
+			try
+			{
+				return Marshal.SizeOf(t);
+			}
+			catch (ArgumentException)
+			{
+				return IntPtr.Size;
+			}
 		}
 
 		/// <summary>
