@@ -480,7 +480,7 @@ public static partial class MathLib
     public static int FloorPowerOfTwo( int x )
     {
         // For 5 the ceiling is 8, and this returns 4.
-        return CeilPowerOfTwo( x ) >> 1;
+        return CeilPowerOfTwo( x + 1 ) >> 1;
     }
 
     public static int CeilPowerOfTwo( int x )
