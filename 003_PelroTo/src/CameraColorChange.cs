@@ -14,13 +14,14 @@ public class CameraColorChange : MonoBehaviour
     private AnimationCurve m_greenChannel;
     private AnimationCurve m_blueChannel;
     private float m_saturation;
+    private ColorCorrectionCurves m_component;
 
     /// <summary>
-    /// Reads the effect on this object, not on the camera passed to SetCameraColorCorrection.
+    /// Restores the effect on the camera passed to SetCameraColorCorrection.
     /// </summary>
     private void OnDisable()
     {
-        ColorCorrectionCurves component = base.gameObject.GetComponent<ColorCorrectionCurves>();
+        ColorCorrectionCurves component = this.m_component;
         if (component != null)
         {
             component.contrast = this.m_contrast;
@@ -32,6 +33,7 @@ public class CameraColorChange : MonoBehaviour
             component.UpdateParameters();
             component.enabled = false;
         }
+        this.m_component = null;
     }
 
     public void SetCameraColorCorrection(float contrast, float saturation, int curve_r, int curve_g, int curve_b, Camera camera)
@@ -40,13 +42,17 @@ public class CameraColorChange : MonoBehaviour
         if (component != null)
         {
             component.enabled = true;
-            // Originals are saved before overwriting. Each call replaces the saved set, so after
-            // two calls OnDisable restores the first call's values.
-            this.m_contrast = component.contrast;
-            this.m_saturation = component.saturation;
-            this.m_redChannel = component.redChannel;
-            this.m_greenChannel = component.greenChannel;
-            this.m_blueChannel = component.blueChannel;
+            // Originals are saved before overwriting, once per component, so later calls keep
+            // the values OnDisable restores.
+            if (this.m_component != component)
+            {
+                this.m_contrast = component.contrast;
+                this.m_saturation = component.saturation;
+                this.m_redChannel = component.redChannel;
+                this.m_greenChannel = component.greenChannel;
+                this.m_blueChannel = component.blueChannel;
+                this.m_component = component;
+            }
             component.contrast = contrast;
             component.saturation = saturation;
             component.redChannel = this.GetAnimationCurve(curve_r);
