@@ -72,11 +72,15 @@ public class CameraManager : MonoBehaviour
         }
         // Grading is applied even when the camera is already current.
         UnityUtils.RequireComponent<CameraColorChange>(camera.gameObject).SetCameraColorCorrection(contrast, saturation, curve_r, curve_g, curve_b, camera);
-        // Cancels a fade in progress; its callback never runs. Destroy takes effect at the end of
-        // the frame.
+        // Cancels a fade in progress; its callback never runs, so the old camera is switched off
+        // here. Destroy takes effect at the end of the frame.
         if (this._blendScript != null)
         {
             UnityEngine.Object.Destroy(this._blendScript);
+            if (this._oldCamera != null && this._oldCamera != this._curCamera)
+            {
+                this._oldCamera.gameObject.SetActive(false);
+            }
         }
         this._blendScript = null;
         if (this._curCamera != camera)
