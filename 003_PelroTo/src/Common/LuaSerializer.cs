@@ -311,11 +311,10 @@ namespace Common
                 }
             }
 
-            // This overload stores the index with Set, while the IList overload uses ArraySet.
-            // Callers relying on the index position should keep this difference in mind.
+            // The index is stored with ArraySet, the same as the IList overload.
             if (index >= 0)
             {
-                table.Set(index, tableItem);
+                table.ArraySet(index, tableItem);
             }
             else
             {
@@ -555,8 +554,8 @@ namespace Common
                 }
                 else
                 {
-                    // Here the index is read with Get rather than ArrayGet.
-                    state = table.Get<string>(index);
+                    // The index is read with ArrayGet, matching the ArraySet used on write.
+                    state = table.ArrayGet<string>(index);
                 }
                 if (!string.IsNullOrEmpty(state))
                 {
