@@ -628,9 +628,9 @@ namespace Common
                 }
 
                 var typeName = string.Empty;
-                // When no whitespace follows the first token there is no return type. idx is reset
-                // to -1 so the method-name scan below starts at index 0.
-                if (end > 0)
+                // When nothing but whitespace follows the first token there is no return type. idx
+                // is reset to -1 so the method-name scan below starts at index 0.
+                if (end > 0 && !StringExtensions.IsNullOrWhiteSpace(_signature.Substring(end)))
                 {
                     typeName = _signature.Substring(start, end - start);
                 }
@@ -746,6 +746,7 @@ namespace Common
                 // for arguments
                 int argStart = -1;
                 int argEnd = -1;
+                int argDepth = 0;
                 m_stringBuilder.Length = 0;
                 List<string> argNameList = null;
                 for (; idx < _signature.Length; ++idx)
@@ -774,7 +775,7 @@ namespace Common
                         }
                         else if (argNameList != null)
                         {
-                            if (c == ',')
+                            if (c == ',' && argDepth == 0)
                             {
                                 if (m_stringBuilder.Length != 0)
                                 {
@@ -784,7 +785,12 @@ namespace Common
                             }
                             else
                             {
-                                m_stringBuilder.Append(c);
+                                if (c == '<' || c == '[')
+                                    ++argDepth;
+                                else if (c == '>' || c == ']')
+                                    --argDepth;
+                                if (argDepth == 0 || !IsWriteSpaceChar(c))
+                                    m_stringBuilder.Append(c);
                             }
                         }
                     }
@@ -1057,6 +1063,11 @@ namespace Common
                         if (args != null)
                         {
                             var argsTypes = newMethod.GetParameters();
+                            if (argsTypes.Length != args.Length)
+                            {
+                                result = null;
+                                continue;
+                            }
                             for (int j = 0; j < argsTypes.Length; ++j)
                             {
                                 if (argsTypes[j].ParameterType != args[j])
@@ -1356,7 +1367,9 @@ namespace Common
                 return t.Name;
 
             string genericTypeName = t.GetGenericTypeDefinition().Name;
-            genericTypeName = genericTypeName.Substring(0, genericTypeName.IndexOf('`'));
+            int tickIdx = genericTypeName.IndexOf('`');
+            if (tickIdx >= 0)
+                genericTypeName = genericTypeName.Substring(0, tickIdx);
             string genericArgs = string.Join(",", t.GetGenericArguments()
                 .Select(ta => ToGenericTypeString(ta)).ToArray());
 
