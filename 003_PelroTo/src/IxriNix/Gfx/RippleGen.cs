@@ -430,6 +430,7 @@ namespace IxriNix.Gfx
 			{
 				if (m_renderMaterial == null)
 				{
+					Graphics.Blit(src, dest);
 					return;
 				}
 
