@@ -84,7 +84,7 @@ namespace JaltaVan
             USEventBase_FromTable(table, typedEvent);
 
             typedEvent.SetAnimationClipName(table.Get<string>("animationClipName"));
-            typedEvent.wrapMode = LuaSerializer.ReadTableValue<WrapMode>(table, "wrapMode");
+            typedEvent.wrapMode = LuaSerializer.ReadTableValue(table, "wrapMode", WrapMode.Once);
             // The 1.0 default pairs with the writer skipping a speed of exactly 1.0.
             typedEvent.playbackSpeed = table.Get<float>("playbackSpeed", 1.0f);
         }
@@ -122,7 +122,7 @@ namespace JaltaVan
             USEventBase_FromTable(table, typedEvent);
 
             typedEvent.SetAnimationClipName(table.Get<string>("animationClipName"));
-            typedEvent.wrapMode = LuaSerializer.ReadTableValue<WrapMode>(table, "wrapMode");
+            typedEvent.wrapMode = LuaSerializer.ReadTableValue(table, "wrapMode", WrapMode.Once);
             typedEvent.blendMode = LuaSerializer.ReadTableValue<AnimationBlendMode>(table, "blendMode");
             typedEvent.playbackSpeed = table.Get<float>("playbackSpeed", 1.0f);
             // The 1.0 fallback must match the weight that the writer omits. Without it, an event
@@ -315,7 +315,14 @@ namespace JaltaVan
         {
             var typedEvent = _data as USPlaySequenceEvent;
             USEventBase_FromTable(table, typedEvent);
+            typedEvent.sequence = ReadSequence(table);
             typedEvent.restartSequencer = table.Get<bool>("restartSequencer");
+        }
+
+        private static USSequencer ReadSequence(Table table)
+        {
+            var sequenceTransform = LuaSerializer.ReadTableValue<Transform>(table, "sequence");
+            return sequenceTransform != null ? sequenceTransform.GetComponent<USSequencer>() : null;
         }
 
         private static Table USSkipSequenceEvent_ToTable(ILuaState L, USEventBase _data)
@@ -337,8 +344,7 @@ namespace JaltaVan
             var typedEvent = _data as USSkipSequenceEvent;
             USEventBase_FromTable(table, typedEvent);
 
-            if (typedEvent.sequence != null)
-                LuaSerializer.SetTableValue(table, "sequence", typedEvent.sequence.transform);
+            typedEvent.sequence = ReadSequence(table);
 
             typedEvent.skipToEnd = table.Get<bool>("skipToEnd");
             typedEvent.skipToTime = table.Get<float>("skipToTime");
@@ -359,8 +365,7 @@ namespace JaltaVan
         {
             var typedEvent = _data as USStopSequenceEvent;
             USEventBase_FromTable(table, typedEvent);
-            if (typedEvent.sequence != null)
-                LuaSerializer.SetTableValue(table, "sequence", typedEvent.sequence.transform);
+            typedEvent.sequence = ReadSequence(table);
         }
 
         private static Table USSetPlaybackRateEvent_ToTable(ILuaState L, USEventBase _data)
@@ -379,8 +384,7 @@ namespace JaltaVan
         {
             var typedEvent = _data as USSetPlaybackRateEvent;
             USEventBase_FromTable(table, typedEvent);
-            if (typedEvent.sequence != null)
-                LuaSerializer.SetTableValue(table, "sequence", typedEvent.sequence.transform);
+            typedEvent.sequence = ReadSequence(table);
             typedEvent.playbackRate = table.Get<float>("playbackRate");
         }
 
