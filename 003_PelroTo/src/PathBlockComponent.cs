@@ -324,7 +324,7 @@ public class PathBlockComponent : MonoBehaviour
 
     public void UpdateWeightPathGridData()
     {
-        if (m_mergedWeightPathGrid == null)
+        if (m_mergedWeightPathGrid == null || m_mergedWeightPathGrid.GetLength(0) != m_gird.m_numberOfRows || m_mergedWeightPathGrid.GetLength(1) != m_gird.m_numberOfColumns)
         {
             m_mergedWeightPathGrid = new byte[m_gird.m_numberOfRows, m_gird.m_numberOfColumns];
         }
