@@ -564,7 +564,7 @@ public class PathGridData
         if (!IsValid(col, row))
             return true;
 
-        int counter = 1;
+        int counter = 0;
         List<Point> O = IsInDeadZone_openTable;
         HashSet<Point> C = IsInDeadZone_closedTable ;
         try
@@ -574,13 +574,14 @@ public class PathGridData
 
             while (O.Count > 0 && counter < minArea)
             {
-                // The counter counts popped entries, not distinct cells. A cell pushed twice
-                // before it is closed can be counted twice.
-                counter += 1;
+                // The counter counts distinct cells. A cell pushed twice before it is closed is
+                // skipped when popped again.
                 int last = O.Count - 1;
                 Point current = O[last];
                 O.RemoveAt(last);
-                C.Add(current);
+                if (!C.Add(current))
+                    continue;
+                counter += 1;
 
                 Point r = new Point(current.x + 1, current.y);
                 if (IsValid(r.x, r.y) && IsBlock_unsafe(r.x, r.y) == false && C.Contains(r) == false)
@@ -605,8 +606,8 @@ public class PathGridData
             C.Clear();
         }
 
-        // counter starts at 1, so a minArea of 1 or less never counts as a dead zone for a valid
-        // start.
+        // The start cell is always counted, so a minArea of 1 or less never counts as a dead zone
+        // for a valid start.
         if (counter < minArea) return true;
 
         return false;
