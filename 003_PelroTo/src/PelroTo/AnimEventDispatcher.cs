@@ -75,7 +75,7 @@ namespace PelroTo
             target = null;
             for (int i = 0; i < m_eventQueue.Count; i++){
                 var ev = m_eventQueue[i];
-                AnimEventPool.Destroy(ev);
+                if (ev != null) { AnimEventPool.Destroy(ev); }
             }
             m_eventQueue.Clear();
             ClearAllSigSlots();
@@ -213,7 +213,11 @@ namespace PelroTo
                         // Each event goes back to the pool whether its handlers threw or not. The
                         // list is cleared only after the loop, so the entries are not reused while
                         // the loop is still reading them.
-                        AnimEventPool.Destroy(ev);
+                        if (j < m_eventQueue.Count && object.ReferenceEquals(m_eventQueue[j], ev))
+                        {
+                            m_eventQueue[j] = null;
+                            AnimEventPool.Destroy(ev);
+                        }
                     }
                 }
                 m_eventQueue.Clear();
