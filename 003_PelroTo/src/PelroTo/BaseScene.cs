@@ -378,12 +378,15 @@ namespace PelroTo
             {
                 if (obj.m_sceneObjects != null)
                 {
-                    obj.m_sceneObjectName = obj.m_sceneObjects.name;
-                    obj.m_sceneObjects.name = SceneObjectsName;
-                }
+                    if (obj.m_sceneObjects.name != SceneObjectsName)
+                    {
+                        obj.m_sceneObjectName = obj.m_sceneObjects.name;
+                        obj.m_sceneObjects.name = SceneObjectsName;
+                    }
 
-                retObj = obj.m_sceneObjects;
-                retObj.SetActive(true);
+                    retObj = obj.m_sceneObjects;
+                    retObj.SetActive(true);
+                }
             } 
             // Runs even when the key was not found, so only one set is ever left active under the
             // fixed name.
@@ -444,6 +447,9 @@ namespace PelroTo
         /// </summary>
         private void CacheSubRoots()
         {
+            if (m_sceneObjectsRoot == null)
+                return;
+
             Transform wayPoints = m_sceneObjectsRoot.Find(WayPointRootName);
             if (wayPoints != null)
             {
