@@ -312,9 +312,9 @@ namespace PelroTo
 				if (m_gameObject != null) {
 					Transform tf = m_gameObject.transform;
 					// Children are unparented before DestroyImmediate so they are not destroyed
-					// with it. Reparenting shrinks childCount while i grows, so not every child is
-					// guaranteed to be detached.
-					for (int i = 0; i < tf.childCount; ++i) {
+					// with it. Iterating from the last child keeps indices valid while reparenting
+					// shrinks childCount.
+					for (int i = tf.childCount - 1; i >= 0; --i) {
 						tf.GetChild (i).parent = null;
 					}
 					tf.parent = null;
@@ -535,9 +535,8 @@ namespace PelroTo
         {
 			Vector3 sp = m_skin.root.position;
 			Vector2 direction = position - MathLib.ToVector2_XOZ(ref sp);
-			// The direction is already 2D, so clearing y here also drops the Z offset. Callers get
+			// The direction is already 2D, with y holding the Z offset. Callers get
 			// Vector2.up whenever it collapses below the epsilon.
-			direction.y = 0;
 			float lenSq = direction.sqrMagnitude;
 			if(lenSq < Entity.Epsilon_RotateLenSq) {
 				return Vector2.up;
