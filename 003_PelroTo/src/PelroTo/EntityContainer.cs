@@ -211,7 +211,7 @@ namespace PelroTo
                         Transform type = m_root.GetChild(i);
                         if (type != null && type.childCount > 0)
                         {
-                            for (int j = 0; j < type.childCount; j++)
+                            for (int j = type.childCount - 1; j >= 0; j--)
                             {
                                 Transform model = type.GetChild(j);
                                 LogFile.Instance.LogError("Entity model leak: {0}", UnityUtils.GetHierarchyPath(model));
@@ -223,6 +223,7 @@ namespace PelroTo
                 
                 ///@mark [250511] m_root下挂各类型的节点 一起destroy了。
                 GameObject.Destroy(m_root.gameObject);
+                m_typeRootDict.Clear();
                 // After this, GetTypeRoot returns null until Initialize runs again, so Add with
                 // reparent moves entities to the scene root.
                 m_root = null;///@mark [250512] 隐藏漏洞(防止m_root在重新赋值前错误地 include了新的会added的实体)
