@@ -228,6 +228,16 @@ namespace PelroTo
             base.OnExit();
         }
 
+        protected internal override void OnRefresh(CtrCmd param)
+        {
+            if (m_cmd != null && m_cmd.action != null)
+            {
+                m_cmd.action.Finish();
+                m_cmd.Clear();
+            }
+            base.OnRefresh(param);
+        }
+
         /// <summary>
         /// Sets the timer to zero. When the parent is not already mid-update, it pumps zero-time
         /// updates until no goal state is pending, so the move to the destination happens at once
