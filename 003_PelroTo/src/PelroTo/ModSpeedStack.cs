@@ -12,7 +12,7 @@ namespace PelroTo
         public ModSpeedStack(float value, List<float> stack)
         {
             m_curValue = value;
-            m_valueStack = null;
+            m_valueStack = stack;
         }
 
         private float m_curValue;
