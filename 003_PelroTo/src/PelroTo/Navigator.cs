@@ -91,6 +91,7 @@ namespace PelroTo
             //
             m_pathPoints2d = new List<Vector2>(32);
             m_orderedStartWaypoints = new List<KeyValuePair<float, int>>(4);
+            if (m_dynamicBlockers == null) m_dynamicBlockers = new Dictionary<int, PathBlocker>();
 
         }
 
