@@ -72,7 +72,8 @@ namespace PelroTo
 
         private PathBlocker(PathGridData grid, DynamicBlock shape, int instId = 0)
         {
-            if (m_instId >= 0)
+            m_instId = instId;
+            if (m_instId <= 0)
             {
                m_instId =  GenId();
             }
