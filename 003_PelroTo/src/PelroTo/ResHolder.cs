@@ -258,6 +258,7 @@ namespace PelroTo
         {
             Transform rawTrans = rh;
             Unload(ref rawTrans);
+            rh.go = null;
         }
 
         /// <summary>
