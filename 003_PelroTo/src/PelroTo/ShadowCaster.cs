@@ -202,15 +202,21 @@ namespace PelroTo
         {
             // Casters are refreshed first, so their choices read the new global settings. Only
             // after that are the shared renderer's enable flag, resolution and blur applied.
+            bool anyRealTime = false;
             _allCasters.ForEach((ShadowCaster cs) =>
             {
                 cs.Refresh();
+                if (cs.m_shadowType == ShadowType.RealTime && !cs.m_forceUseSimple)
+                {
+                    anyRealTime = true;
+                }
             });
 
             ShadowRenderer sr = ShadowRenderer.sharedInstance;
             if (sr != null)
             {
-                // Global None changes nothing on the renderer. Only Low switches it off.
+                // Global None changes nothing on the renderer. Only Low switches it off, and only
+                // when no caster still uses real-time shadows.
                 switch (globalQuality)
                 {
                     case ShadowQuality.Middle:
@@ -241,7 +247,7 @@ namespace PelroTo
                         break;
                     case ShadowQuality.Low:
                         {
-                            if (sr.enabled)
+                            if (sr.enabled && !anyRealTime)
                             {
                                 sr.enabled = false;
                             }
