@@ -76,7 +76,7 @@ namespace PelroTo
                 // A totalTime of 0 gives Infinity or NaN. Both fail the range check or compare
                 // false, so no offset is applied.
                 var factor = localTime / totalTime;
-                if (factor < 0 || factor > 1 || finished)
+                if (!(factor >= 0 && factor <= 1) || finished)
                 {
                     pos = Vector3.zero;
                     return;
