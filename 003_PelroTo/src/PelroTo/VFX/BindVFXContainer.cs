@@ -167,6 +167,7 @@ namespace PelroTo.VFX
                     {
                         if(vfx.transform.parent != null)
                         {
+                            vfx.transform.parent = null;
                             oReseted_ids.Add(id);
                         }else{
                             left_ids.Add(id);
