@@ -423,6 +423,8 @@ namespace PelroTo.VFX
             playpar.scaleSize = par.scaleSize;
             playpar.async = par.async;
             playpar.particleDensity = _EntityParticleDensity;
+            playpar.vfxTag = par.vfxTag;
+            playpar.assetUsageScopeMask = par.assetUsageScopeMask;
             playpar.isLocalPlayer = entity.IsLocalPlayer();
             return entity.skin.vfxPlayer.player.Play<T>(ref playpar, out vfxId);
         }
