@@ -87,11 +87,12 @@ namespace PelroTo
                     m_qualityLevel = value;
                     if (m_onNotifyVFXQualityLevelChanged != null)
                     {
-                        for (int i = 0; i < m_onNotifyVFXQualityLevelChanged.Count; i++)
+                        var listeners = m_onNotifyVFXQualityLevelChanged.ToArray();
+                        for (int i = 0; i < listeners.Length; i++)
                         {
                             try
                             {
-                                m_onNotifyVFXQualityLevelChanged[i](last, m_qualityLevel);
+                                listeners[i](last, m_qualityLevel);
                             }
                             catch (Exception ex)
                             {
@@ -424,10 +425,11 @@ namespace PelroTo
 
         /// <summary>
         /// Sets m_locked so that effects created by the predicate are deferred rather than appended
-        /// to the list being scanned; the flag is cleared in finally even on an early return.
+        /// to the list being scanned; the flag is restored in finally even on an early return.
         /// </summary>
         public VFXBase Find(Func<VFXBase, bool> func)
         {
+            bool wasLocked = m_locked;
             try
             {
                 m_locked = true;
@@ -442,13 +444,14 @@ namespace PelroTo
             }
             finally
             {
-                m_locked = false;
+                m_locked = wasLocked;
             }
             return null;
         }
         public List<VFXBase> FindAll(Func<VFXBase, bool> func)
         {
             var list = new List<VFXBase>();
+            bool wasLocked = m_locked;
             try
             {
                 m_locked = true;
@@ -463,7 +466,7 @@ namespace PelroTo
             }
             finally
             {
-                m_locked = false;
+                m_locked = wasLocked;
             }
             return list;
         }
