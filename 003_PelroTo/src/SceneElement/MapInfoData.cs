@@ -83,7 +83,7 @@ namespace SceneElement
             {
                 // The tag bytes are written with a fixed-size helper, and Read expects them back
                 // as exactly 4 bytes.
-                Common.BinSerializer.Write_BytesFixSize(w, Tag, ushort.MaxValue);
+                Common.BinSerializer.Write_BytesFixSize(w, Tag, (ushort)4);
                 // save the data version
                 Common.BinSerializer.Write_Int32(w, MapInfoData.MapHeader.Version);
 
@@ -598,8 +598,8 @@ namespace SceneElement
         }
 
         /// <summary>
-        /// Returns null when an exception is thrown while opening or parsing the file. The stream
-        /// is closed in every case.
+        /// Returns null for a wrong tag or version, and when an exception is thrown while opening
+        /// or parsing the file. The stream is closed in every case.
         /// </summary>
         public static SceneElement.MapInfoData.MapBody Load(string fullPath)
         {
@@ -611,10 +611,11 @@ namespace SceneElement
 
                 // read map header
                 SceneElement.MapInfoData.MapHeader header = new SceneElement.MapInfoData.MapHeader();
-                // The result of Read is ignored, so a file with a wrong tag or version still gets
-                // a header with whatever was read up to that point, and the body then seeks using
-                // those values.
-                header.Read(r);
+                // A file with a wrong tag or version is rejected before any section is read.
+                if (!header.Read(r))
+                {
+                    return null;
+                }
                 // Each body section seeks to its own absolute offset, so rewinding here only
                 // matters for a section whose count is zero; the body never reads from the current
                 // position.
