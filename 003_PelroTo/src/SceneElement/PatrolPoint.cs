@@ -19,7 +19,7 @@ namespace SceneElement
 
         /// <summary>
         /// Layout after the base fields: Int32 neighbor count, the neighbor ids, then a trailing
-        /// Int32 zero. Deserialize reads only the base fields, so neighbors are not restored here.
+        /// Int32 zero. Deserialize reads past these fields, but neighbors are not restored here.
         /// </summary>
         public override void Serialize(System.IO.BinaryWriter w)
         {
@@ -35,7 +35,12 @@ namespace SceneElement
         public override void Deserialize(System.IO.BinaryReader r)
         {
             base.Deserialize(r);
-            
+            int neighborCount = r.ReadInt32();
+            for (int i = 0; i < neighborCount; i++)
+            {
+                r.ReadInt32();
+            }
+            r.ReadInt32();
         }
     }
 }
