@@ -496,13 +496,14 @@ namespace SceneElement
             if (objType.IsPrimitive)
             {
                 aCurNode.SetAttribute("type", ObjectSerializer.DataType.Atom.ToString());
-                aCurNode.SetAttribute("value", Convert.ToString(aObj));
+                aCurNode.SetAttribute("value", Convert.ToString(aObj, CultureInfo.InvariantCulture));
                 return;
             }
 
             if (objType.IsEnum)
             {
                 aCurNode.SetAttribute("type", ObjectSerializer.DataType.Enum.ToString());
+                aCurNode.SetAttribute("valueType", objType.AssemblyQualifiedName);
                 aCurNode.SetAttribute("value", Convert.ToString(aObj));
                 return;
             }
@@ -610,6 +611,7 @@ namespace SceneElement
                     // count is the number of written items, which sizes the array on load.
                     aCurNode.SetAttribute("type", objType.BaseType != typeof(Array) ? DataType.List.ToString() : DataType.Array.ToString());
                     aCurNode.SetAttribute("count", itemCount.ToString());
+                    aCurNode.SetAttribute("valueType", objType.AssemblyQualifiedName);
                 }
 
                 //Include LinkList.
@@ -634,13 +636,13 @@ namespace SceneElement
             se.SetAttribute("valueType", typeof(Transform).FullName);
             // World position then world rotation, seven comma separated values, for example
             // "1,2,3,0,0,0,1". Scale is not stored.
-            string value = aTrans.position.x.ToString() + "," +
-                aTrans.position.y.ToString() + "," +
-                aTrans.position.z.ToString() + "," +
-                aTrans.rotation.x.ToString() + "," +
-                aTrans.rotation.y.ToString() + "," +
-                aTrans.rotation.z.ToString() + "," +
-                aTrans.rotation.w.ToString();
+            string value = aTrans.position.x.ToString(CultureInfo.InvariantCulture) + "," +
+                aTrans.position.y.ToString(CultureInfo.InvariantCulture) + "," +
+                aTrans.position.z.ToString(CultureInfo.InvariantCulture) + "," +
+                aTrans.rotation.x.ToString(CultureInfo.InvariantCulture) + "," +
+                aTrans.rotation.y.ToString(CultureInfo.InvariantCulture) + "," +
+                aTrans.rotation.z.ToString(CultureInfo.InvariantCulture) + "," +
+                aTrans.rotation.w.ToString(CultureInfo.InvariantCulture);
             se.SetAttribute("value", value);
             return se;
         }
@@ -659,12 +661,12 @@ namespace SceneElement
             // Seven values: isTrigger, then center x, y, z, then size x, y, z, for example
             // "False,0,0.5,0,1,1,1".
             string value = aCollider.isTrigger.ToString() + ",";
-            value = value + aCollider.center.x.ToString() + ",";
-            value = value + aCollider.center.y.ToString() + ",";
-            value = value + aCollider.center.z.ToString() + ",";
-            value = value + aCollider.size.x.ToString() + ",";
-            value = value + aCollider.size.y.ToString() + ",";
-            value = value + aCollider.size.z.ToString();
+            value = value + aCollider.center.x.ToString(CultureInfo.InvariantCulture) + ",";
+            value = value + aCollider.center.y.ToString(CultureInfo.InvariantCulture) + ",";
+            value = value + aCollider.center.z.ToString(CultureInfo.InvariantCulture) + ",";
+            value = value + aCollider.size.x.ToString(CultureInfo.InvariantCulture) + ",";
+            value = value + aCollider.size.y.ToString(CultureInfo.InvariantCulture) + ",";
+            value = value + aCollider.size.z.ToString(CultureInfo.InvariantCulture);
             se.SetAttribute("value", value);
             return se;
         }
@@ -775,6 +777,11 @@ namespace SceneElement
             for (int i = 0; i < str.Length; ++i)
             {
                 char ch = str[i];
+                if (ch == 'E' || ch == 'e')
+                {
+                    result = (float)(result * Math.Pow(10, int.Parse(str.Substring(i + 1), CultureInfo.InvariantCulture)));
+                    break;
+                }
                 if (ch == '-')
                 {
                     // A '-' at any position makes the whole result negative.
@@ -906,9 +913,9 @@ namespace SceneElement
         private static object DeserializeArray(SecurityElement se)
         {
             string typeValue = se.Attribute("valueType");
-            // The element type is the name up to the first '['; for example "System.Int32[]" gives
+            // The element type is the name with its first "[]" removed; for example "System.Int32[]" gives
             // "System.Int32".
-            typeValue = typeValue.Substring(0, typeValue.IndexOf('['));
+            typeValue = typeValue.Remove(typeValue.IndexOf('['), 2);
             string typeCount = se.Attribute("count");
             // The array is sized from the count attribute; children fill it in order from index 0.
             Array arrayResult = Array.CreateInstance(Type.GetType(typeValue), Convert.ToInt32(typeCount));
