@@ -28,12 +28,16 @@ namespace SceneElement
 		}
 
 		/// <summary>
-		/// Only the base fields are read back, so the neighbor count, ids and trailing zero written
-		/// by Serialize are not consumed here.
+		/// Only the base fields are restored; the neighbor count, ids and trailing zero written
+		/// by Serialize are read and skipped here.
 		/// </summary>
 		public override void Deserialize(BinaryReader r)
 		{
 			base.Deserialize(r);
+			int neighborCount = BinSerializer.Read_Int32(r);
+			for (int i = 0; i < neighborCount; i++)
+				BinSerializer.Read_Int32(r);
+			BinSerializer.Read_Int32(r);
 		}
 	}
 
