@@ -270,7 +270,11 @@ namespace SceneElement
         {
             // A second enter in the same frame is ignored. A rejected enter disables the collider
             // until Update restores it.
-            if (m_lastTriggerInFrame == UnityEngine.Time.frameCount || (triggerCondition != null && !triggerCondition(this)) || (triggerCondition == null && !IsInOwnerScene()))
+            if (m_lastTriggerInFrame == UnityEngine.Time.frameCount)
+            {
+                return;
+            }
+            if ((triggerCondition != null && !triggerCondition(this)) || (triggerCondition == null && !IsInOwnerScene()))
             {
                 this.m_isPanelTarget = true;
                 this.m_triggerVolume.GetCollider().enabled = false;
@@ -474,12 +478,14 @@ namespace SceneElement
             {
                 case TriggerVolume.VolumeType.Box:
                     BoxCollider boxcollider = gameObject.AddComponent<BoxCollider>();
+                    boxcollider.isTrigger = true;
                     m_triggerVolume = new TriggerBox(boxcollider);
                     boxcollider.center = BinSerializer.Read_Vector3(r);
                     boxcollider.size = BinSerializer.Read_Vector3(r);
                     break;
                 case TriggerVolume.VolumeType.Sphere:
                     SphereCollider sphereCollider = gameObject.AddComponent<SphereCollider>();
+                    sphereCollider.isTrigger = true;
                     m_triggerVolume = new TriggerSphere(sphereCollider);
                     sphereCollider.center = BinSerializer.Read_Vector3(r);
                     sphereCollider.radius = BinSerializer.Read_Single(r);
