@@ -160,6 +160,17 @@ namespace SceneElement
         {
             return m_collider;
         }
+
+        private Vector3 WorldCenter()
+        {
+            return this.m_collider.transform.TransformPoint(this.m_collider.center);
+        }
+
+        private float WorldRadius()
+        {
+            Vector3 s = this.m_collider.transform.lossyScale;
+            return this.m_collider.radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+        }
         /// <summary>
         /// 询问目标是否在触发区内
         /// </summary>
@@ -167,9 +178,10 @@ namespace SceneElement
         /// <returns></returns>
         public override bool Intersect(Vector3 point)
         {
-            // The test uses the collider's local center and its unscaled radius against the point
-            // exactly as given. Being on the surface counts as inside.
-            return (point - this.center).sqrMagnitude <= this.radius * this.radius;
+            // The test uses the collider's world center and scaled radius against the world-space
+            // point. Being on the surface counts as inside.
+            float r = WorldRadius();
+            return (point - WorldCenter()).sqrMagnitude <= r * r;
         }
 
         /// <summary>
@@ -180,23 +192,27 @@ namespace SceneElement
         public override bool Intersect(Bounds bounds)
         {
             // This estimates how far the box reaches toward the sphere center. The direction is
-            // scaled so its largest component is 1, then multiplied by half the extents, and the
+            // scaled so its largest absolute component is 1, then multiplied by half the extents, and the
             // result is added to the radius.
-            Vector3 pos = this.center - bounds.center;
+            Vector3 pos = WorldCenter() - bounds.center;
             float f = pos.magnitude;
+            if (f == 0f)
+            {
+                return true;
+            }
             pos.Normalize();
 
-            if (pos.x >= pos.y && pos.x >= pos.z)
+            if (Mathf.Abs(pos.x) >= Mathf.Abs(pos.y) && Mathf.Abs(pos.x) >= Mathf.Abs(pos.z))
             {
-                pos /= pos.x;
+                pos /= Mathf.Abs(pos.x);
             }
-            else if (pos.y >= pos.x && pos.y >= pos.z)
+            else if (Mathf.Abs(pos.y) >= Mathf.Abs(pos.x) && Mathf.Abs(pos.y) >= Mathf.Abs(pos.z))
             {
-                pos /= pos.y;
+                pos /= Mathf.Abs(pos.y);
             }
             else
             {
-                pos /= pos.z;
+                pos /= Mathf.Abs(pos.z);
             }
 
             Vector3 ex = bounds.extents * 0.5f;
@@ -205,7 +221,7 @@ namespace SceneElement
             pos.y *= ex.y;
             pos.z *= ex.z;
 
-            return f <= radius + pos.magnitude;
+            return f <= WorldRadius() + pos.magnitude;
         }
 
         public override void DrawGizmos(Transform transform)

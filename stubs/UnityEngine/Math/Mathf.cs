@@ -33,6 +33,12 @@ namespace UnityEngine
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
+        public static float Max(params float[] values)
+        {
+            float max = values.Length > 0 ? values[0] : 0f;
+            foreach (float v in values) if (v > max) max = v;
+            return max;
+        }
 
         public static float Clamp(float value, float min, float max)
         {
