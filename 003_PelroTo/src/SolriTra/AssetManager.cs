@@ -115,11 +115,19 @@ namespace SolriTra
 				return false;
 			}
 			IAssetHandle handle = null;
+			uint earlyId = 0U;
+			AssetObject earlyAsset = null;
 			// The handle variable is captured by the callback and is only assigned after LoadAsync
 			// returns. If the loader completes synchronously, handle is still null inside the
-			// callback and the immortal flag is not applied.
+			// callback, so the delivered asset is recorded and checked once LoadAsync returns.
 			handle = this.m_cache.LoadAsync(assetPath, delegate(uint id, AssetObject o)
 			{
+				if (handle == null)
+				{
+					earlyId = id;
+					earlyAsset = o;
+					return;
+				}
 				// Immortality is applied only when the delivered asset belongs to this preload's
 				// handle, so a stale or replaced load does not pin an asset.
 				if (handle != null && o != null && handle.asset == o && handle.id == id)
@@ -127,6 +135,10 @@ namespace SolriTra
 					this.SetImmortal(assetPath, immortal);
 				}
 			}, null, tag, flags, Application.backgroundLoadingPriority);
+			if (handle != null && earlyAsset != null && handle.asset == earlyAsset && handle.id == earlyId)
+			{
+				this.SetImmortal(assetPath, immortal);
+			}
 			// True means the request was issued, not that the asset loaded.
 			return handle != null;
 		}
