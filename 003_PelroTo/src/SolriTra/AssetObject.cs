@@ -32,7 +32,7 @@ namespace SolriTra
 		private String m_path;
 
 		/// <summary>
-		/// Set only in the constructor. The bundle ref taken there is released in UnloadAsset.
+		/// Set in the constructor and cleared in UnloadAsset, where the bundle ref taken there is released.
 		/// </summary>
 		private AssetBundleRef? m_ref;
 
@@ -116,8 +116,8 @@ namespace SolriTra
                 this.m_obj = null;
             }
 
-            // m_ref stays set, so each call unrefs the bundle again, while the ref is taken only
-            // once.
+            // m_ref is cleared after release, so the bundle is unrefed only once, matching the
+            // single ref.
             if (this.m_ref != null)
             {
                 try
@@ -128,6 +128,7 @@ namespace SolriTra
                 {
                     Debug.LogException(e);
                 }
+                this.m_ref = null;
             }
         }
 	}
