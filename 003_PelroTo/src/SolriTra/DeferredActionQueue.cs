@@ -246,7 +246,7 @@ namespace SolriTra
         static void _Enqueue(UpdateType type, ref ExcAction e)
         {
             // For Current: Update maps to Update and FixedUpdate maps to LateUpdate. Any other
-            // call type leaves the value at Count, and indexing with it then throws.
+            // call type falls back to Default.
             if (type == UpdateType.Count) {
                 switch (GlobalStatus.curMonoCallType) {
                     case MonoCallType.Update:
@@ -254,6 +254,9 @@ namespace SolriTra
                         break;
                     case MonoCallType.FixedUpdate:
                         type = UpdateType.LateUpdate;
+                        break;
+                    default:
+                        type = UpdateType.Default;
                         break;
                 }
             }
