@@ -131,7 +131,7 @@ namespace SolriTra
 
             // Unity's frame delta minus the time measured between our PreUpdate and LateUpdate
             // approximates the time spent outside the script phases.
-            m_engineTimeSmoother.Add(Time.deltaTime - (float)m_frameEndTime);
+            m_engineTimeSmoother.Add(Time.unscaledDeltaTime - (float)m_frameEndTime);
             m_avgEngineTimeCost = m_engineTimeSmoother.Get();
         }
 
