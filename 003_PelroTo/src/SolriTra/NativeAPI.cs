@@ -157,7 +157,7 @@ namespace SolriTra
 				try
 				{
 					path = Internal.StringHack.DisNTString (path);
-					using (FileStream fs = new FileStream (path, FileMode.Open))
+					using (FileStream fs = new FileStream (path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
 					{
 						// A single Read call may return fewer bytes than requested; the count is
 						// returned as it is.
