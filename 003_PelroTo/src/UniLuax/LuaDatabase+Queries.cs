@@ -127,7 +127,7 @@ namespace UniLuax
                     _tag = null;
                 }
                 // Unmanaged resource
-                if (L != null)
+                if (disposing && L != null)
                 {
                     if (_ref != 0)
                     {
@@ -145,7 +145,8 @@ namespace UniLuax
                 Query q = this;
                 // Returned to the pool before _disposed is set; the pool's constructor hook resets
                 // the flag on the next allocation.
-                SimplePool<Query>.sharedInstance.Free(ref q); // 注意，此函数无法释放query成员变量
+                if (disposing)
+                    SimplePool<Query>.sharedInstance.Free(ref q); // 注意，此函数无法释放query成员变量
 
                 _disposed = true;
             }
