@@ -1507,9 +1507,9 @@ namespace UniLuax
                     /* Only nmasp */
                     int pathIndex = paths.Length - 1;
                     L.Pop(1);   /* pop nmasp */
-                    // Unwinds from the innermost level: each step sets parent[name] = nil, so for
-                    // "a.b" it clears a.b and then Database.a.
-                    for (int i = 0; i < hotelDelta; i++)
+                    // Clears only the innermost link: for "a.b" it sets Database.a.b = nil and
+                    // keeps Database.a for the other datasets it holds.
+                    for (int i = 0; i < 1; i++)
                     {
                         string name_i = paths[pathIndex--];
                         L.PushNil();
@@ -1646,6 +1646,7 @@ namespace UniLuax
                     }
 
                     CacheLoadedDataset(L, name, hotel);
+                    L.PushValue(hotel);
                     ULDebug.Log(string.Format(">>DatasetTool: load dataset: {0} succeeded!", name));
                     return 1;
                 }
