@@ -17,7 +17,7 @@ namespace UniLuax
 
 		#region IDisposable Support
 		/// <summary>
-		/// Resets the main thread's stack to the height recorded when the shared instance was
+		/// Resets the main thread's stack to the height recorded when this checker was
 		/// built, dropping anything pushed since.
 		/// </summary>
 		public void Dispose()
@@ -30,7 +30,7 @@ namespace UniLuax
 
 		public static LuaStackChecker Create()
 		{
-			return _instance;
+			return new LuaStackChecker();
 		}
 	}
 }
