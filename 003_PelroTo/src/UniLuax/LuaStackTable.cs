@@ -101,6 +101,7 @@ namespace UniLuax
 				{
 					return new LuaStackTable(m_L, m_L.GetTop());
 				}
+				m_L.Pop (1);
 			}
 			return null;
 		}
