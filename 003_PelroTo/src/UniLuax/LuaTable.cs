@@ -16,6 +16,23 @@ namespace UniLuax
 		private WeakReference m_L;
 		private int m_ref = LUA_NOREF;
 
+		private static readonly List<KeyValuePair<WeakReference, int>> s_pending = new List<KeyValuePair<WeakReference, int>> ();
+
+		private static void ReleasePending(ILuaState L)
+		{
+			lock (s_pending) {
+				for (int i = s_pending.Count - 1; i >= 0; --i) {
+					var target = s_pending [i].Key.Target;
+					if (target == null) {
+						s_pending.RemoveAt (i);
+					} else if (target == L) {
+						L.L_Unref (LUA_REGISTRYINDEX, s_pending [i].Value);
+						s_pending.RemoveAt (i);
+					}
+				}
+			}
+		}
+
 		public ILuaState L {
 			// Once the state is collected the reference is forgotten without an unref, since its
 			// registry is gone with it.
@@ -58,6 +75,7 @@ namespace UniLuax
 		public LuaTable(ILuaState L) {
 			if (L != null) {
 				this.L = L;
+				ReleasePending (L);
 				L.NewTable ();
 				// L_Ref pops the new table, so the stack height is unchanged.
 				m_ref = L.L_Ref (LUA_REGISTRYINDEX);
@@ -70,6 +88,7 @@ namespace UniLuax
 		{
 			if (L != null) {
 				this.L = L;
+				ReleasePending (L);
 				if (L.IsTable (index)) {
 					// Copies the value so the original slot stays on the stack; L_Ref consumes
 					// only the copy.
@@ -84,7 +103,13 @@ namespace UniLuax
 		}
 
 		~LuaTable() {
-			Dispose ();
+			// Finalizers run off the state's thread, so the reference is released on the state's next use.
+			var state = (m_L != null && m_ref != LUA_NOREF) ? m_L.Target : null;
+			if (state != null) {
+				lock (s_pending) {
+					s_pending.Add (new KeyValuePair<WeakReference, int> (new WeakReference (state), m_ref));
+				}
+			}
 		}
 
 		//
