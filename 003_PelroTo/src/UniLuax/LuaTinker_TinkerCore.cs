@@ -85,9 +85,9 @@ namespace UniLuax
             }
             else
             {
-                // The non-function value fetched by GetGlobal is not popped on this path. It
-                // remains above the caller's values after errfunc is removed.
+                // The non-function value fetched by GetGlobal is popped on this path.
                 LuaTinker.LogError("LuaCall() attempt to call global `{0}' (not a function)", name);
+                L.Pop(1);
             }
             // The handler sits below the call results, so it is removed by index rather than
             // popped.
@@ -113,6 +113,7 @@ namespace UniLuax
             else
             {
                 LuaTinker.LogError("LuaCall() attempt to call global `{0}' (not a function)", name);
+                L.Pop(1);
             }
             L.Remove(errfunc); // preserve the subsequent stack, no need of errfunc anymore
         }
@@ -137,6 +138,7 @@ namespace UniLuax
             else
             {
                 LuaTinker.LogError("LuaCall() attempt to call global `{0}' (not a function)", name);
+                L.Pop(1);
             }
             L.Remove(errfunc);   // errfunc
         }
@@ -162,6 +164,7 @@ namespace UniLuax
             else
             {
                 LuaTinker.LogError("LuaCall() attempt to call global `{0}' (not a function)", name);
+                L.Pop(1);
             }
             L.Remove(errfunc);   // errfunc
         }
@@ -179,9 +182,10 @@ namespace UniLuax
                 // the value left on stack only 1: the returned value
                 if (L.PCall(0, 1, errfunc) != ThreadStatus.LUA_OK)
                 {
-                    // After the pop nothing is left above errfunc. Remove(-2) then deletes the
-                    // value below the handler, and Pop reads the handler itself.
+                    // The error is replaced by nil, so one value stays above errfunc for
+                    // Remove(-2) and Pop.
                     L.Pop(1);
+                    L.PushNil();
                 }
                 
             }
@@ -209,6 +213,7 @@ namespace UniLuax
                 if (L.PCall(1, 1, errfunc) != ThreadStatus.LUA_OK)
                 {
                     L.Pop(1);
+                    L.PushNil();
                 }
             }
             else
@@ -234,6 +239,7 @@ namespace UniLuax
                 if (L.PCall(2, 1, errfunc) != ThreadStatus.LUA_OK)
                 {
                     L.Pop(1);
+                    L.PushNil();
                 }
             }
             else
@@ -260,6 +266,7 @@ namespace UniLuax
                 if (L.PCall(3, 1, errfunc) != ThreadStatus.LUA_OK)
                 {
                     L.Pop(1);
+                    L.PushNil();
                 }
             }
             else
