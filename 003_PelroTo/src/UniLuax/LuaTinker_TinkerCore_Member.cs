@@ -1394,7 +1394,7 @@ namespace UniLuax
                                 L.PushLightUserData(dctor);
                                 L.PushCSharpClosure(InvokeConstructor, 1);
                                 L.RawSet(-3);
-                                L.RawSet(T1);
+                                L.SetMetaTable(T1);
                             }
                             else
                             {
