@@ -76,7 +76,7 @@ namespace UniLuax
                     m_nlist.Add(_namespaces);
                 }
                 string _name;
-                if (_namespaces.TryGetValue(name, out _name))
+                if (_namespaces.TryGetValue(alias, out _name))
                 {
                     ULDebug.LogError.Invoke(string.Format("add alias \"{0}\" for \"{1}\" under namespace \"{2}\" failed!", alias, name, nameSpace));
                     return false;
@@ -90,8 +90,8 @@ namespace UniLuax
                     namespaces = new List<string>();
                     m_aliasCache.Add(alias, namespaces);
                 }
-                // Each successful Add lists the namespace again, so repeated adds produce
-                // duplicate entries.
+                // Each successful Add lists the namespace once, since an alias cannot be
+                // added twice under the same namespace.
                 namespaces.Add(nameSpace);
                 return true;
             }
