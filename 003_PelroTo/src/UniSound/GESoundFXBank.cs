@@ -183,9 +183,9 @@ namespace UniSound
 
 					//ファイル名とパス格納
                     string filepath = TryParseValue<string>(sampleNode, "FileName");
-                    // A missing FileName gives a null path here, which Regex.Match rejects with an
-                    // exception.
-                    if (soundRegex.Match(filepath).Success == false) {
+                    // A missing FileName gives a null path here, and the sample is skipped like an
+                    // invalid path.
+                    if (filepath == null || soundRegex.Match(filepath).Success == false) {
                         LogFile.Instance.LogError("Invalid sound file path: {0}", filepath);
                         continue;
                     }
