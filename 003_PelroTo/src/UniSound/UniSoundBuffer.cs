@@ -119,7 +119,7 @@ namespace UniSound {
         /// <param name="baseFileName">ファイル名</param>
 		public HSndErr Load(string baseFileName, UniSoundSystemCore system, bool onlyInfo) {
 			//バッファに読み込む
-			AudioClip clip = UniSoundSystem.emptyAudioClip;
+			AudioClip clip = null;
 			AssetObject assetObj = null;
 
             m_isPlaceholder = true;
@@ -129,8 +129,8 @@ namespace UniSound {
 			if ((onlyInfo == false) && (_loader != null) && (m_errorFile == false)) {
 				m_isPlaceholder = true;
 				m_isLoading = true;
-				// The loader can clear m_isPlaceholder through ref; qre holds the value from
-				// before the call.
+				// The loader can clear m_isPlaceholder through ref; qre is read again after
+				// the call.
 				bool qre = m_isPlaceholder;
 				try {
 					assetObj = _loader(baseFileName, m_type,
@@ -161,6 +161,7 @@ namespace UniSound {
 						clip = assetObj.obj as AudioClip;
 					}
 				} finally {
+					qre = m_isPlaceholder;
 					if (qre == false) {
 						m_isLoading = false;
 					}
@@ -171,6 +172,8 @@ namespace UniSound {
 						LogFile.Instance.LogError("SoundBuffer.Load.EnCache failed.");
 						return HSndErr.FAIL;
 					}
+				} else if (m_clip == null) {
+					m_clip = UniSoundSystem.emptyAudioClip;
 				}
 			} else {
 				clip = UniSoundSystem.emptyAudioClip;
@@ -211,6 +214,9 @@ namespace UniSound {
 			}
 
 			m_clip = null;
+			if (_unloader != null) {
+				_unloader(ref m_asset);
+			}
 
 			m_isLoading = false;
 			m_errorFile = false;
