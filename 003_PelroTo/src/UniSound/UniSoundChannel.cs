@@ -147,6 +147,7 @@ namespace UniSound
 			}
 			m_channel.clip = null;
 			m_playing = false;
+			m_pauseTime = -1;
 			m_channel = null;
 			m_valid = false;
 			if (m_soundBuffer != null) {
