@@ -85,11 +85,13 @@ namespace UniSound
 				curInd = 0;
 				for (; curInd < sampleNum; curInd++)
 				{
+					if (curInd == nextChoose)
+						continue;
 					probSum += samples[curInd].probability;
 				}
 
 				// Range(0, probSum) excludes probSum, and the test uses <=. A roll of 0 picks
-				// index 0 even when its probability is 0, and roll boundaries favour the earlier
+				// the first candidate even when its probability is 0, and roll boundaries favour the earlier
 				// index.
 				int rndSeed = UnityEngine.Random.Range(0, probSum);
 
@@ -97,6 +99,8 @@ namespace UniSound
 				curInd = 0;
 				for (; curInd < sampleNum; curInd++)
 				{
+					if (curInd == nextChoose)
+						continue;
 					curSum += samples[curInd].probability;
 					if (rndSeed <= curSum)
 						break;
