@@ -217,8 +217,8 @@ namespace UniSound
                 }
             }
 
-            // Each sound instance owns up to MaxChildUsedIDCount channel use IDs, and -1 ends the
-            // list. Channels that have finished or been reused are released and dropped from the
+            // Each sound instance owns up to MaxChildUsedIDCount channel use IDs, and -1 marks an
+            // empty entry. Channels that have finished or been reused are released and dropped from the
             // count. When no channels remain, the instance slot is freed.
             for (int i = 0; i < MAX_SOUNDFX_INSTANCES; i++)
             {
@@ -230,7 +230,7 @@ namespace UniSound
                     {
                         if (instItem.m_channelUsedGUID[j] == -1)
                         {
-                            break;
+                            continue;
                         }
                         UniSoundChannel channel = FindChannelByUsedID(instItem.m_channelUsedGUID[j]);
 
@@ -238,7 +238,7 @@ namespace UniSound
                         {
                             if (instItem.m_is3D)
                             {
-                                // A 3D instance moves only its first found channel, and only when
+                                // A 3D instance moves all its found channels, and only when
                                 // it is new or has moved. m_hasSoundMoved and m_newFlag are
                                 // cleared after the loop so the move happens once per change.
                                 if (instItem.m_hasSoundMoved || instItem.m_newFlag)
@@ -246,8 +246,8 @@ namespace UniSound
                                     if (updated == false)
                                     {
                                         updated = true;
-                                        channel.channel.transform.position = new Vector3(instItem.m_x, instItem.m_y, instItem.m_z);
                                     }
+                                    channel.channel.transform.position = new Vector3(instItem.m_x, instItem.m_y, instItem.m_z);
                                 }
                             }
                             channel.Update();
@@ -508,8 +508,7 @@ namespace UniSound
         }
 
         /// <summary>
-        /// Matching is by effect ID only, across all slots. Freed slots keep their old m_soundFXId,
-        /// so a finished sound can still match here.
+        /// Matching is by effect ID, across all slots in use. Freed slots are skipped.
         /// </summary>
         public bool IsPlaying(string name, SoundType type = SoundType.UnDefine)
         {
@@ -519,7 +518,7 @@ namespace UniSound
                 for (int i = 0; i < MAX_SOUNDFX_INSTANCES; ++i)
                 {
                     SoundFXInstance item = m_sfxInstances[i];
-                    if (item.m_soundFXId == fxid)
+                    if (item.m_instId != -1 && item.m_soundFXId == fxid)
                     {
                         if (type == item.m_soundType || type == SoundType.UnDefine)
                         {
@@ -727,7 +726,7 @@ namespace UniSound
                 {
                     for (int i = 0; i < channels.Length; ++i)
                     {
-                        if (m_channels[i].IsValid())
+                        if (m_channels[channels[i]].IsValid())
                         {
                             requestCount++;
                             if (m_channels[channels[i]].Pause() >= HSndErr.OK)
@@ -741,7 +740,7 @@ namespace UniSound
                 {
                     for (int i = 0; i < channels.Length; ++i)
                     {
-                        if (m_channels[i].IsValid())
+                        if (m_channels[channels[i]].IsValid())
                         {
                             requestCount++;
                             if (m_channels[channels[i]].Resume() >= HSndErr.OK)
@@ -1214,8 +1213,8 @@ namespace UniSound
         }
 
         /// <summary>
-        /// Only channels of the same source type and sound type are candidates. Each candidate
-        /// below 255 replaces the previous one, so the last match in channel order is returned.
+        /// Only channels of the same source type and sound type are candidates. The candidate
+        /// with the smallest priority value below 255 is returned.
         /// </summary>
         UniSoundChannel FindLowestPriorityChannel(SoundSourceType type, SoundType soundType)
         {
@@ -1230,6 +1229,7 @@ namespace UniSound
                         && m_channels[i].GetPriority() < littlestPriority)
                     {
                         ret = m_channels[i];
+                        littlestPriority = (int)m_channels[i].GetPriority();
                     }
                 }
             }
@@ -1327,7 +1327,10 @@ namespace UniSound
             // preset instance data
             instItem.m_instId = -1;
             instItem.m_loop = sfxInfo.IsLoop();
-            instItem.m_channelUsedGUID[0] = -1;
+            for (int k = 0; k < MaxChildUsedIDCount; k++)
+            {
+                instItem.m_channelUsedGUID[k] = -1;
+            }
             
             int idx = 0;
             int retCheck = 0;
@@ -1548,7 +1551,10 @@ namespace UniSound
 
             instItem.m_instId = -1;
             instItem.m_loop = false;
-            instItem.m_channelUsedGUID[0] = -1;
+            for (int k = 0; k < MaxChildUsedIDCount; k++)
+            {
+                instItem.m_channelUsedGUID[k] = -1;
+            }
 
             int idx = 0;
             int retCheck = 0;
@@ -1584,6 +1590,9 @@ namespace UniSound
                     instItem.m_is3D = playParams.is3D;
                     instItem.m_dynamicSfx = soundBuffer;
                     instItem.m_dynamicSfxFileName = fileName;
+                    instItem.m_dynamicSfxParams = playParams;
+                    instItem.m_soundFXId = -1;
+                    instItem.m_timeOffset = timeOffset;
                     instItem.m_callback = callback;
                     instItem.m_tag = tag;
                     if (instItem.m_tag != 0)
@@ -1801,24 +1810,24 @@ namespace UniSound
             {
                 if ((stateBlock.mask & SystemStateType.SFX_Normal) != 0)
                 {
-                    // The block's fader objects are shared, not copied. Applying the same block
-                    // twice gives both the same fader.
-                    m_volumeConfig[(int)SoundType.Normal] = stateBlock.volumeConfig[(int)SoundType.Normal];
+                    // The block's fader objects are copied, not shared, so later volume changes
+                    // leave the block as captured.
+                    m_volumeConfig[(int)SoundType.Normal] = stateBlock.volumeConfig[(int)SoundType.Normal].Clone();
                 }
 
                 if ((stateBlock.mask & SystemStateType.SFX_Music) != 0)
                 {
-                    m_volumeConfig[(int)SoundType.Music] = stateBlock.volumeConfig[(int)SoundType.Music];
+                    m_volumeConfig[(int)SoundType.Music] = stateBlock.volumeConfig[(int)SoundType.Music].Clone();
                 }
 
                 if ((stateBlock.mask & SystemStateType.SFX_Speech) != 0)
                 {
-                    m_volumeConfig[(int)SoundType.Speech] = stateBlock.volumeConfig[(int)SoundType.Speech];
+                    m_volumeConfig[(int)SoundType.Speech] = stateBlock.volumeConfig[(int)SoundType.Speech].Clone();
                 }
 
                 if ((stateBlock.mask & SystemStateType.SFX_Ambient) != 0)
                 {
-                    m_volumeConfig[(int)SoundType.Ambient] = stateBlock.volumeConfig[(int)SoundType.Ambient];
+                    m_volumeConfig[(int)SoundType.Ambient] = stateBlock.volumeConfig[(int)SoundType.Ambient].Clone();
                 }
             }
 
