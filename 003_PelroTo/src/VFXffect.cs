@@ -367,6 +367,7 @@ public class VFXffect : VFXBase
 				TrailRenderer tr = m_trailRenderers[i];
 				if( tr != null && trInfo != null && levelOfDetail >= trInfo[i].lod )
 				{
+					tr.gameObject.SetActive(true);
 					tr.enabled = true;
 					// Width and lifetime both scale with the world x scale, so a trail under a
 					// parent scaled by 2 is twice as wide and lasts twice as long.
@@ -568,9 +569,9 @@ public class VFXffect : VFXBase
 			case ParticleSystemCurveMode.TwoConstants:
 				return minMaxCurve.constantMax;
 			case ParticleSystemCurveMode.Curve:
-				return GetMaxValueOfCurve(minMaxCurve.curve);
+				return GetMaxValueOfCurve(minMaxCurve.curve) * minMaxCurve.curveMultiplier;
 			case ParticleSystemCurveMode.TwoCurves:
-				return Math.Max(GetMaxValueOfCurve(minMaxCurve.curveMin), GetMaxValueOfCurve(minMaxCurve.curveMax));
+				return Math.Max(GetMaxValueOfCurve(minMaxCurve.curveMin), GetMaxValueOfCurve(minMaxCurve.curveMax)) * minMaxCurve.curveMultiplier;
 		}
 
 		return 0f;
@@ -867,6 +868,7 @@ public class VFXffect : VFXBase
 	/// </summary>
 	protected override bool OnUpdateScale()
 	{
+		bool updated = false;
 		if( m_particleSystems != null && m_particleSystems.Length > 0 )
 		{
 			float transformScale = m_transformScale;
@@ -916,9 +918,9 @@ public class VFXffect : VFXBase
 				}
 			}
 
-			return true;
+			updated = true;
 		}
-		else if( m_trailRenderers != null && m_trailRenderers.Length > 0 )
+		if( m_trailRenderers != null && m_trailRenderers.Length > 0 )
 		{
 			float transformScale = m_transformScale;
 			for( int i = 0; i < m_trailRenderers.Length; ++i )
@@ -935,7 +937,7 @@ public class VFXffect : VFXBase
 			return true;
 		}
 
-	return false;
+	return updated;
 	}
 
 	private int FixMaxParticle(float density, int maxParticles)
