@@ -35,9 +35,9 @@ public class CameraSpaceNode : MonoBehaviour {
 					string name = null;
 					if (!string.IsNullOrEmpty(m_excludePattern)) {
 						name = UnityUtils.GetHierarchyPath(camera.transform);
-						// The exclude pattern is tested against the camera name, while the search
-						// pattern is tested against the hierarchy path.
-						if (StringUtils.MatchWildcard(camera.name, m_excludePattern)) {
+						// The exclude pattern and the search pattern are both tested against the
+						// hierarchy path.
+						if (StringUtils.MatchWildcard(name, m_excludePattern)) {
 							continue;
 						}
 					}
