@@ -234,9 +234,8 @@ public class GeneralWidget : UIWidget
     /// </summary>
     void RebuildMaterial()
     {
-        // This destroys only the copies this widget created. The shared materials held in
-        // renderCachers are also stored here when there is no clipping or no clipped shader, so
-        // they are filtered out first.
+        // This destroys only the copies this widget created. Any shared material held in
+        // renderCachers is filtered out first.
         if(mDynamicMats != null && mDynamicMats.Length != 0)
         {
             List<Material> materiallist = new List<Material>();
@@ -311,9 +310,9 @@ public class GeneralWidget : UIWidget
                     if(mShader == null)
                     {
                         LogFile.Instance.LogError(string.Format("{0} 111 shader doesn't have a clipped shader version for {1} clip regions", shadername, mClipCount));
-                        // With no clipped shader, the shared material itself is used.
-                        // RebuildMaterial then leaves it alone.
-                        mDynamicMats[i] = renderCachers[i].sharedMaterial;
+                        // With no clipped shader, a plain copy of the shared material is used.
+                        mDynamicMats[i] = new Material(renderCachers[i].sharedMaterial);
+                        mDynamicMats[i].hideFlags = HideFlags.DontSave | HideFlags.NotEditable;
                         continue;
                     }
                     // The copy also takes the source's keywords and texture. Only the shader is
@@ -344,7 +343,9 @@ public class GeneralWidget : UIWidget
             mDynamicMats = new Material[renderCachers.Length];
             for (int i = 0, imax = renderCachers.Length; i < imax; ++i)
             {
-                mDynamicMats[i] = renderCachers[i].sharedMaterial;
+                Material src = renderCachers[i].sharedMaterial;
+                mDynamicMats[i] = src != null ? new Material(src) : null;
+                if (mDynamicMats[i] != null) mDynamicMats[i].hideFlags = HideFlags.DontSave | HideFlags.NotEditable;
             }
         }
 
