@@ -56,16 +56,19 @@ public class GrassCluster : MonoBehaviour
         
         // Sums every pattern's probability on each pass, so weights need not total 100; e.g. 30
         // and 90 give 25% and 75%.
-        int totalProbability = 0, length = _patterns.Count, index = 0;
+        int totalProbability = 0, length = _patterns.Count, index = 0, nonZeroCount = 0;
         // Redraws until the index differs from the previous pick, so the same pattern never comes
-        // twice in a row while two or more patterns exist. If only one pattern has a nonzero
-        // probability and it was the last pick, this loop does not end.
+        // twice in a row while two or more patterns have a nonzero probability. Otherwise the
+        // first draw is kept.
         do
         {
             totalProbability = 0;
+            nonZeroCount = 0;
             for (index = 0; index < length; ++index)
             {
                 totalProbability += _patterns[index].probability;
+                if (_patterns[index].probability > 0)
+                    ++nonZeroCount;
             }
 
             // The upper bound is exclusive, so randomValue lies in 0..total-1. With total 0 it is
@@ -82,7 +85,7 @@ public class GrassCluster : MonoBehaviour
                     break;
                 }
             }
-        } while (_randomChoose == index);
+        } while (_randomChoose == index && nonZeroCount > 1);
 
         _randomChoose = index;
         return _randomChoose;
