@@ -29,17 +29,17 @@ namespace Ixbera.Plugins.WebRequest {
                         yield return 0;
                     }
                     if(request.isDone){
-                        if (callBack != null && string.IsNullOrEmpty(request.error))
+                        if (string.IsNullOrEmpty(request.error))
                         {
                             // The body is decoded as UTF-8 whatever the response headers say.
                             string result = System.Text.Encoding.UTF8.GetString(request.downloadHandler.data);
-                            callBack(result);
+                            callBack?.Invoke(result);
                             break;
                         }
                         else
                         {
                             Debug.LogError("下载异常:" + request.error+"::"+request.responseCode+"::"+request.url);
-                            callBack(null); 
+                            callBack?.Invoke(null);
                             retryCount--;
                             if(retryCallback!=null){
                                 retryCallback(retryCount);
@@ -70,14 +70,14 @@ namespace Ixbera.Plugins.WebRequest {
                     yield return 0;
                 }
                 if(request.isDone){
-                    if (callBack != null && string.IsNullOrEmpty(request.error))
+                    if (string.IsNullOrEmpty(request.error))
                     {
-                        callBack(request.downloadHandler.data);
+                        callBack?.Invoke(request.downloadHandler.data);
                     }
                     else
                     {
                         Debug.LogError("下载异常:" + request.error+"::"+request.responseCode+"::"+request.url);
-                        callBack(null);
+                        callBack?.Invoke(null);
                     }
                 }
 
