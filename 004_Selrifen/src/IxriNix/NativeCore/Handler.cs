@@ -133,6 +133,7 @@ namespace IxriNix.NativeCore
         private static System.Func<string> Func_GetRemovableDiskPath = null;
         private static bool IsValid_GetDiskFreeSpace = true;
         private static bool IsValid_GetRemovableDiskPath = true;
+        private static DLLAPI.RequireDiskSpaceHook Hook_RequireDiskSpace = _RequireDiskSpaceHook;
         /// <summary>
         /// AOT builds need this attribute so native code can call back into this static method.
         /// </summary>
@@ -164,7 +165,7 @@ namespace IxriNix.NativeCore
             try {
                 // Only a native return of 1 counts as success. A missing library is logged, and
                 // the C# delegates still work.
-                if(1 ==  DLLAPI.IxriNix_SetupRequireDiskSpaceHook(_RequireDiskSpaceHook)) {
+                if(1 ==  DLLAPI.IxriNix_SetupRequireDiskSpaceHook(Hook_RequireDiskSpace)) {
                     LogFile.Instance.Log("DiskSpaceRequireHandler Setup Ok.");
                 }
             }
