@@ -123,7 +123,7 @@ namespace Program.Tests
                 Assert.Equal(OSMessageBox.ID_OK, OSMessageBox.GetInterface()("title", "message", OSMessageBox.ICON_Exclamation));
                 Assert.True(env.Logged("title\nmessage"));
                 Assert.Null(BinaryLoader.GetInterface()("file", "key"));
-                Assert.Equal(new long[4], UnzipHelper.Unzip("a.zip", env.pdp, new[] { "assets" }, new string[0]));
+                Assert.Equal(new long[] { -1, 0, 0, 0 }, UnzipHelper.Unzip("a.zip", env.pdp, new[] { "assets" }, new string[0]));
                 string a = "in", b = "out";
                 int size = 0;
                 IntPtr ctx = IntPtr.Zero;

@@ -188,7 +188,7 @@ namespace IxriNix.NativeCore
         }
 
         /// <summary>
-        /// Returns the native result, or -1 once any earlier call has thrown, because the static
+        /// Returns the native result, or -1 when this or any earlier call has thrown, because the static
         /// flag then disables unzipping for the rest of the process.
         /// </summary>
         unsafe int _Unzip(string zipfile, string outpath)
@@ -224,6 +224,7 @@ namespace IxriNix.NativeCore
                 {
                     // Any exception here turns off all later unzips, not just this one.
                     _IsValid_Unzip = false;
+                    ret = -1;
                     LogFile.Instance.LogException(e);
                 }
                 finally
