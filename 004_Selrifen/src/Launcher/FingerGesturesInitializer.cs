@@ -21,9 +21,9 @@ namespace Launcher
                 // The created object takes the current active flag, so a disable requested before
                 // creation still takes effect.
                 var go = CalraBex.MonoSingleton<FingerGesturesInitializer>.Create();
-                if (go != null)
+                if (go != null && initialized)
                 {
-                    go.gameObject.SetActive(m_fingerGesturesActive);
+                    FingerGestures.Instance.gameObject.SetActive(m_fingerGesturesActive);
                 }
             }
         }
