@@ -25,15 +25,17 @@ public class LightmapSavedData : MonoBehaviour
     void Awake()
     {
         Load();
-
-        m_RendererInfo = null;
-        m_lightmapColors = null;
-        m_lightmapDirs = null;
-        m_shadowMasks = null;
     }
     void OnEnable()
     {
         Load();
+    }
+    void OnDestroy()
+    {
+        m_RendererInfo = null;
+        m_lightmapColors = null;
+        m_lightmapDirs = null;
+        m_shadowMasks = null;
     }
 
     public void Save()

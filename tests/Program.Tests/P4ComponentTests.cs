@@ -356,7 +356,7 @@ namespace Program.Tests
             go.SetActive(true);
             Assert.Equal(2, rock.lightmapIndex);
             Assert.Equal(new Vector4(0.5f, 0.5f, 0f, 0.5f), rock.lightmapScaleOffset);
-            Assert.Null(saved.m_RendererInfo);
+            Assert.NotNull(saved.m_RendererInfo);
         }
     }
 }
