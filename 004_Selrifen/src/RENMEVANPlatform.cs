@@ -46,9 +46,9 @@ public class RENMEVANPlatform : PCPlatformBase
                 {
                     CommandLineArgs.AddField("Openid", Regex.Replace(commands[i], "id=", ""));
                 }
-                // "pfkey=" also contains "key=". The HasField guard keeps only the first argument
-                // that matches.
-                if (commands[i].Contains("key=") && !CommandLineArgs.HasField("Key"))
+                // "pfkey=" also contains "key=", so it is excluded here. The HasField guard keeps
+                // only the first argument that matches.
+                if (commands[i].Contains("key=") && !commands[i].Contains("pfkey=") && !CommandLineArgs.HasField("Key"))
                 {
                     CommandLineArgs.AddField("Key", Regex.Replace(commands[i], "key=", ""));
                 }
