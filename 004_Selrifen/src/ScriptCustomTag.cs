@@ -34,7 +34,9 @@ public class ScriptCustomTag : NGUIMonoBehaviour {
             }
         }
 
-        ScriptCustomTag addTag = go.AddComponent<ScriptCustomTag>();
+        ScriptCustomTag addTag = go.GetComponent<ScriptCustomTag>();
+        if (addTag == null)
+            addTag = go.AddComponent<ScriptCustomTag>();
         addTag.userTag = tag;
 
         return true;
