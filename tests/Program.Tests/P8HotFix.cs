@@ -11,7 +11,7 @@ namespace Program.Tests
     /// A tiny hot-fix assembly for 001's launch tests: Game.Main.Create logs "Game.Main.Create" and
     /// adds a Game.Player to a new object. Its Start starts a coroutine that logs "Game.Coroutine"
     /// each step; its Update logs "Game.Update" and, at the QuitFrame-th, destroys the update UI
-    /// (whose wantsToQuit handler refuses every quit) and calls Application.Quit; its
+    /// and calls Application.Quit; its
     /// OnApplicationQuit logs "Game.OnApplicationQuit". Built with PersistedAssemblyBuilder;
     /// Encoded() is it in the EnCodeHotCode.bytes format (XOR-ed with DLLLoader's key).
     /// </summary>

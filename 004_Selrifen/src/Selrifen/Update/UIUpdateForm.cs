@@ -147,12 +147,12 @@ namespace Selrifen.Update
         }
 
         /// <summary>
-        /// Returning false cancels every quit request that goes through Unity, including the one
+        /// Returning true lets every quit request that goes through Unity proceed, including the one
         /// from ExitGame.
         /// </summary>
         bool Application_wantsToQuit()
         {
-            return false;
+            return true;
         }
 
         private void OnApplicationQuit()
@@ -246,8 +246,8 @@ namespace Selrifen.Update
 
         void CheckNetWork(Action callback)
         {
-            // Only WiFi and 4G run the callback; any other state does nothing, so the update does
-            // not start.
+            // WiFi and 4G run the callback; any other state runs it only when bundled resources
+            // alone are used, and otherwise shows the network message with a retry.
             switch (NetWorkState.GetCurNetWorkState())
             {
                 case E_NetWorkState.Net_WiFi:
@@ -258,6 +258,19 @@ namespace Selrifen.Update
                 case E_NetWorkState.Net_4G:
                     {
                         callback();
+                        break;
+                    }
+                default:
+                    {
+                        if (_onlyUseTransRes)
+                        {
+                            callback();
+                            break;
+                        }
+                        UIMsgBoxForm.Open(Updatelanguage.GetStringByName("network_off"), Updatelanguage.GetStringByName("retry"), "", (Action)(() =>
+                        {
+                            CheckNetWork(callback);
+                        }), null);
                         break;
                     }
             }
@@ -625,8 +638,7 @@ namespace Selrifen.Update
 
                 UIMsgBoxForm.Open(errMsg, Updatelanguage.GetStringByName("retry"), "", (Action)(() =>
                 {
-                    // Retry checks the network again before restarting, so nothing happens unless
-                    // the state is WiFi or 4G.
+                    // Retry checks the network again before restarting.
                     CheckNetWork(UpdateManager.Instance.Restart);
                 }), null);
             }
