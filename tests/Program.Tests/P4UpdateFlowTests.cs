@@ -189,12 +189,12 @@ namespace Program.Tests
                 Assert.True(UpdateSystem.Instance.CurSceneDownloadFinish);
 
                 Assert.True(UpdateSystem.Instance.CheckSceneResExistByResList(new System.Collections.Generic.List<string> { "a", "d" }, () => called++));
-                Assert.Equal(2, called);
+                Assert.Equal(1, called);
                 Assert.False(UpdateSystem.Instance.CurSceneDownloadFinish);
                 Transform desc = GameObject.Find("UIRoot").transform.Find("UIUpdateNoticeForm/DescPanel");
                 Assert.Equal("正在下载当前场景资源，共2b", desc.Find("Desc").GetComponent<UILabel>().text);
 
-                Assert.True(P4Env.RunFrames(2000, () => UpdateSystem.Instance.CurSceneDownloadFinish));
+                Assert.True(P4Env.RunFrames(2000, () => UpdateSystem.Instance.CurSceneDownloadFinish && called == 2));
                 Assert.False(UpdateSystem.Instance.CurSceneDownloadFail);
                 Assert.Equal("D2", File.ReadAllText(Path.Combine(env.sa, "Download/ui/d.ab")));
             }

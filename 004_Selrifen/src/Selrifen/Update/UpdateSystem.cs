@@ -373,10 +373,9 @@ public class UpdateSystem
 
             ResumeCurSceneDownload();
 
-            // The callback runs right away, before the download completes. The download continues
-            // in the background.
-            if (callback != null)
-                callback.Invoke();
+            // The callback is kept and runs from Update once the download completes. The download
+            // continues in the background.
+            _curSceneFinishCallback = callback;
 
             // 开启加载进度UI
             UIUpdateNoticeForm.Instance.OpenCurSceneUI(needDownloadSize, true);// IsWiFi
@@ -560,6 +559,8 @@ public class UpdateSystem
     /// </summary>
     public bool CurSceneDownloadFail = false;
 
+    private Action _curSceneFinishCallback;
+
     #region 对外接口
     public void SetPreloadTotal(int total)
     {
@@ -574,6 +575,12 @@ public class UpdateSystem
     public void Update()
     {
         UpdateManager.Instance.Update();
+        if (_curSceneFinishCallback != null && IsCurSceneDownloadFinish())
+        {
+            Action finishCallback = _curSceneFinishCallback;
+            _curSceneFinishCallback = null;
+            finishCallback.Invoke();
+        }
     }
 
     public void AbortUpdate()
