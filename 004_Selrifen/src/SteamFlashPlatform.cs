@@ -33,9 +33,8 @@ public class SteamFlashPlatform : PCPlatformBase
         {
             for (int i = 0; i < diff.Length; i++)
             {
-                // Matching uses Contains, so one argument can hit several branches. For example,
-                // "extraInfo:..." or a value holding "uid" is also stored under other keys with
-                // the wrong prefix left in.
+                // The uid and sid branches match only on their "key:" prefix. The other branches
+                // use Contains, so one argument can still hit more than one of them.
                 if (diff[i].Contains("auth_key"))
                 {
                     isparameter = 1;
@@ -43,12 +42,12 @@ public class SteamFlashPlatform : PCPlatformBase
                     // wherever it occurs.
                     SetCommandLineArgs("auth_key", Regex.Replace(diff[i], "auth_key:", ""));
                 }
-                if (diff[i].Contains("uid"))
+                if (diff[i].StartsWith("uid:"))
                 {
                     isparameter = 1;
                     SetCommandLineArgs("uid", Regex.Replace(diff[i], "uid:", ""));
                 }
-                if (diff[i].Contains("sid"))
+                if (diff[i].StartsWith("sid:"))
                 {
                     isparameter = 1;
                     SetCommandLineArgs("sid", Regex.Replace(diff[i], "sid:", ""));
@@ -325,7 +324,7 @@ public class SteamFlashPlatform : PCPlatformBase
                     // the query.
                     value = value.Replace("<t=0>", "");
                     value = value.Replace("</t>", "");
-                    sb.Append(value);
+                    sb.Append(Uri.EscapeDataString(value));
                 }
                 else
                 {
