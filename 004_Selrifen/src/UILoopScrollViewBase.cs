@@ -265,7 +265,7 @@ public class UILoopScrollViewBase : NGUIMonoBehaviour
             {
                 // Scrolls just enough to bring the start row's bottom edge into view; no scroll
                 // when it already fits.
-                float dis = (_startIndex/_maxPerLine + 1) * _grid.cellHeight - panel.height;
+                float dis = (_startIndex + 1) * _grid.cellHeight - panel.height;
                 if (dis > 0)
                 {
                     spring.target = lastPos.Value + new Vector3(0,dis,0);
