@@ -72,7 +72,7 @@ public class UserPrivacyPolicy : MonoBehaviour
         // Prefers a copy in persistent data and falls back to the page bundled in streaming
         // assets.
         string url = UniWebViewHelper.PersistentDataURLForPath(path);
-        if (!File.Exists(url))
+        if (!File.Exists(Path.Combine(Application.persistentDataPath, path)))
         {
             url = UniWebViewHelper.StreamingAssetURLForPath(path);
         }
