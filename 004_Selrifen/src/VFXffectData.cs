@@ -201,14 +201,14 @@ public class VFXffectData : MonoBehaviourBinder
                 return minMaxCurve.constantMax;
             case ParticleSystemCurveMode.Curve:
                 {
-                    return GetMaxValueOfCurve(minMaxCurve.curve);
+                    return GetMaxValueOfCurve(minMaxCurve.curve) * minMaxCurve.curveMultiplier;
                 }
             case ParticleSystemCurveMode.TwoCurves:
                 {
                     return Math.Max(
                         GetMaxValueOfCurve(minMaxCurve.curveMin),
                         GetMaxValueOfCurve(minMaxCurve.curveMax)
-                        );
+                        ) * minMaxCurve.curveMultiplier;
                 }            
         }
 
@@ -295,6 +295,8 @@ public class VFXffectData : MonoBehaviourBinder
         }
 
         // These are cleared first, so if the transform is missing the info arrays end up null.
+        m_animations = null;
+        m_animators = null;
         m_particleSystems = null;
         m_trailRenderers = null;
 
