@@ -76,7 +76,7 @@ public class VehicleCaster : MonoBehaviour
                 float cos = Mathf.Cos(m_maxSlop * Mathf.Deg2Rad);
                 float dot = Vector3.Dot(Vector3.up, normal);
 
-                if (dot < cos) return;
+                if (dot < cos) normal = transform.up;
             }
 
             // The vehicle moves 20% toward the ground normal each frame, which smooths the tilt
