@@ -195,6 +195,7 @@ namespace JaltaVanEx {
 		    float ratio 	= (time - this.time) / (end.time - this.time);
 		    // Clamping stops the pose overshooting past either key.
 		    ratio		= Mathf.Clamp01(ratio);
+		    if (curve == USKeyframe.CurveType.Ease) ratio = Mathf.SmoothStep(0.0f, 1.0f, ratio);
 		    t.localPosition = Vector3.Lerp(position, 	end.position, 	ratio);
 		    t.localRotation = Quaternion.Slerp(rotation, end.rotation, 	ratio);
 		    t.localScale 	= Vector3.Lerp(scale, 		end.scale, 	ratio);
