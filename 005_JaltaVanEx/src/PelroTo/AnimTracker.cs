@@ -125,6 +125,9 @@ namespace PelroTo
         {
             Reset();
             m_owner = owner;
+            m_animation = null;
+            m_model = null;
+            m_main.state = null;
             Reset();
         }
 
@@ -449,11 +452,11 @@ namespace PelroTo
             }
             else
             {
-                // With no fade time, older fading clips are dropped right away, but their states
-                // are not disabled here.
+                // With no fade time, older fading clips are dropped right away and their states
+                // are disabled.
                 if (m_fadeOutStates != null)
                 {
-                    m_fadeOutStates.Clear();
+                    StopFading();
                 }
             }
 
