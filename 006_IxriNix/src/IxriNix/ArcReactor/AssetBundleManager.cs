@@ -2580,6 +2580,7 @@ namespace IxriNix.ArcReactor
 
             internal int _ref;
             internal int _weakref;
+            private string _error = string.Empty;
 
             #region dispose flow
             internal bool _disposed;
@@ -2683,13 +2684,17 @@ namespace IxriNix.ArcReactor
             {
                 get
                 {
-                    return (this.loader != null) ? this.loader.error : string.Empty;
+                    return (this.loader != null) ? this.loader.error : this._error;
                 }
                 set
                 {
                     if (this.loader != null)
                     {
                         this.loader.error = value;
+                    }
+                    else
+                    {
+                        this._error = value;
                     }
                 }
             }
@@ -2707,6 +2712,7 @@ namespace IxriNix.ArcReactor
                 _ref = 0;
                 _weakref = 0;
                 _disposed = false;
+                _error = string.Empty;
             }
 
             protected override void _Dtor()
