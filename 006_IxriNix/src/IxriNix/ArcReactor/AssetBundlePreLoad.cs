@@ -120,13 +120,13 @@ namespace IxriNix.ArcReactor
 
 
         /// <summary>
-        /// On Android, unpacks the file named by path's file name into path's directory, so the
+        /// On Android and iOS, unpacks the file named by path's file name into path's directory, so the
         /// returned path then exists. An unzip failure is only logged, and the same path is still
         /// returned.
         /// </summary>
         private static string GetLoadPath(string path)
         {
-            if (Application.platform == RuntimePlatform.Android)
+            if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 // 非AB形式，需要解压，才能提供给路径给WWW。
                 if (m_zipReader != null)
