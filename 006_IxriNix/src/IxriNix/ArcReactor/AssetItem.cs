@@ -22,6 +22,7 @@ namespace IxriNix.ArcReactor
         internal string fullName = string.Empty;
         internal List<CallbackInfo> asyncCallbacks;
         internal string stackInfo;
+        private readonly object syncRoot = new object();
 
         internal AssetItem(AssetObject _asset, AssetTag _tag) {
             Touch();
@@ -69,22 +70,26 @@ namespace IxriNix.ArcReactor
         }
 
         internal void AddRef() {
-            ++refCount;
+            lock (syncRoot) {
+                ++refCount;
+            }
         }
 
         internal int Release() {
             // When the count reaches 0, a pending async load is cancelled and the asset is
             // unloaded on the calling thread, which has to be the main thread.
-            if (--refCount == 0) {
-                Cancel();
+            lock (syncRoot) {
+                if (--refCount == 0) {
+                    Cancel();
 
-                if (asset != null) {
-                    UnloadAsset(ref asset, tag);
-                    asset = null;
+                    if (asset != null) {
+                        UnloadAsset(ref asset, tag);
+                        asset = null;
+                    }
                 }
-            }
 
-            return refCount;
+                return refCount;
+            }
         }
 
         /// <summary>
@@ -92,23 +97,25 @@ namespace IxriNix.ArcReactor
         /// thread through the dispatcher.
         /// </summary>
         internal int ReleaseMT() {
-            if (--refCount == 0) {
-                var _asset = asset;
-                var _tag = tag;
-                var _asyncId = asyncId;
-                asset = null;
-                asyncId = 0;
+            lock (syncRoot) {
+                if (--refCount == 0) {
+                    var _asset = asset;
+                    var _tag = tag;
+                    var _asyncId = asyncId;
+                    asset = null;
+                    asyncId = 0;
 
-                UnityThreadHelper.Dispatcher.Dispatch(() => {
-                    if (_asyncId != 0 && Singleton<AssetBundleManager>.valid) {
-                        Singleton<AssetBundleManager>.sharedInstance.CancelLoading(_asyncId);
-                    }
+                    UnityThreadHelper.Dispatcher.Dispatch(() => {
+                        if (_asyncId != 0 && Singleton<AssetBundleManager>.valid) {
+                            Singleton<AssetBundleManager>.sharedInstance.CancelLoading(_asyncId);
+                        }
 
-                    UnloadAsset(ref _asset, _tag);
-                });
+                        UnloadAsset(ref _asset, _tag);
+                    });
+                }
+
+                return refCount;
             }
-
-            return refCount;
         }
 
         internal static DataCacheCollectableFlag Collectable(AssetItem item) {
@@ -147,9 +154,10 @@ namespace IxriNix.ArcReactor
         internal void FinishAsyncCallbacks() {
             if (asyncCallbacks != null) {
                 try {
-                    for (int i = 0; i < asyncCallbacks.Count; i++) {
+                    var list = asyncCallbacks.ToArray();
+                    for (int i = 0; i < list.Length; i++) {
                         try {
-                            var info = asyncCallbacks[i];
+                            var info = list[i];
                             info.func(info.id, asset);
                         }
                         catch (Exception e) {
