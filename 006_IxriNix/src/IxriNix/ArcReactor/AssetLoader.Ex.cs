@@ -404,6 +404,7 @@ namespace IxriNix.ArcReactor
                     while (iter)
                     {
                         CancelInternalAsyncLoading(ref iter.Value.internalAsyncGUID);
+                        m_loadReqTickList.Add(iter.Value);
                         iter.Next();
                     }
                 }
