@@ -319,7 +319,10 @@ namespace IxriNix.ArcReactor
 
                     // 批量加载对接
                     assetObject.name = poolName;
-                    TryGetPrefab(poolName, pool, out prefab);
+                    if (!TryGetPrefab(poolName, pool, out prefab))
+                    {
+                        prefab = null;
+                    }
                     if (option != AssetLoadOption.None)
                     {
                         if (prefab == null)
