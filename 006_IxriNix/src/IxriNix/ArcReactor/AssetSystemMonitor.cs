@@ -74,8 +74,8 @@ namespace IxriNix.ArcReactor
             // The callback is set before events are enabled, so LateUpdate never drains a queue
             // without a target on the first run.
             m_notifyer = callback;
-            // Only the first Start since the last Stop registers LateUpdate. Stop does not
-            // unregister it, so a stop-start cycle registers it again.
+            // Only the first Start since the last Stop registers LateUpdate, and Stop
+            // unregisters it, so a stop-start cycle leaves one registration.
             if (!m_started)
             {
                 UnityUtils.RegisterGlobalUpdate(LateUpdate);
@@ -103,6 +103,7 @@ namespace IxriNix.ArcReactor
                 {
                     m_fileWatcher.EnableRaisingEvents = false;
                 }
+                UnityUtils.UnregisterGlobalUpdate(LateUpdate);
                 m_started = false;
             }
         }
