@@ -218,6 +218,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
             {
                 // Rebuilds the material list from the root, then reapplies the stored settings in
                 // fixed order so group-driven shader changes come before keyword changes.
+                m_allCaches = m_allCaches ?? new List<BaseMaterialsCache>();
                 m_allCaches.Clear();
                 root.FillSubsTo(ref m_allCaches);
 
@@ -753,6 +754,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
                         for (int j = 0; j < matRndGrp.Count; ++j)
                         {
                             var matRnd = matRndGrp[j];
+                            if (null == matRnd) continue;
                             var skin = matRnd.skinnedMeshInfo;
                             if (tech == Technique.Mobile)
                             {
