@@ -784,9 +784,9 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
 			if(mask != ColorFieldMask.All)
 			{
 				color       = ShaderFactory.PropGetter<Color>.Invoke(dst, id);
-				// Replace and Add in the masked path use white as the base, but only Modulate
-				// reads src. For Add this means each selected channel becomes 1 + value.
-				Color srcClr = type == ColorModifyType.Modulate ? ShaderFactory.PropGetter<Color>.Invoke(src, id) : new Color(1,1,1,1);
+				// Replace in the masked path uses white as the base, while Modulate and Add
+				// read src. For Add this means each selected channel becomes src + value.
+				Color srcClr = (type == ColorModifyType.Modulate || type == ColorModifyType.Add) ? ShaderFactory.PropGetter<Color>.Invoke(src, id) : new Color(1,1,1,1);
 				if(tintColor != null)
 					srcClr = srcClr * tintColor.Value;
 				for(var i=0; i<4; ++i)
