@@ -409,7 +409,7 @@ namespace IxriNix.ArcReactor
             var sb = StringUtils.newStringBuilder;
             // The GUI text shader is mapped to "Unlit/Text" plus whatever suffix followed the
             // original name.
-            if (StartsWith_Ordinal(shaderName, "GUI/Text Shader"))
+            if (shaderName.StartsWith("GUI/Text Shader", StringComparison.Ordinal))
             {
                 hasTextureId = true;
                 sb.Append("Unlit/Text");
