@@ -100,8 +100,8 @@ namespace PelroTo
                             {
                                 byte[] boneList = smeshInfo.bones[jj].boneIds;
                                 var mtrlPair = materials[jj];
-                                // A submesh with no working material is skipped completely, so it
-                                // does not advance boneStart or boneCount.
+                                // A submesh with no working material is not skinned, but it still
+                                // advances boneStart and boneCount.
                                 if (mtrlPair._2 != null)
                                 {
                                     Material mtrl = mtrlPair._2;
@@ -147,6 +147,12 @@ namespace PelroTo
                                         _mat.SetMatrixArray(ShaderCache.PropId_MatrixPalette, _array);
                                         return 0;
                                     });
+                                }
+                                else if (boneList == null)
+                                {
+                                    int skippedSize = Math.Min(smeshInfo.bonePaletteSize, boneCount);
+                                    boneStart += skippedSize;
+                                    boneCount -= skippedSize;
                                 }
                             }
                         }
