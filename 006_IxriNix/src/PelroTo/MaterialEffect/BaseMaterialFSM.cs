@@ -209,7 +209,7 @@ namespace PelroTo.MaterialEffect
                 root.FillSubsTo(ref m_allCaches);
                 if (m_shaderGroup != null && m_shaderGroup.HasValue) { SetShaderGroup(m_shaderGroup.Value); }
                 if (m_shaderTechnique != null && m_shaderTechnique.HasValue) { SetShaderTechnique(m_shaderTechnique.Value); }
-                if (m_shaderDetail != null && m_shaderDetail.HasValue) { SetShaderDetail(m_shaderDetail.Value); }
+                if (m_shaderDetail != null && m_shaderDetail.HasValue) { SetShaderDetail(m_shaderDetail.Value, m_activedDetailMask); }
                 if (null != m_props)
                 {
                     var itor = m_props.Begin();
@@ -257,7 +257,7 @@ namespace PelroTo.MaterialEffect
                 {
                     var cache = _allCaches[i];
                     // A cache is skipped when none of its sub-id bits are in subSlotMask.
-                    if ((cache.subIdMask & subSlotMask) == 0)
+                    if (null == cache || (cache.subIdMask & subSlotMask) == 0)
                         continue;
                     ret += ShaderFactory.CommitPropsToShaders(cache, id, value, mask, type);
                 }
@@ -274,7 +274,7 @@ namespace PelroTo.MaterialEffect
                 for (int i = 0; i < _allCaches.Count; i++)
                 {
                     var cache = _allCaches[i];
-                    if ((cache.subIdMask & subSlotMask) == 0)
+                    if (null == cache || (cache.subIdMask & subSlotMask) == 0)
                         continue;
                     ret += ShaderFactory.CommitPropsToShaders(cache, id, value);
                 }
@@ -291,7 +291,7 @@ namespace PelroTo.MaterialEffect
                 for (int i = 0; i < _allCaches.Count; i++)
                 {
                     var cache = _allCaches[i];
-                    if ((cache.subIdMask & subSlotMask) == 0)
+                    if (null == cache || (cache.subIdMask & subSlotMask) == 0)
                         continue;
                     ret += ShaderFactory.CommitPropsToShaders<T>(cache, id, value);
                 }
@@ -537,7 +537,7 @@ namespace PelroTo.MaterialEffect
                         for (int j = 0; j < infos.Count; j++)
                         {
                             var info = infos[j];
-                            var meshinfo = info.skinnedMeshInfo;
+                            var meshinfo = null != info ? info.skinnedMeshInfo : null;
                             // SMesh only touches renderers whose skinned mesh info can enable it;
                             // every other technique turns SMesh off first.
                             if (tech == ShaderTechnique.SMesh)
