@@ -573,7 +573,7 @@ namespace PelroTo.MaterialEffect
 				PropSetter<Vector3>._invoke = (m, id, value) => m.SetVector(id, value);
 				PropSetter<Vector4>._invoke = (m, id, value) => m.SetVector(id, value);
 				PropSetter<Quaternion>._invoke = (m, id, value) => m.SetVector(id, new Vector4(value.x, value.y, value.z, value.w));
-				PropSetter<Color>._invoke = (m, id, value) => m.SetVector(id, value);
+				PropSetter<Color>._invoke = (m, id, value) => m.SetColor(id, value);
 				// Converts Color32 bytes to 0..1, for example 255 becomes 1.0 and 128 becomes
 				// about 0.502.
 				PropSetter<Color32>._invoke = (m, id, value) => m.SetVector(id, new Vector4(value.r / 255f, value.g / 255f, value.b / 255f, value.a / 255f));
