@@ -490,7 +490,7 @@ namespace UniSound
                 {
                     if (instItem.m_channelUsedGUID[j] == -1)
                     {
-                        break;
+                        continue;
                     }
                     UniSoundChannel channel = this.FindChannelByUsedID(instItem.m_channelUsedGUID[j]);
 
@@ -542,7 +542,7 @@ namespace UniSound
                 {
                     if (instItem.m_channelUsedGUID[j] == -1)
                     {
-                        break;
+                        continue;
                     }
                     UniSoundChannel channel = this.FindChannelByUsedID(instItem.m_channelUsedGUID[j]);
 
@@ -572,7 +572,7 @@ namespace UniSound
                 {
                     if (instItem.m_channelUsedGUID[j] == -1)
                     {
-                        break;
+                        continue;
                     }
                     UniSoundChannel channel = this.FindChannelByUsedID(instItem.m_channelUsedGUID[j]);
 
@@ -948,7 +948,7 @@ namespace UniSound
             {
                 if (item.m_channelUsedGUID[i] == -1)
                 {
-                    break;
+                    continue;
                 }
 
                 UniSoundChannel channel = FindChannelByUsedID(item.m_channelUsedGUID[i]);
@@ -1025,7 +1025,7 @@ namespace UniSound
             {
                 if (item.m_channelUsedGUID[i] == -1)
                 {
-                    break;
+                    continue;
                 }
                 UniSoundChannel channel = FindChannelByUsedID(item.m_channelUsedGUID[i]);
 
@@ -1078,7 +1078,7 @@ namespace UniSound
             {
                 if (item.m_channelUsedGUID[i] == -1)
                 {
-                    break;
+                    continue;
                 }
 
                 UniSoundChannel channel = FindChannelByUsedID(item.m_channelUsedGUID[i]);
@@ -1121,7 +1121,7 @@ namespace UniSound
                 {
                     if (item.m_channelUsedGUID[i] == -1)
                     {
-                        break;
+                        continue;
                     }
 
                     UniSoundChannel c = FindChannelByUsedID(item.m_channelUsedGUID[i]);
@@ -1147,7 +1147,7 @@ namespace UniSound
                 {
                     if (item.m_channelUsedGUID[i] == -1)
                     {
-                        break;
+                        continue;
                     }
 
                     UniSoundChannel channel = FindChannelByUsedID(item.m_channelUsedGUID[i]);
@@ -1907,11 +1907,11 @@ namespace UniSound
                     if (IsValid(newInstItem.m_instId))
                     {
                         // set states for each of audioes
-                        for (int j = 0; j < newInstItem.m_channelNum; ++j)
+                        for (int j = 0; j < MaxChildUsedIDCount; ++j)
                         {
                             if (newInstItem.m_channelUsedGUID[j] == -1)
                             {
-                                break;
+                                continue;
                             }
                             UniSoundChannel channel = FindChannelByUsedID(newInstItem.m_channelUsedGUID[j]);
                             if (channel != null)
@@ -1929,9 +1929,13 @@ namespace UniSound
                         ChannelState[] oldChannelState = new ChannelState[MaxChildUsedIDCount];
                         int oldInstChannelNum = 0;
                         // record all states
-                        for (int j = 0; j < newInstItem.m_channelNum; ++j)
+                        for (int j = 0; j < MaxChildUsedIDCount; ++j)
                         {
                             oldChannelState[j].channelUsedGUID = -1;
+                            if (newInstItem.m_channelUsedGUID[j] == -1)
+                            {
+                                continue;
+                            }
                             int i2 = 0;
                             for (; i2 < MAX_CHANNELS; i2++)
                             {
