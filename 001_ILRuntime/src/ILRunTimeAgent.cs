@@ -141,7 +141,7 @@ public class ILRunTimeAgent
             return null;
         }
 
-        using (var stream = new FileStream(pszFilePath, FileMode.Open))
+        using (var stream = new FileStream(pszFilePath, FileMode.Open, FileAccess.Read))
         {
             long num = stream.Length;
             buffer = new byte[num];
