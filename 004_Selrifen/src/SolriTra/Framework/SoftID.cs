@@ -74,7 +74,7 @@ namespace SolriTra.Framework
 
         private static void LoadID(out string softid, ref string path)
         {
-            var old_data = File.Open(path, FileMode.Open);
+            var old_data = File.Open(path, FileMode.Open, FileAccess.Read);
             if(null!=old_data)
             {
                 var stream = new StreamReader(old_data);
