@@ -200,5 +200,17 @@ namespace Program.Tests
             EngineLoop.Run(1);
             Assert.True(player.IsFinished("click"));
         }
+
+        [Fact]
+        public void RandomSampleChoiceEndsWhenOnlyThePreviousSampleCanBeDrawn()
+        {
+            var fx = new UniSoundFX();
+            fx.sampleNum = 2;
+            fx.samples = new[] { new UniSoundFX.SampleInfo(), new UniSoundFX.SampleInfo { probability = 0 } };
+            fx.nextChoose = 0;
+            var pick = System.Threading.Tasks.Task.Run(() => fx.GenNextSampleRandom());
+            Assert.True(pick.Wait(2000));
+            Assert.Equal(1, fx.nextChoose);
+        }
     }
 }
