@@ -360,6 +360,37 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SceneObjectsSavedUnderACommaDecimalCultureLoadTheirNumbersBack()
+        {
+            EngineLoop.Reset();
+            string path = Path.Combine(Path.GetTempPath(), "p3core-culture-" + Guid.NewGuid().ToString("N") + ".xml");
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                EngineLoop.isPlaying = false;
+                var root = new GameObject("R");
+                root.AddComponent<ObjectSerializer>();
+                var door = new GameObject("door");
+                door.AddComponent<ObjectSerializer>();
+                door.transform.parent = root.transform;
+                door.transform.position = new Vector3(1.5f, 0, -2);
+                door.AddComponent<Trigger>().m_inDelayTime = 0.5f;
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                ObjectSerializer.SerializeTree(root, path);
+
+                Transform d = ObjectSerializer.DeserializeTree(path).transform.Find("door");
+                Assert.Equal(new Vector3(1.5f, 0, -2), d.position);
+                Assert.Equal(0.5f, d.GetComponent<Trigger>().m_inDelayTime);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                EngineLoop.isPlaying = true;
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void MessageParametersAreParsedByTheirFormat()
         {
             var p = new Message.Params();
