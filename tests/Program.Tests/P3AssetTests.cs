@@ -101,6 +101,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnAssetUnloadedTwiceDropsItsBundleOnce()
+        {
+            int refs = 0;
+            ABMApi.Func_RefBundle = (id, deps) => { refs++; return true; };
+            ABMApi.Func_UnrefBundle = (id, deps) => { refs--; return true; };
+            try
+            {
+                var asset = new AssetObject(new TextAsset("bundle"), "a.txt", new AssetBundleRef { id = "ui", depIds = new string[0] });
+                asset.UnloadAsset();
+                asset.UnloadAsset();
+                Assert.Equal(0, refs);
+            }
+            finally
+            {
+                ABMApi.Func_RefBundle = null;
+                ABMApi.Func_UnrefBundle = null;
+            }
+        }
+
+        [Fact]
         public void PooledPrefabsAreSpawnedAndReused()
         {
             SpawnPool pool = GameObjectPool.sharedInstance.GetPool(PoolName.Scene);
