@@ -122,6 +122,18 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AFailingGlobalFunctionLeavesTheCallersStackAsItWas()
+        {
+            Assert.Equal(LuaTasker.ResultCode.OK, LuaTasker.RunStringOnMainThread("function fail(a) error('boom') end", EnvType.None));
+            L.SetTop(0);
+            L.PushInteger(7);
+            Assert.Equal(0, LuaTinker.RCall<int, int>(L, "fail", 1));
+            Assert.Equal(1, L.GetTop());
+            Assert.Equal(7, L.ToInteger(1));
+            L.SetTop(0);
+        }
+
+        [Fact]
         public void DatabaseLoadsAndQueriesDataset()
         {
             string root = Path.Combine(m_dir, "Database");
