@@ -307,9 +307,9 @@ public class PathBlockComponent : MonoBehaviour
 
     public void UpdateWeightPathGridData(int rowPos, int columnPos)
     {
-        if (m_mergedWeightPathGrid == null)
+        if (m_mergedWeightPathGrid == null || m_mergedWeightPathGrid.GetLength(0) != m_gird.m_numberOfRows || m_mergedWeightPathGrid.GetLength(1) != m_gird.m_numberOfColumns)
         {
-            // Allocated on first use, sized from the grid at that moment.
+            // Allocated on first use and again whenever the grid size has changed.
             m_mergedWeightPathGrid = new byte[m_gird.m_numberOfRows, m_gird.m_numberOfColumns];
         }
 
