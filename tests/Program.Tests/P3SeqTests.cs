@@ -128,6 +128,23 @@ namespace Program.Tests
                 Assert.Contains("USShakeEvent: No shake target!", log.lines);
             }
         }
+
+        [Fact]
+        public void EventsReadBackTheirSequenceAndWrapMode()
+        {
+            var other = USSequencer_Deserializer.Deserialize("{Name='other', Duration=1, PlaybackRate=1}");
+            var seq = USSequencer_Deserializer.Deserialize(
+                "{Name='cut', Duration=2, PlaybackRate=1, TimelineContainers={{Name='c', Index=0, Timelines={{Type='USTimelineEvent', Events={" +
+                "  {Type='USStopSequenceEvent', FireTime=0.5, sequence={hierarchyPath='other'}}," +
+                "  {Type='USPlayAnimEvent', FireTime=1, animationClipName='idle'}," +
+                "  {Type='USPlayAnimEvent', FireTime=1.5, animationClipName='run', wrapMode='Loop'}}}}}}}");
+            using (var events = ((USTimelineEvent)seq.TimelineContainers.Single().Timelines.Single()).FetchEvents())
+            {
+                Assert.Same(other, ((USStopSequenceEvent)events[0]).sequence);
+                Assert.Equal(WrapMode.Once, ((USPlayAnimEvent)events[1]).wrapMode);
+                Assert.Equal(WrapMode.Loop, ((USPlayAnimEvent)events[2]).wrapMode);
+            }
+        }
     }
 
     /// <summary>The sound event inside the sound system's test set-up (bank and clips).</summary>
