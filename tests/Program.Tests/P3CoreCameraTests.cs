@@ -157,6 +157,31 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ARegradedCameraEndsItsFadeAndGetsItsGradingBack()
+        {
+            EngineLoop.Reset();
+            var manager = new GameObject("cameras").AddComponent<CameraManager>();
+            var first = new GameObject("Camera01").AddComponent<Camera>();
+            first.transform.SetParent(manager.transform, false);
+            var second = new GameObject("Camera02").AddComponent<Camera>();
+            second.transform.SetParent(manager.transform, false);
+            var curves = second.gameObject.AddComponent<IxriNix.Gfx.ColorCorrectionCurves>();
+            manager.Initialize();
+            Assert.True(manager.ChangeCamera(1f, 1f, 0, 0, 0, "Camera01", false));
+
+            // grading the new camera again ends the fade at once, and the first grading's
+            // originals are the ones put back
+            Assert.True(manager.ChangeCamera(2f, 0.5f, 0, 0, 0, "Camera02", true, 0.5f));
+            Assert.True(manager.ChangeCamera(3f, 0.2f, 0, 0, 0, "Camera02", true, 0.5f));
+            EngineLoop.Run(30);
+            Assert.False(first.gameObject.activeSelf);
+            Assert.Equal(3f, curves.contrast);
+            second.GetComponent<CameraColorChange>().enabled = false;
+            Assert.Equal(0f, curves.contrast);
+            Assert.Equal(1f, curves.saturation);
+        }
+
+        [Fact]
         public void ShadowQualityPicksTheShadowKindAndTheRendererKeepsItsState()
         {
             EngineLoop.Reset();
