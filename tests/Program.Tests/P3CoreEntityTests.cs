@@ -81,6 +81,9 @@ namespace Program.Tests
             Assert.Equal("[Entity_7]", e.gameObject.name);
             Assert.Same(e.gameObject.transform, e.transform.parent);
             Assert.Equal(new Vector2(1, 2), e.position2d);
+            Vector2 toward = e.GetTargetDirection2d(new Vector2(5, 5));
+            Assert.Equal(0.8f, toward.x, 4);
+            Assert.Equal(0.6f, toward.y, 4);
             Assert.Equal("enter _Begin", e.log[0]);
 
             // the target lies along +x: the entity turns at 3*pi rad/s until it faces it
