@@ -131,6 +131,7 @@ namespace JaltaVanEx {
 			     *  x = t * 1;
 			     */
 			    float timeline = (time - prev.Time) / (key.Time - prev.Time);
+			    if (prev.curve == USKeyframe.CurveType.Ease) timeline = Mathf.SmoothStep(0.0f, 1.0f, timeline);
 			    // With a ratio near zero the time sits on prev, so prev takes the pose directly
 			    // rather than dividing by almost zero.
 			    if (Mathf.Abs(timeline) > 0.001f) {
