@@ -146,6 +146,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void DataTableReadsBackALong()
+        {
+            var t = new DataTableEx();
+            t.Set("id", 5000000000L);
+
+            Assert.Equal(5000000000L, t.Get<long>("id"));
+        }
+
+        [Fact]
         public void DataTableRemovedSlotsStayApart()
         {
             var t = new DataTableEx();
