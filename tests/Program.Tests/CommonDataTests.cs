@@ -189,6 +189,15 @@ namespace Program.Tests
                 Assert.Same(first, again);
         }
 
+        [Fact]
+        public void GlobalBufferTakesAnEnumElementType()
+        {
+            using (var list = GlobalBuffer<DayOfWeek>.Get())
+                list.Add(DayOfWeek.Monday);
+
+            Assert.Equal(4, GlobalBuffer<DayOfWeek>.ElementSize);
+        }
+
         static System.Collections.Generic.List<Type> GetTypes()
         {
             var types = new System.Collections.Generic.List<Type>();
