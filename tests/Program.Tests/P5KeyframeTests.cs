@@ -112,6 +112,11 @@ namespace Program.Tests
             timeline.Process(5, 1);
             Assert.Equal(new Vector3(2, 0, 0), target.localPosition);
 
+            // an eased key starts slowly: a quarter of the way in gives 5/32 of the move
+            timeline.Keyframe(0).curve = USKeyframe.CurveType.Ease;
+            timeline.ManuallySetTime(0.5f);
+            Assert.Equal(0.3125f, target.localPosition.x, 4);
+
             // a key without curve holds its pose up to the next key
             timeline.Keyframe(0).curve = USKeyframe.CurveType.None;
             timeline.SkipTimelineTo(1.5f);
