@@ -224,6 +224,11 @@ namespace Program.Tests
             tracker.SetTimeline(0.25f, 0.25f);
             Assert.Equal(1f, anim["idle"].time, 3);
 
+            // replaying the clip with no fade switches the earlier state off
+            tracker.Play("idle", WrapMode.Loop, 1, 0);
+            tracker.SetTimeline(0.5f, 0.25f);
+            Assert.False(anim["idle"].enabled);
+
             // the component drives the same tracker from the frame time
             var comp = target.gameObject.AddComponent<AnimationTracker>();
             comp.Play("run", WrapMode.Loop);
