@@ -532,6 +532,7 @@ namespace SolriTra
                 {
                     pool.prefabs.Remove(filePath);
                     LogFile.Instance.LogError("SpawnPool: Invalid prefab pool found: {0}", filePath);
+                    prefab = null;
                 }
             }
             return false;
