@@ -205,6 +205,7 @@ namespace PelroTo.MaterialEffect
         {
             if (null != root)
             {
+                m_allCaches = m_allCaches ?? new List<BaseMaterialsCache>();
                 m_allCaches.Clear();
                 root.FillSubsTo(ref m_allCaches);
                 if (m_shaderGroup != null && m_shaderGroup.HasValue) { SetShaderGroup(m_shaderGroup.Value); }
