@@ -296,8 +296,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
                     for (int i = 0; i < mats.Count; ++i)
                     {
                         var mat = mats[i];
-                        // Unlike the group change path, entries are not null-checked here.
-                        if ( (mat.subIdMask & subSlotMask) != 0)
+                        if (null != mat && (mat.subIdMask & subSlotMask) != 0)
                         {
                             ret += ShaderFactory.SetMaterialsKeyword(mat, id, value, keywordIndex, keywords, keywordModifier);
                         }
@@ -315,7 +314,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
                 for ( int i = 0;i<mats.Count;++i)
                 {
                     var mat = mats[i];
-                    if ( (mat.subIdMask & subSlotMask) != 0)
+                    if (null != mat && (mat.subIdMask & subSlotMask) != 0)
                     {
                         // The tint colour is passed along so colour writes can be combined with
                         // it.
@@ -334,7 +333,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
                 for (int i = 0; i < mats.Count; ++i)
                 {
                     var mat = mats[i];
-                    if ((mat.subIdMask & subSlotMask) != 0)
+                    if (null != mat && (mat.subIdMask & subSlotMask) != 0)
                     {
                         ret += ShaderFactory.CommitPropsToShaders(mat, id, value);
                     }
@@ -351,7 +350,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
                 for (int i = 0; i < mats.Count; ++i)
                 {
                     var mat = mats[i];
-                    if ((mat.subIdMask & subSlotMask) != 0)
+                    if (null != mat && (mat.subIdMask & subSlotMask) != 0)
                     {
                         ret += ShaderFactory.CommitPropsToShaders<T>(mat, id, value);
                     }
