@@ -237,7 +237,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
                 }
                 if (m_shaderAddonFX != null && m_shaderAddonFX.HasValue)
                 {
-                    SetAddonFX(m_shaderAddonFX.Value);
+                    SetAddonFX(m_shaderAddonFX.Value, m_activedAddonFXMask);
                 }
                 if (m_shaderLightFX != null && m_shaderLightFX.HasValue)
                 {
