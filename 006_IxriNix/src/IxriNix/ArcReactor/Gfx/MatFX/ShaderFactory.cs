@@ -326,7 +326,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
 				PropSetter<Vector4>._invoke = (m, id, value) => { m.SetVector(id, value); };
 				// A quaternion is passed to the shader as its raw (x, y, z, w) vector.
 				PropSetter<Quaternion>._invoke = (m, id, value) => { m.SetVector(id, new Vector4(value.x, value.y, value.z, value.w)); };
-				PropSetter<Color>._invoke = (m, id, value) => { m.SetVector(id, value); };
+				PropSetter<Color>._invoke = (m, id, value) => { m.SetColor(id, value); };
 				// Channels are scaled from 0..255 into 0..1. For example, 255 becomes 1.0 and 128
 				// becomes about 0.502.
 				PropSetter<Color32>._invoke = (m, id, value) => { m.SetVector(id, new Vector4(value.r / 255f, value.g / 255f, value.b / 255f, value.a / 255f)); };
