@@ -353,6 +353,27 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnAsyncCallbackThatDisposesItsHandleLetsTheNextOneRun()
+        {
+            Action<AssetObject> done = null;
+            var cache = new AssetCache();
+            cache.SetLoader(null, (string file, Type type, Action<AssetObject> action, out string fixedPath, AssetLoadFlag flags, ThreadPriority priority) =>
+            {
+                fixedPath = file;
+                done = action;
+                return 1;
+            }, null);
+            cache.Initialize();
+
+            IAssetHandle first = null;
+            first = cache.LoadAsync("x", (id, o) => first.Dispose());
+            AssetObject second = null;
+            cache.LoadAsync("x", (id, o) => second = o);
+            done(new AssetObject(new TextAsset("t"), "x"));
+            Assert.NotNull(second);
+        }
+
+        [Fact]
         public void LoaderPrefersBundlesAndFallsBackToResources()
         {
             // without bundles the path goes to Resources
