@@ -212,6 +212,40 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ASubmeshWithoutItsWorkingMaterialStillTakesItsBoneRange()
+        {
+            EngineLoop.Reset();
+            var go = new GameObject("skinned");
+            var bones = new[] { new GameObject("b0").transform, new GameObject("b1").transform };
+            var skin = go.AddComponent<SkinnedMeshRenderer>();
+            skin.bones = bones;
+            skin.sharedMesh = new Mesh { bindposes = new[] { Matrix4x4.identity, Matrix4x4.identity }, subMeshCount = 2 };
+            var mesh = new GameObject("static").AddComponent<MeshRenderer>();
+            var mat = new Material(Shader.Find("Char/Standard_new"));
+            bones[1].position = new Vector3(0, 1, 0);
+            var smesh = new SkinnedMeshInfo
+            {
+                skinnedMeshRenderer = skin,
+                staticMeshRenderer = mesh,
+                boneNum = 2,
+                bonePaletteSize = 1,
+                bones = new SkinnedMeshBones[2],
+            };
+            Assert.True(smesh.EnableSMesh(true));
+
+            // the first submesh has no working material; the second still takes bone 1
+            HWSkinnedMeshRenderer.UpdateSkinnedMeshBones(new BaseMaterialsCache.RendererInfo
+            {
+                renderer = mesh,
+                materials = new[] { new BaseMaterialsCache.MaterialPair(mat, null), new BaseMaterialsCache.MaterialPair(mat, mat) },
+                skinnedMeshInfo = smesh,
+            });
+            var getMatrixArray = typeof(Material).GetMethod("GetMatrixArray", new[] { typeof(int) });
+            var palette = (Matrix4x4[])getMatrixArray.Invoke(mat, new object[] { SolriTra.ShaderCache.PropId_MatrixPalette });
+            Assert.Equal(new[] { Matrix4x4.Translate(new Vector3(0, 1, 0)) }, palette);
+        }
+
+        [Fact]
         public void OlderStateMachineFadesAndTintsThroughItsTicker()
         {
             EngineLoop.Reset();
