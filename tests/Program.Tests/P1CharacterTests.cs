@@ -292,6 +292,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void PreloadOfASoundCountsAsLoaded()
+        {
+            try
+            {
+                var cache = new AssetsPreloadCache();
+                cache.Add(new SoundPrefabCacheItem("click"));
+                Assert.True(cache.IsAllLoaded());
+                cache.Clear();
+            }
+            finally
+            {
+                UniSound.UniSoundSetup.Close();
+            }
+        }
+
+        [Fact]
         public void VFXLimitFollowsTheFrameRate()
         {
             VFXLimit.countLimitMax = -1;
