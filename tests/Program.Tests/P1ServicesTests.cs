@@ -117,9 +117,18 @@ namespace Program.Tests
             Assert.Same(clean, WordFilterTool.ReplaceKeyWords(clean, true, root, null));
             Assert.False(WordFilterTool.IsContainsWarningWord(clean, root));
 
+            // removing a word never stored leaves the shorter stored word it begins with
+            Assert.False(WordFilterTool.RemoveWordToTree(root, "badness"));
+            Assert.True(WordFilterTool.IsContainsWarningWord("a bad day", root));
             Assert.True(WordFilterTool.RemoveWordToTree(root, "bad"));
             Assert.False(WordFilterTool.IsContainsWarningWord("a bad day", root));
             Assert.True(WordFilterTool.IsContainsWarningWord("badly", root));
+
+            // a one-letter word is masked where the text goes on into a longer word's start
+            var letters = new WordNode(' ', 0);
+            WordFilterTool.AddWordToTree(letters, "x");
+            WordFilterTool.AddWordToTree(letters, "xyz");
+            Assert.Equal("*y", WordFilterTool.ReplaceKeyWords("xy", true, letters, null));
         }
 
         [Fact]
