@@ -176,6 +176,8 @@ namespace Program.Tests
             Assert.Equal("hello" + nl + "world" + nl, WordwrapUtil.GetWrappedStr("hello world", null, 48));
             // the full-width comma may not begin a line, so it stays with the character before it
             Assert.Equal("你" + nl + "好，" + nl + "世界" + nl, WordwrapUtil.GetWrappedStr("你好，世界", null, 32));
+            Assert.Equal("a" + nl + nl + "b" + nl, WordwrapUtil.GetWrappedStr("a\n\nb", null, 48));
+            Assert.Equal("hello" + nl + "world" + nl, WordwrapUtil.GetWrappedStr("hello world   ", null, 48));
 
             var label = new GameObject("label").AddComponent<UILabel>();
             WordwrapUtil.WrappedUILabel(label, "x");
