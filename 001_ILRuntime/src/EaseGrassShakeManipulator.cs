@@ -319,9 +319,9 @@ public class EaseGrassShakeManipulator : MonoBehaviour
                             // previous loop, not each slot's own factor.
                             if (animeFactorCur < ANIME_LERP_ERRO_ZERO)
                             {
-                                oscVel.x += vr.oscillatedVel.x;
-                                oscVel.y += vr.oscillatedVel.y;
-                                oscVel.z += vr.oscillatedVel.z;
+                                oscVel.x += vr.oscillatedVel.x * animeFactorCur;
+                                oscVel.y += vr.oscillatedVel.y * animeFactorCur;
+                                oscVel.z += vr.oscillatedVel.z * animeFactorCur;
                             }
                             else
                             {
