@@ -491,7 +491,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_Invoke = true;
                     }
 
-                    if (m_bIfGotMethod_Invoke)
+                    if (m_Method_Invoke != null)
                     {
                         appdomain.Invoke(m_Method_Invoke, instance, new object[] { arg0, arg1 });
                     }
@@ -507,7 +507,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_InvokeRepeating = true;
                     }
 
-                    if (m_bIfGotMethod_InvokeRepeating)
+                    if (m_Method_InvokeRepeating != null)
                     {
                         appdomain.Invoke(m_Method_InvokeRepeating, instance, new object[] { arg0, arg1, arg2 });
                     }
@@ -527,7 +527,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_StartCoroutine = true;
                     }
 
-                    if (m_bIfGotMethod_StartCoroutine)
+                    if (m_Method_StartCoroutine != null)
                     {
                         return (Coroutine)appdomain.Invoke(m_Method_StartCoroutine, instance, new object[] { arg0 });
                     }
@@ -549,7 +549,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_StartCoroutine_Auto = true;
                     }
 
-                    if (m_bIfGotMethod_StartCoroutine_Auto)
+                    if (m_Method_StartCoroutine_Auto != null)
                     {
                         return (Coroutine)appdomain.Invoke(m_Method_StartCoroutine_Auto, instance, new object[] { arg0 });
                     }
@@ -567,7 +567,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_StopCoroutine = true;
                     }
 
-                    if (m_bIfGotMethod_StopCoroutine)
+                    if (m_Method_StopCoroutine != null)
                     {
                         appdomain.Invoke(m_Method_StopCoroutine, instance, new object[] { arg0 });
                     }
@@ -583,7 +583,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_StopAllCoroutines = true;
                     }
 
-                    if (m_bIfGotMethod_StopAllCoroutines)
+                    if (m_Method_StopAllCoroutines != null)
                     {
                         appdomain.Invoke(m_Method_StopAllCoroutines, instance, new object[] { });
                     }
@@ -601,7 +601,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_useGUILayout = true;
                         }
 
-                        if (m_bIfGotMethod_get_useGUILayout)
+                        if (m_Method_get_useGUILayout != null)
                         {
                             return (bool)appdomain.Invoke(m_Method_get_useGUILayout, instance, new object[] { });
                         }
@@ -620,7 +620,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_set_useGUILayout = true;
                         }
 
-                        if (m_bIfGotMethod_set_useGUILayout)
+                        if (m_Method_set_useGUILayout != null)
                         {
                             appdomain.Invoke(m_Method_set_useGUILayout, instance, new object[] { value });
                         }
@@ -639,7 +639,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_runInEditMode = true;
                         }
 
-                        if (m_bIfGotMethod_get_runInEditMode)
+                        if (m_Method_get_runInEditMode != null)
                         {
                             return (bool)appdomain.Invoke(m_Method_get_runInEditMode, instance, new object[] { });
                         }
@@ -658,7 +658,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_set_runInEditMode = true;
                         }
 
-                        if (m_bIfGotMethod_set_runInEditMode)
+                        if (m_Method_set_runInEditMode != null)
                         {
                             appdomain.Invoke(m_Method_set_runInEditMode, instance, new object[] { value });
                         }
@@ -678,7 +678,7 @@ namespace ILRuntimeCrossScript
                     m_bIfGotMethod_print = true;
                 }
 
-                if (m_bIfGotMethod_print)
+                if (m_Method_print != null)
                 {
                     // A null target is passed because print is looked up as a static script
                     // method.
@@ -701,7 +701,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_enabled = true;
                         }
 
-                        if (m_bIfGotMethod_get_enabled)
+                        if (m_Method_get_enabled != null)
                         {
                             return (bool)appdomain.Invoke(m_Method_get_enabled, instance, new object[] { });
                         }
@@ -720,7 +720,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_set_enabled = true;
                         }
 
-                        if (m_bIfGotMethod_set_enabled)
+                        if (m_Method_set_enabled != null)
                         {
                             appdomain.Invoke(m_Method_set_enabled, instance, new object[] { value });
                         }
@@ -739,7 +739,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_isActiveAndEnabled = true;
                         }
 
-                        if (m_bIfGotMethod_get_isActiveAndEnabled)
+                        if (m_Method_get_isActiveAndEnabled != null)
                         {
                             return (bool)appdomain.Invoke(m_Method_get_isActiveAndEnabled, instance, new object[] { });
                         }
@@ -764,7 +764,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_transform = true;
                         }
 
-                        if (m_bIfGotMethod_get_transform)
+                        if (m_Method_get_transform != null)
                         {
                             return (Transform)appdomain.Invoke(m_Method_get_transform, instance, new object[] { });
                         }
@@ -785,7 +785,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_gameObject = true;
                         }
 
-                        if (m_bIfGotMethod_get_gameObject)
+                        if (m_Method_get_gameObject != null)
                         {
                             return (GameObject)appdomain.Invoke(m_Method_get_gameObject, instance, new object[] { });
                         }
@@ -804,7 +804,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_GetComponent = true;
                     }
 
-                    if (m_bIfGotMethod_GetComponent)
+                    if (m_Method_GetComponent != null)
                     {
                         return (Component)appdomain.Invoke(m_Method_GetComponent, instance, new object[] { arg0 });
                     }
@@ -826,7 +826,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_GetComponentT = true;
                     }
 
-                    if (m_bIfGotMethod_GetComponentT)
+                    if (m_Method_GetComponentT != null)
                     {
                         // Throws InvalidCastException if the script returns an object that is not
                         // a T.
@@ -846,7 +846,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_GetComponentInChildren = true;
                     }
 
-                    if (m_bIfGotMethod_GetComponentInChildren)
+                    if (m_Method_GetComponentInChildren != null)
                     {
                         return (Component)appdomain.Invoke(m_Method_GetComponentInChildren, instance, new object[] { arg0, arg1 });
                     }
@@ -867,7 +867,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_GetComponentsInChildren = true;
                     }
 
-                    if (m_bIfGotMethod_GetComponentsInChildren)
+                    if (m_Method_GetComponentsInChildren != null)
                     {
                         return (Component[])appdomain.Invoke(m_Method_GetComponentsInChildren, instance, new object[] { arg0, arg1 });
                     }
@@ -885,7 +885,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_GetComponentInParent = true;
                     }
 
-                    if (m_bIfGotMethod_GetComponentInParent)
+                    if (m_Method_GetComponentInParent != null)
                     {
                         return (Component)appdomain.Invoke(m_Method_GetComponentInParent, instance, new object[] { arg0 });
                     }
@@ -903,7 +903,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_GetComponentsInParent = true;
                     }
 
-                    if (m_bIfGotMethod_GetComponentsInParent)
+                    if (m_Method_GetComponentsInParent != null)
                     {
                         return (Component[])appdomain.Invoke(m_Method_GetComponentsInParent, instance, new object[] { arg0, arg1 });
                     }
@@ -921,7 +921,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_GetComponents = true;
                     }
 
-                    if (m_bIfGotMethod_GetComponents)
+                    if (m_Method_GetComponents != null)
                     {
                         return (Component[])appdomain.Invoke(m_Method_GetComponents, instance, new object[] { arg0 });
                     }
@@ -941,7 +941,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_tag = true;
                         }
 
-                        if (m_bIfGotMethod_get_tag)
+                        if (m_Method_get_tag != null)
                         {
                             return (string)appdomain.Invoke(m_Method_get_tag, instance, new object[] { });
                         }
@@ -960,7 +960,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_set_tag = true;
                         }
 
-                        if (m_bIfGotMethod_set_tag)
+                        if (m_Method_set_tag != null)
                         {
                             appdomain.Invoke(m_Method_set_tag, instance, new object[] { value });
                         }
@@ -977,7 +977,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_CompareTag = true;
                     }
 
-                    if (m_bIfGotMethod_CompareTag)
+                    if (m_Method_CompareTag != null)
                     {
                         return (bool)appdomain.Invoke(m_Method_CompareTag, instance, new object[] { arg0 });
                     }
@@ -995,7 +995,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_SendMessageUpwards = true;
                     }
 
-                    if (m_bIfGotMethod_SendMessageUpwards)
+                    if (m_Method_SendMessageUpwards != null)
                     {
                         appdomain.Invoke(m_Method_SendMessageUpwards, instance, new object[] { arg0, arg1, arg2 });
                     }
@@ -1011,7 +1011,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_SendMessage = true;
                     }
 
-                    if (m_bIfGotMethod_SendMessage)
+                    if (m_Method_SendMessage != null)
                     {
                         appdomain.Invoke(m_Method_SendMessage, instance, new object[] { arg0, arg1 });
                     }
@@ -1027,7 +1027,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_BroadcastMessage = true;
                     }
 
-                    if (m_bIfGotMethod_BroadcastMessage)
+                    if (m_Method_BroadcastMessage != null)
                     {
                         appdomain.Invoke(m_Method_BroadcastMessage, instance, new object[] { arg0, arg1, arg2 });
                     }
@@ -1049,7 +1049,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_rigidbody = true;
                         }
 
-                        if (m_bIfGotMethod_get_rigidbody)
+                        if (m_Method_get_rigidbody != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_rigidbody, instance, new object[] { });
                         }
@@ -1070,7 +1070,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_rigidbody2D = true;
                         }
 
-                        if (m_bIfGotMethod_get_rigidbody2D)
+                        if (m_Method_get_rigidbody2D != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_rigidbody2D, instance, new object[] { });
                         }
@@ -1091,7 +1091,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_camera = true;
                         }
 
-                        if (m_bIfGotMethod_get_camera)
+                        if (m_Method_get_camera != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_camera, instance, new object[] { });
                         }
@@ -1112,7 +1112,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_light = true;
                         }
 
-                        if (m_bIfGotMethod_get_light)
+                        if (m_Method_get_light != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_light, instance, new object[] { });
                         }
@@ -1133,7 +1133,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_animation = true;
                         }
 
-                        if (m_bIfGotMethod_get_animation)
+                        if (m_Method_get_animation != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_animation, instance, new object[] { });
                         }
@@ -1154,7 +1154,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_constantForce = true;
                         }
 
-                        if (m_bIfGotMethod_get_constantForce)
+                        if (m_Method_get_constantForce != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_constantForce, instance, new object[] { });
                         }
@@ -1175,7 +1175,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_renderer = true;
                         }
 
-                        if (m_bIfGotMethod_get_renderer)
+                        if (m_Method_get_renderer != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_renderer, instance, new object[] { });
                         }
@@ -1196,7 +1196,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_audio = true;
                         }
 
-                        if (m_bIfGotMethod_get_audio)
+                        if (m_Method_get_audio != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_audio, instance, new object[] { });
                         }
@@ -1217,7 +1217,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_guiText = true;
                         }
 
-                        if (m_bIfGotMethod_get_guiText)
+                        if (m_Method_get_guiText != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_guiText, instance, new object[] { });
                         }
@@ -1238,7 +1238,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_networkView = true;
                         }
 
-                        if (m_bIfGotMethod_get_networkView)
+                        if (m_Method_get_networkView != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_networkView, instance, new object[] { });
                         }
@@ -1259,7 +1259,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_guiElement = true;
                         }
 
-                        if (m_bIfGotMethod_get_guiElement)
+                        if (m_Method_get_guiElement != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_guiElement, instance, new object[] { });
                         }
@@ -1280,7 +1280,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_guiTexture = true;
                         }
 
-                        if (m_bIfGotMethod_get_guiTexture)
+                        if (m_Method_get_guiTexture != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_guiTexture, instance, new object[] { });
                         }
@@ -1301,7 +1301,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_collider = true;
                         }
 
-                        if (m_bIfGotMethod_get_collider)
+                        if (m_Method_get_collider != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_collider, instance, new object[] { });
                         }
@@ -1322,7 +1322,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_collider2D = true;
                         }
 
-                        if (m_bIfGotMethod_get_collider2D)
+                        if (m_Method_get_collider2D != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_collider2D, instance, new object[] { });
                         }
@@ -1343,7 +1343,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_hingeJoint = true;
                         }
 
-                        if (m_bIfGotMethod_get_hingeJoint)
+                        if (m_Method_get_hingeJoint != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_hingeJoint, instance, new object[] { });
                         }
@@ -1364,7 +1364,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_particleSystem = true;
                         }
 
-                        if (m_bIfGotMethod_get_particleSystem)
+                        if (m_Method_get_particleSystem != null)
                         {
                             return (Component)appdomain.Invoke(m_Method_get_particleSystem, instance, new object[] { });
                         }
@@ -1383,7 +1383,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_GetInstanceID = true;
                     }
 
-                    if (m_bIfGotMethod_GetInstanceID)
+                    if (m_Method_GetInstanceID != null)
                     {
                         return (int)appdomain.Invoke(m_Method_GetInstanceID, instance, new object[] { });
                     }
@@ -1427,7 +1427,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_Equals = true;
                     }
 
-                    if (m_bIfGotMethod_Equals)
+                    if (m_Method_Equals != null)
                     {
                         return (bool)appdomain.Invoke(m_Method_Equals, instance, new object[] { arg0 });
                     }
@@ -1450,7 +1450,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_name = true;
                         }
 
-                        if (m_bIfGotMethod_get_name)
+                        if (m_Method_get_name != null)
                         {
                             return (string)appdomain.Invoke(m_Method_get_name, instance, new object[] { });
                         }
@@ -1469,7 +1469,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_set_name = true;
                         }
 
-                        if (m_bIfGotMethod_set_name)
+                        if (m_Method_set_name != null)
                         {
                             appdomain.Invoke(m_Method_set_name, instance, new object[] { value });
                         }
@@ -1488,7 +1488,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_get_hideFlags = true;
                         }
 
-                        if (m_bIfGotMethod_get_hideFlags)
+                        if (m_Method_get_hideFlags != null)
                         {
                             return (HideFlags)appdomain.Invoke(m_Method_get_hideFlags, instance, new object[] { });
                         }
@@ -1507,7 +1507,7 @@ namespace ILRuntimeCrossScript
                             m_bIfGotMethod_set_hideFlags = true;
                         }
 
-                        if (m_bIfGotMethod_set_hideFlags)
+                        if (m_Method_set_hideFlags != null)
                         {
                             appdomain.Invoke(m_Method_set_hideFlags, instance, new object[] { value });
                         }
@@ -1550,7 +1550,7 @@ namespace ILRuntimeCrossScript
                         m_bIfGotMethod_GetType = true;
                     }
 
-                    if (m_bIfGotMethod_GetType)
+                    if (m_Method_GetType != null)
                     {
                         return (Type)appdomain.Invoke(m_Method_GetType, instance, new object[] { });
                     }
