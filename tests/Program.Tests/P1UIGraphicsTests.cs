@@ -171,6 +171,10 @@ namespace Program.Tests
                 Assert.False(stepCam.enabled);
                 EngineLoop.Run(8);
                 Assert.True(stepCam.enabled);
+                // turned off between scheduled renders, the effect gives the scene its camera back
+                stepCam.SendMessage("OnPostRender");
+                ((Behaviour)stepCam.GetComponent("CameraStepBlur")).enabled = false;
+                Assert.True(stepCam.enabled);
 
                 var dying = new GameObject("dying").AddComponent<Camera>().gameObject.AddComponent<DyingEffect>();
                 dying.SendMessage("OnPostRender");
