@@ -301,5 +301,20 @@ namespace Program.Tests
             Assert.False(voice.isInRoom);
             GVoiceCenter.OnVolumeChanged(80);
         }
+
+        [Fact]
+        public void VoiceRoomJoinWithoutAServerLeavesTheRoomFlagOff()
+        {
+            var voice = GVoiceCenter.Instance;
+            voice.OpenFM();
+            for (int i = 0; i < 10; ++i)
+            {
+                voice.Update();
+                EngineLoop.Frame();
+            }
+            // the message key is refused, so the join ends at its start and the room is not entered
+            Assert.False(voice.isInRoom);
+            voice.CloseFM();
+        }
     }
 }
