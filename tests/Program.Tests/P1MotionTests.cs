@@ -375,6 +375,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ABTreeViewerWithNoCullingDistanceKeepsDynamicObjectsShown()
+        {
+            new GameObject("cam") { tag = "MainCamera" }.AddComponent<Camera>();
+            var scene = new GameObject("scene").transform;
+            var viewer = new GameObject("viewer").AddComponent<ABTreeViewer>();
+            viewer.transform.SetParent(scene, false);
+            var dynamicRoot = new GameObject("objs" + ABTreeViewer.DynamicRootNodeNameTag).transform;
+            dynamicRoot.SetParent(scene, false);
+            var walker = new GameObject("walker").AddComponent<CullingBounds>();
+            walker.transform.SetParent(dynamicRoot, false);
+            walker.m_bounds = new Bounds(new Vector3(0, 0, 10), new Vector3(0.5f, 0.5f, 0.5f));
+
+            viewer.m_nodes = new[] {
+                new ABTNode { aabb = new Bounds(new Vector3(0, 0, 10), Vector3.one), front = -1, back = -1 },
+            };
+            viewer.m_cullingDistance = 0f;
+            typeof(ABTreeViewer).GetMethod("InitExtraInfo", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, null);
+            typeof(ABTreeViewer).GetMethod("InitDynamicObjectsNode", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, null);
+            viewer.LateUpdate();
+            Assert.True(walker.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void OctTreeViewerCullsSmallFarRenderers()
         {
             var cam = new GameObject("cam") { tag = "MainCamera" }.AddComponent<Camera>();
