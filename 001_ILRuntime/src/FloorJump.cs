@@ -62,11 +62,12 @@ public class FloorJump : MonoBehaviour
         else if (m_factor < m_min)
         {
             this.enabled = false;
-            if (m_onFinished != null)
-            {
-                m_onFinished();
-            }
+            Action onFinished = m_onFinished;
             m_onFinished = null;
+            if (onFinished != null)
+            {
+                onFinished();
+            }
         }
 
         if (m_increase)
