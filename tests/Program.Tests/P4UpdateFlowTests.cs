@@ -67,6 +67,24 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void WithoutANetworkTheFlowWithDownloadsOffStillEntersTheGame()
+        {
+            using (var env = new P4Env())
+            {
+                StartPath();
+                Application.internetReachability = NetworkReachability.NotReachable;
+                try
+                {
+                    Assert.Equal(1, EnterGame(200));
+                }
+                finally
+                {
+                    Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                }
+            }
+        }
+
         static string Md5(string text)
         {
             return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
