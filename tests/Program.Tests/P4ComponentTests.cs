@@ -99,6 +99,9 @@ namespace Program.Tests
             Assert.Single(button.GetComponents<ScriptCustomTag>());
             Assert.True(ScriptCustomTag.DeleteTag(button, ScriptCustomTag.UserTag.UITexture));
             Assert.False(ScriptCustomTag.DeleteTag(button, ScriptCustomTag.UserTag.UITexture));
+            Assert.True(ScriptCustomTag.AddTag(button, ScriptCustomTag.UserTag.None));
+            Assert.True(ScriptCustomTag.AddTag(button, ScriptCustomTag.UserTag.UITexture));
+            Assert.True(ScriptCustomTag.DeleteTag(button, ScriptCustomTag.UserTag.UITexture));
 
             var bar = new GameObject("bar");
             bar.SetActive(false);
