@@ -725,8 +725,9 @@ public class VFXffect : VFXBase
 	{
 		base.CacheComponents();
 
-		// Every cache is rebuilt from the current hierarchy. Animation and Animator arrays are
-		// kept unchanged if none are found.
+		// Every cache is rebuilt from the current hierarchy.
+		m_animations = null;
+		m_animators = null;
 		m_particleSystems = null;
 		m_trailRenderers = null;
 		m_particleSystemsInfo = null;
