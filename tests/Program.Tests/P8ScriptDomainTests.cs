@@ -43,6 +43,12 @@ namespace Program.Tests
     {
     }
 
+    public class P8ScriptTimer
+    {
+        public string invoked;
+        public void Invoke(string name, float delay) { invoked = name; }
+    }
+
     public static class P8ScriptCoroutine
     {
         public static int steps;
@@ -153,6 +159,20 @@ namespace Program.Tests
             adapter.StartCoroutine(new CoroutineAdapter.Adapter(d, new ILTypeInstance(new ILType(routine.GetType(), d), routine)));
             EngineLoop.Frame();
             Assert.Equal(2, P8ScriptCoroutine.steps);
+        }
+
+        [Fact]
+        public void EachScriptAdapterForwardsToItsOwnScriptAndSkipsWhatItLacks()
+        {
+            var d = new AppDomain();
+            var timer = new ILTypeInstance(new ILType(typeof(P8ScriptTimer), d), new P8ScriptTimer());
+            var a = (MonoBehaviourAdapter.Adapter)new MonoBehaviourAdapter().CreateCLRInstance(d, timer);
+            var b = (MonoBehaviourAdapter.Adapter)new MonoBehaviourAdapter().CreateCLRInstance(d, new ILTypeInstance(new ILType(typeof(P8ScriptBehaviour), d), new P8ScriptBehaviour()));
+
+            a.Invoke("Fire", 1f);
+            b.Invoke("Fire", 1f);
+            Assert.Equal("Fire", ((P8ScriptTimer)timer.ScriptObject).invoked);
+            Assert.Equal(2, new HashSet<object> { a, b }.Count);
         }
 
         static object Call(AppDomain d, MethodInfo m, IType genericArgument, params object[] args)
