@@ -215,6 +215,11 @@ namespace Program.Tests
             // GetComponent takes the exact type; the lookups up and down the hierarchy take a base type too
             Assert.Null(Call(d, get, baseType, parent.transform));
             Assert.Same(added, Call(d, inParent, baseType, child.transform));
+
+            // a bare Adapter on a child is skipped by GetComponentsInChildren
+            child.AddComponent<MonoBehaviourAdapter.Adapter>();
+            MethodInfo inChildren = typeof(GameObject).GetMethods().First(m => m.Name == "GetComponentsInChildren" && m.IsGenericMethodDefinition && m.GetParameters().Length == 0);
+            Assert.Equal(new object[] { added }, (object[])Call(d, inChildren, baseType, parent));
         }
 
         [Fact]
