@@ -620,7 +620,7 @@ namespace Common
         {
             // File.Open throws if the file is missing; the result is true whenever no exception is
             // raised.
-            using (BinaryReader reader = new BinaryReader(File.Open(filePath, FileMode.Open)))
+            using (BinaryReader reader = new BinaryReader(File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read)))
             {
                 TreeNode node = new TreeNode();
 
