@@ -420,7 +420,6 @@ namespace PelroTo.VFX
             playpar.speedScale = par.speedScale;
             playpar.scaleSize = par.scaleSize;
             playpar.withRootPath = bUsePrefix ? VFXPathWithRoot.True : VFXPathWithRoot.False;
-            playpar.scaleSize = par.scaleSize;
             playpar.async = par.async;
             playpar.particleDensity = _EntityParticleDensity;
             playpar.vfxTag = par.vfxTag;
