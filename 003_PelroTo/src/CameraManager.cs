@@ -25,7 +25,7 @@ public class CameraManager : MonoBehaviour
     {
         get
         {
-            return "Camera02";
+            return _CameraChange;
         }
     }
 
@@ -33,7 +33,7 @@ public class CameraManager : MonoBehaviour
     {
         get
         {
-            return "Camera01";
+            return _CameraDeful;
         }
     }
 
@@ -61,7 +61,7 @@ public class CameraManager : MonoBehaviour
         }
     }
 
-    public bool ChangeCamera(float contrast, float saturation, int curve_r, int curve_g, int curve_b, string cameraName = "Camera01", bool blend = true, float blendTime = 1f)
+    public bool ChangeCamera(float contrast, float saturation, int curve_r, int curve_g, int curve_b, string cameraName = _CameraDeful, bool blend = true, float blendTime = 1f)
     {
         // The first camera with a matching name wins. The method returns false before Initialize
         // or when no name matches.
