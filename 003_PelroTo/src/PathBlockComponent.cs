@@ -233,7 +233,6 @@ public class PathBlockComponent : MonoBehaviour
             m_userPathGridOutput = new UserPathFlag[m_gird.m_numberOfRows, m_gird.m_numberOfColumns];
             m_heightMap = new float[m_gird.m_numberOfRows, m_gird.m_numberOfColumns];
             m_mergedPathGrid = new bool[m_gird.m_numberOfRows, m_gird.m_numberOfColumns];
-            m_heightMap = new float[m_gird.m_numberOfRows, m_gird.m_numberOfColumns];
             for (int i = 0; i < m_gird.m_numberOfRows; ++i)
             {
                 for (int j = 0; j < m_gird.m_numberOfColumns; ++j)
