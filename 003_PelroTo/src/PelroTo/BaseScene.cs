@@ -392,19 +392,19 @@ namespace PelroTo
             // fixed name.
             foreach (var item in m_objCache)
             {
-                SceneGameObject _ssenObj = item.Value;
-                if (_ssenObj.m_sceneObjects == null)
+                SceneGameObject sceneObj = item.Value;
+                if (sceneObj.m_sceneObjects == null)
                     continue;
 
-                if(_ssenObj.m_sceneObjects == retObj)
+                if(sceneObj.m_sceneObjects == retObj)
                     continue;
 
-                if(_ssenObj.m_sceneObjectName == SceneObjectsName)
+                if(sceneObj.m_sceneObjectName == SceneObjectsName)
                     continue;
 
-                _ssenObj.m_sceneObjects.name = item.Value.m_sceneObjectName;
-                _ssenObj.m_sceneObjectName = SceneObjectsName;
-                _ssenObj.m_sceneObjects.SetActive(false);
+                sceneObj.m_sceneObjects.name = sceneObj.m_sceneObjectName;
+                sceneObj.m_sceneObjectName = SceneObjectsName;
+                sceneObj.m_sceneObjects.SetActive(false);
             }
 
             return retObj;
