@@ -42,7 +42,7 @@ namespace PelroTo
 
         private Common.Collections.Generic.Dictionary<uint, VFXBase> m_vfxContainer = new Common.Collections.Generic.Dictionary<uint, VFXBase> ();
         private List<VFXBase> m_vfxList = new List<VFXBase> ();
-        private List<VFXBase> m_defferCache = new List<VFXBase> ();
+        private List<VFXBase> m_deferredCache = new List<VFXBase> ();
         private bool m_locked = false;
 
         private VFXQualityLevel m_qualityLevel = VFXQualityLevel.Middle;
@@ -113,7 +113,7 @@ namespace PelroTo
 
         public int activeCount {
             get {
-                return m_defferCache.Count + m_vfxList.Count;
+                return m_deferredCache.Count + m_vfxList.Count;
             }
         }
 
@@ -164,15 +164,15 @@ namespace PelroTo
                     // Deferred and active effects are both hidden, reparented under the pool group
                     // and despawned, so their tag counters are decremented before the collections
                     // are emptied.
-                    for (int i = 0; i < m_defferCache.Count; i++) {
-                        var t = m_defferCache[i].transform;
+                    for (int i = 0; i < m_deferredCache.Count; i++) {
+                        var t = m_deferredCache[i].transform;
                         if (t != null) {
                             t.gameObject.SetActive(false);
                             if(t.parent != m_pool.group)
                             {
                                 t.parent = m_pool.group;
                             }
-                            VFXFinished (m_defferCache[i]);
+                            VFXFinished (m_deferredCache[i]);
                         }
                     }
                     for (int i = 0; i < m_vfxList.Count; i++)
@@ -191,12 +191,12 @@ namespace PelroTo
                 }
                 m_vfxContainer.Clear ();
                 m_vfxList.Clear ();
-                m_defferCache.Clear ();
+                m_deferredCache.Clear ();
             }
         }
 
         /// <summary>
-        /// Effects added while m_locked was set sit in m_defferCache and are moved into the
+        /// Effects added while m_locked was set sit in m_deferredCache and are moved into the
         /// container and list first, so they are ticked from this frame on and Get/Contains find
         /// them in one place.
         /// </summary>
@@ -204,9 +204,9 @@ namespace PelroTo
         {
             if (m_pool != null) {
                 // first deffer to cache
-                if (m_defferCache.Count > 0) {
-                    for (int i = 0; i < m_defferCache.Count; i++) {
-                        VFXBase vfx = m_defferCache [i];
+                if (m_deferredCache.Count > 0) {
+                    for (int i = 0; i < m_deferredCache.Count; i++) {
+                        VFXBase vfx = m_deferredCache [i];
                         if (vfx != null) {
                             try {
                                 // Dictionary.Add throws on a duplicate id; the catch then decides
@@ -232,7 +232,7 @@ namespace PelroTo
                             }
                         }
                     }
-                    m_defferCache.Clear ();
+                    m_deferredCache.Clear ();
                 }
 
                 // Walks the list with a shrinking end index: a finished entry is overwritten by
@@ -244,7 +244,7 @@ namespace PelroTo
 
                 try
                 {
-                    // While locked, EnCache routes new effects to m_defferCache, so callbacks
+                    // While locked, EnCache routes new effects to m_deferredCache, so callbacks
                     // fired by Tick or VFXFinished cannot grow m_vfxList during the walk.
                     m_locked = true;
                     for (int i = 0; i <= count; i++)
@@ -481,10 +481,10 @@ namespace PelroTo
             m_vfxContainer.TryGetValue (id, out vfx);
 
             if (vfx == null) {
-                if (m_defferCache.Count > 0) {
-                    for (int i = 0; i < m_defferCache.Count; i++) {
-                        if (m_defferCache [i].id == id) {
-                            vfx = m_defferCache [i];
+                if (m_deferredCache.Count > 0) {
+                    for (int i = 0; i < m_deferredCache.Count; i++) {
+                        if (m_deferredCache [i].id == id) {
+                            vfx = m_deferredCache [i];
                             break;
                         }
                     }
@@ -498,8 +498,8 @@ namespace PelroTo
         {
             bool result = m_vfxContainer.ContainsKey (id);
             if (!result) {
-                for (int i = 0; i < m_defferCache.Count; i++) {
-                    if (m_defferCache [i].id == id) {
+                for (int i = 0; i < m_deferredCache.Count; i++) {
+                    if (m_deferredCache [i].id == id) {
                         result = true;
                         break;
                     }
@@ -1060,7 +1060,7 @@ namespace PelroTo
             }
             else
             {
-                m_defferCache.Add(vfx);
+                m_deferredCache.Add(vfx);
                 result = true;
             }
 
