@@ -816,7 +816,7 @@ namespace UniLuax
                 // error, yields false.
                 if (L.IsFunction(-1) && L.PCall(0, 1, errfunc) == ThreadStatus.LUA_OK && L.IsTable(-1))
                 {
-                    int hotel = L.GetTop();
+                    int datasetIndex = L.GetTop();
                     /* GetSubTable */
                     string[] paths = GetDatasetTableList(name);
                     // Creates or walks every namespace level except the last. For "a.b.c" it
@@ -824,13 +824,13 @@ namespace UniLuax
                     PushNamespaceTable(L, paths, paths.Length - 1);
                     if (L.IsTable(-1))
                     {
-                        L.PushValue(hotel);
+                        L.PushValue(datasetIndex);
                         L.SetField(-2, paths[paths.Length - 1]);
                     }
 
                     // Caching also stamps __name onto the dataset, which later lookups rely on to
                     // recognise it.
-                    CacheLoadedDataset(L, name, hotel);
+                    CacheLoadedDataset(L, name, datasetIndex);
                     return true;
                 }
             }
@@ -1309,24 +1309,24 @@ namespace UniLuax
                 L.Pop(1);
                 return false;
             }
-            int hotel = L.GetTop();
+            int namespaceIndex = L.GetTop();
 
             // Starts at index 1, skipping the first name; namespaces[0] is never looked up here.
             for (int id = 1; id < namespaces.Length; ++id)
             {
-                L.GetField(hotel, namespaces[id]);
+                L.GetField(namespaceIndex, namespaces[id]);
 
                 if (!L.IsTable(-1))
                 {
                     // On a miss the stack is reset and 0 returned as the index.
-                    hotel = 0;
+                    namespaceIndex = 0;
                     break;
                 }
-                hotel = L.GetTop();
+                namespaceIndex = L.GetTop();
             }
 
-            tableIndex = hotel;
-            if (hotel != 0)
+            tableIndex = namespaceIndex;
+            if (namespaceIndex != 0)
             {
                 return true;
             }
@@ -1345,13 +1345,13 @@ namespace UniLuax
                 L.Pop(1);
                 return 0;
             }
-            int hotel = L.GetTop();
+            int namespaceIndex = L.GetTop();
 
             // With count < 0 every part is walked; Load passes Length-1 so the last part is left
             // for the dataset itself.
             for (int id = 0; id < namespaces.Length && (id < count || count < 0); ++id)
             {
-                L.GetField(hotel, namespaces[id]);
+                L.GetField(namespaceIndex, namespaces[id]);
 
                 if (!L.IsTable(-1))
                 {
@@ -1361,13 +1361,13 @@ namespace UniLuax
 
                     L.PushString(namespaces[id]);
                     L.PushValue(-2);
-                    L.SetTable(hotel);
+                    L.SetTable(namespaceIndex);
                 }
-                hotel = L.GetTop();
+                namespaceIndex = L.GetTop();
             }
 
             // All intermediate tables stay on the stack; callers must restore the top themselves.
-            return hotel;
+            return namespaceIndex;
         }
         #endregion
 
@@ -1467,7 +1467,7 @@ namespace UniLuax
 
                 // Namespace tables are walked from the root table left at this index, one pushed
                 // per existing level.
-                int hotelNum = L.GetTop();
+                int baseTop = L.GetTop();
                 int nmasp_index = L.GetTop();
 
                 string[] paths = GetDatasetTableList(name);
@@ -1498,11 +1498,11 @@ namespace UniLuax
                     }
                 }
 
-                int hotelDelta = L.GetTop() - hotelNum;
+                int pushedCount = L.GetTop() - baseTop;
                 int elementCount = L.GetTop();
                 // Only when every level was a table (one pushed per part) are the links cleared;
                 // otherwise the cache entry is removed but the namespace keeps its reference.
-                if (hotelDelta > 0 && hotelDelta == paths.Length)
+                if (pushedCount > 0 && pushedCount == paths.Length)
                 {
                     /* Only nmasp */
                     int pathIndex = paths.Length - 1;
@@ -1514,7 +1514,7 @@ namespace UniLuax
                         string name_i = paths[pathIndex--];
                         L.PushNil();
                         L.SetField(-2, name_i); /* v[name_i] = nil */
-                        if (i != hotelDelta - 1)
+                        if (i != pushedCount - 1)
                         {
                             L.Pop(1);   /* pop v */
                         }
@@ -1635,18 +1635,18 @@ namespace UniLuax
                 LoadDataset(L, name);
                 if (L.IsFunction(-1) && L.PCall(0, 1, errfunc) == ThreadStatus.LUA_OK && L.IsTable(-1))
                 {
-                    int hotel = L.GetTop();
+                    int datasetIndex = L.GetTop();
                     /* GetSubTable */
                     string[] paths = GetDatasetTableList(name);
                     PushNamespaceTable(L, paths, paths.Length - 1);
                     if (L.IsTable(-1))
                     {
-                        L.PushValue(hotel);
+                        L.PushValue(datasetIndex);
                         L.SetField(-2, paths[paths.Length - 1]);
                     }
 
-                    CacheLoadedDataset(L, name, hotel);
-                    L.PushValue(hotel);
+                    CacheLoadedDataset(L, name, datasetIndex);
+                    L.PushValue(datasetIndex);
                     ULDebug.Log(string.Format(">>DatasetTool: load dataset: {0} succeeded!", name));
                     return 1;
                 }
