@@ -225,7 +225,6 @@ namespace UniSound
                 SoundFXInstance instItem = m_sfxInstances[i];
                 if (instItem.m_instId != -1 && instItem.m_destroied == false)
                 {
-                    bool updated = false;
                     for (int j = 0; j < MaxChildUsedIDCount; j++)
                     {
                         if (instItem.m_channelUsedGUID[j] == -1)
@@ -243,10 +242,6 @@ namespace UniSound
                                 // cleared after the loop so the move happens once per change.
                                 if (instItem.m_hasSoundMoved || instItem.m_newFlag)
                                 {
-                                    if (updated == false)
-                                    {
-                                        updated = true;
-                                    }
                                     channel.channel.transform.position = new Vector3(instItem.m_x, instItem.m_y, instItem.m_z);
                                 }
                             }
