@@ -73,7 +73,7 @@ namespace IxriNix.ArcReactor
             m_fileWatcher.Created += OnChanged;
             // The callback is set before events are enabled, so LateUpdate never drains a queue
             // without a target on the first run.
-            m_notifyer = callback;
+            m_notifier = callback;
             // Only the first Start since the last Stop registers LateUpdate, and Stop
             // unregisters it, so a stop-start cycle leaves one registration.
             if (!m_started)
@@ -98,7 +98,7 @@ namespace IxriNix.ArcReactor
                     m_notifyItemQueue.Clear();
                     m_queueSize = 0;
                 }
-                m_notifyer = null;
+                m_notifier = null;
                 if (null != m_fileWatcher)
                 {
                     m_fileWatcher.EnableRaisingEvents = false;
@@ -134,7 +134,7 @@ namespace IxriNix.ArcReactor
                 {
                     // With no callback the pending paths are still dropped below, not kept for
                     // later.
-                    if (null != m_notifyer)
+                    if (null != m_notifier)
                     {
                         // The callback runs on the frame thread while the lock is held. Paths
                         // arriving meanwhile wait for the lock and go into the next frame's batch.
@@ -144,7 +144,7 @@ namespace IxriNix.ArcReactor
                             {
                                 // Duplicate paths are not merged; one save can raise several
                                 // Changed events and each is delivered.
-                                m_notifyer(m_notifyItemQueue[i]);
+                                m_notifier(m_notifyItemQueue[i]);
                             }
                             catch (Exception ex)
                             {
@@ -171,7 +171,7 @@ namespace IxriNix.ArcReactor
         }
         private string m_path = string.Empty;
         private System.IO.FileSystemWatcher m_fileWatcher = null;
-        private Action<string> m_notifyer = null;
+        private Action<string> m_notifier = null;
         private List<string> m_notifyItemQueue = new List<string>(100);
         private volatile int m_queueSize = 0;
         private volatile bool m_started = false;
