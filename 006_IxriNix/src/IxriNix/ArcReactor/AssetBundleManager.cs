@@ -571,11 +571,11 @@ namespace IxriNix.ArcReactor
         public bool RefBundle(string id, string[] depIds)
         {
             int ok = 0;
-            int num2 = 0;
+            int total = 0;
 
             if (!string.IsNullOrEmpty(id))
             {
-                num2++;
+                total++;
                 AssetBundleItem item = GetLoadedBundle(id) ?? GetLoadingBundle(id);
                 if (item != null)
                 {
@@ -593,7 +593,7 @@ namespace IxriNix.ArcReactor
 
                     if (!string.IsNullOrEmpty(depId))
                     {
-                        num2++;
+                        total++;
 
                         AssetBundleItem item = GetLoadedBundle(depId) ?? GetLoadingBundle(depId);
                         if (item != null)
@@ -605,17 +605,17 @@ namespace IxriNix.ArcReactor
                 }
             }
 
-            return (ok == num2);
+            return (ok == total);
         }
 
         public bool UnrefBundle(string id, string[] depIds)
         {
             int ok = 0;
-            int num2 = 0;
+            int total = 0;
 
             if (!string.IsNullOrEmpty(id))
             {
-                num2++;
+                total++;
                 AssetBundleItem item = GetLoadedBundle(id) ?? GetLoadingBundle(id);
                 if (item != null)
                 {
@@ -633,7 +633,7 @@ namespace IxriNix.ArcReactor
 
                     if (!string.IsNullOrEmpty(depId))
                     {
-                        num2++;
+                        total++;
 
                         AssetBundleItem item = GetLoadedBundle(depId) ?? GetLoadingBundle(depId);
                         if (item != null)
@@ -645,7 +645,7 @@ namespace IxriNix.ArcReactor
                 }
             }
 
-            return (ok == num2);
+            return (ok == total);
         }
 
         #endregion
