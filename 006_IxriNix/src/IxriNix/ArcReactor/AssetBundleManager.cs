@@ -982,25 +982,25 @@ namespace IxriNix.ArcReactor
             string[] depIds = null;
             // 0.5 is LoadDepsWeight, used as the full dependency share when the bundle has no
             // dependencies.
-            float num = 0.5f;
+            float progress = 0.5f;
             if (bundleInfo.deps != null)
             {
-                int num2 = bundleInfo.deps.Count;
-                if (num2 > 0)
+                int depsCount = bundleInfo.deps.Count;
+                if (depsCount > 0)
                 {
-                    num = 0;
+                    progress = 0;
                     // When CacheResult is set and no id list exists yet, a new list is built. It
                     // is stored on the request only after all dependencies are found and the main
                     // bundle is in the cache.
                     if ((value.flags & AssetLoadFlag.CacheResult) != 0 && value.bundleDepIds == null)
                     {
-                        depIds = new string[num2];
+                        depIds = new string[depsCount];
                     }
                     else
                     {
                         depIds = value.bundleDepIds;
                     }
-                    for (int i = 0; i < num2; i++)
+                    for (int i = 0; i < depsCount; i++)
                     {
                         AssetBundleManifest.BundleInfo info = bundleInfo.deps[i];
                         AssetBundleItem item = null;
@@ -1017,17 +1017,17 @@ namespace IxriNix.ArcReactor
                             value.status = LoadRequest.Status.Failed;
                             return;
                         }
-                        num++;
+                        progress++;
                         if (depIds != null)
                         {
                             depIds[i] = info.id;
                         }
                     }
-                    num /= ((float)num2);
-                    num *= LoadRequest.LoadDepsWeight;
+                    progress /= ((float)depsCount);
+                    progress *= LoadRequest.LoadDepsWeight;
                 }
             }
-            value.progress = num;
+            value.progress = progress;
             if (allOk)
             {
                 // The main bundle must already be in the cache. If it is still queued, the status
