@@ -982,7 +982,7 @@ namespace IxriNix.ArcReactor
             string[] depIds = null;
             // 0.5 is LoadDepsWeight, used as the full dependency share when the bundle has no
             // dependencies.
-            float progress = 0.5f;
+            float progress = LoadRequest.LoadDepsWeight;
             if (bundleInfo.deps != null)
             {
                 int depsCount = bundleInfo.deps.Count;
