@@ -577,8 +577,8 @@ namespace PelroTo.MaterialEffect
         }
         private int _ChangeShader(string type, System.Func<Material, string, bool> changer)
         {
-            int _2 = ~0;
-            return _ChangeShader(type, changer, ref _2);
+            int subIdMask = ~0;
+            return _ChangeShader(type, changer, ref subIdMask);
         }
         private int _ChangeShader(string type, System.Func<Material, string, bool> changer, ref int subIdMask)
         {
