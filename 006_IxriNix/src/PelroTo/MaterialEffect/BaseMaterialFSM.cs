@@ -234,18 +234,18 @@ namespace PelroTo.MaterialEffect
         {
             this.CommitPropsToShaders<T>(id, value, subSlotMask);
             m_props = m_props ?? new Common.Collections.Generic.Dictionary<long, Common.DataTableEx.Value>();
-            Common.DataTableEx.Value pool = null;
+            Common.DataTableEx.Value propValue = null;
             // The id is masked as unsigned so a negative id cannot sign-extend over the mask bits.
             // Example: mask ~0 and id 5 gives 0xFFFFFFFF00000005.
             long key = ((long)subSlotMask << 32) | ((uint)id & 0xffffffff);
             // Only one stored value per id and mask pair; a later call overwrites it so Refresh
             // replays the newest value.
-            if (!m_props.TryGetValue(key, out pool))
+            if (!m_props.TryGetValue(key, out propValue))
             {
-                pool = new Common.DataTableEx.Value();
-                m_props.Add(key, pool);
+                propValue = new Common.DataTableEx.Value();
+                m_props.Add(key, propValue);
             }
-            Common.DataTableEx.Writer<T>.invoke(pool, value);
+            Common.DataTableEx.Writer<T>.invoke(propValue, value);
         }
 
         public int CommitPropsToShaders(int id, Color value, ColorFieldMask mask = ColorFieldMask.All, ColorModifyType type = ColorModifyType.Replace, int subSlotMask = ~0)
