@@ -57,10 +57,8 @@ namespace IxriNix.ArcReactor
         /// </summary>
         internal void RemoveReqMT(uint reqId) {
             if(reqId > 0 && asyncCallbacks != null) {
-                var _this = this;
-                var _reqId = reqId;
                 UnityThreadHelper.Dispatcher.Dispatch(() => {
-                    _this.RemoveReq(_reqId);
+                    RemoveReq(reqId);
                 });
             }
         }
