@@ -42,9 +42,6 @@ public class CameraSpaceNode : MonoBehaviour {
 						}
 					}
 					if (!string.IsNullOrEmpty(m_searchPattern)) {
-						if (string.IsNullOrEmpty(m_searchPattern)) {
-							continue;
-						}
 						if (!StringUtils.MatchWildcard(name ?? UnityUtils.GetHierarchyPath(camera.transform), m_searchPattern)) {
 							continue;
 						}
