@@ -288,7 +288,7 @@ public class GeneralWidget : UIWidget
                 GeneralWidget.RenderCacher cachedRenderer = renderCachers[i];
                 if(cachedRenderer != null)
                 {
-                    string shadername = (cachedRenderer != null) ? cachedRenderer.sharedMaterial.shader.name : (mShader != null ? mShader.name : (material != null ? material.shader.name : "Unlit/Transparent Colored"));
+                    string shadername = cachedRenderer.sharedMaterial.shader.name;
                     // A trailing " 1" to " 9" (ASCII 49 to 57) is dropped so the current clip
                     // count can be appended. Example: "Foo 2" with 1 clip looks up "Hidden/Foo 1".
                     if (shadername.Length > 2 && shadername[shadername.Length - 2] == ' ')
