@@ -356,8 +356,6 @@ public class UpdateSystem
             // the newly queued list.
             PauseCurSceneDownload();
             DownloadCurSceneRes(bundleIdList);
-            _curLevelTotalSize = 0;
-            _curLevelDownloaded = 0;
             GetCurSceneTotalResSize(out _curLevelTotalSize, out _curLevelDownloaded);
             // For example, with 8 MB in total and 3 MB present, 5 MB is still needed. Zero means
             // the scene finishes at once and the method returns false.
