@@ -28,22 +28,20 @@ namespace Ixbera.Plugins.WebRequest {
                     while (!request.isDone){
                         yield return 0;
                     }
-                    if(request.isDone){
-                        if (string.IsNullOrEmpty(request.error))
-                        {
-                            // The body is decoded as UTF-8 whatever the response headers say.
-                            string result = System.Text.Encoding.UTF8.GetString(request.downloadHandler.data);
-                            callBack?.Invoke(result);
-                            break;
-                        }
-                        else
-                        {
-                            Debug.LogError("下载异常:" + request.error+"::"+request.responseCode+"::"+request.url);
-                            callBack?.Invoke(null);
-                            retryCount--;
-                            if(retryCallback!=null){
-                                retryCallback(retryCount);
-                            }
+                    if (string.IsNullOrEmpty(request.error))
+                    {
+                        // The body is decoded as UTF-8 whatever the response headers say.
+                        string result = System.Text.Encoding.UTF8.GetString(request.downloadHandler.data);
+                        callBack?.Invoke(result);
+                        break;
+                    }
+                    else
+                    {
+                        Debug.LogError("下载异常:" + request.error+"::"+request.responseCode+"::"+request.url);
+                        callBack?.Invoke(null);
+                        retryCount--;
+                        if(retryCallback!=null){
+                            retryCallback(retryCount);
                         }
                     }
 
@@ -69,16 +67,14 @@ namespace Ixbera.Plugins.WebRequest {
                 while (!request.isDone){
                     yield return 0;
                 }
-                if(request.isDone){
-                    if (string.IsNullOrEmpty(request.error))
-                    {
-                        callBack?.Invoke(request.downloadHandler.data);
-                    }
-                    else
-                    {
-                        Debug.LogError("下载异常:" + request.error+"::"+request.responseCode+"::"+request.url);
-                        callBack?.Invoke(null);
-                    }
+                if (string.IsNullOrEmpty(request.error))
+                {
+                    callBack?.Invoke(request.downloadHandler.data);
+                }
+                else
+                {
+                    Debug.LogError("下载异常:" + request.error+"::"+request.responseCode+"::"+request.url);
+                    callBack?.Invoke(null);
                 }
 
             }finally{
