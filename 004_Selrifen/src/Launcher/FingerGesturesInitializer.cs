@@ -20,8 +20,8 @@ namespace Launcher
             {
                 // The created object takes the current active flag, so a disable requested before
                 // creation still takes effect.
-                var go = CalraBex.MonoSingleton<FingerGesturesInitializer>.Create();
-                if (go != null && initialized)
+                var initializer = CalraBex.MonoSingleton<FingerGesturesInitializer>.Create();
+                if (initializer != null && initialized)
                 {
                     FingerGestures.Instance.gameObject.SetActive(m_fingerGesturesActive);
                 }
