@@ -167,24 +167,20 @@ public class WordwrapUtil
 
 	static bool IsWhiteSpace(char c)
 	{
-		bool result;
 		switch (c)
 		{
 			case '\t':
 			case '\r':
 			case ' ':
 			case '\u3000':
-				result = true;
-				return result;
+				return true;
 		}
-		result = false;
-		return result;
+		return false;
 	}
 	static bool IsLineFeed(char c)
 	{
 		// '|' is treated as a line break just like '\n'.
-		bool result = c == '\n' || c == '|';
-		return result;
+		return c == '\n' || c == '|';
 	}
 	static bool IsNonBeginningChar(char c)
 	{
@@ -270,13 +266,13 @@ public class WordwrapUtil
 		}
 		// A break is allowed before whitespace, next to an East Asian character, or after a
 		// hyphen, as long as neither punctuation rule forbids it.
-		bool flag = WordwrapUtil.IsWhiteSpace(WordwrapUtil.m_charArr[pwsz])
+		bool isBreakPoint = WordwrapUtil.IsWhiteSpace(WordwrapUtil.m_charArr[pwsz])
 			|| WordwrapUtil.IsEastAsianChar(WordwrapUtil.m_charArr[pwsz])
 			|| WordwrapUtil.IsEastAsianChar(WordwrapUtil.m_charArr[pwsz - 1])
 			|| WordwrapUtil.m_charArr[pwsz - 1] == '-';
-		bool flag2 = !WordwrapUtil.IsNonBeginningChar(WordwrapUtil.m_charArr[pwsz]);
-		bool flag3 = !WordwrapUtil.IsNonEndingChar(WordwrapUtil.m_charArr[pwsz - 1]);
-		return flag && flag2 && flag3;
+		bool nextMayBeginLine = !WordwrapUtil.IsNonBeginningChar(WordwrapUtil.m_charArr[pwsz]);
+		bool prevMayEndLine = !WordwrapUtil.IsNonEndingChar(WordwrapUtil.m_charArr[pwsz - 1]);
+		return isBreakPoint && nextMayBeginLine && prevMayEndLine;
 	}
 	static int FindWithNoWhiteSpaceAtBegin(int pwsz)
 	{
@@ -416,18 +412,18 @@ public class WordwrapUtil
 			// The text is kept in a static field, so concurrent calls would clash; the methods
 			// here are not reentrant.
 			WordwrapUtil.m_charArr = str.ToCharArray();
-			int num = 0;
-			int num2 = 0;
-			int num3 = 0;
+			int lineEnd = 0;
+			int lineStart = 0;
+			int nextLineStart = 0;
 			StringBuilder stringBuilder = new StringBuilder();
-			while (num3 != -1)
+			while (nextLineStart != -1)
 			{
-				num3 = WordwrapUtil.FindNextLine(num2, wrapWith, wordWidthDlgt, uiFont, out num);
+				nextLineStart = WordwrapUtil.FindNextLine(lineStart, wrapWith, wordWidthDlgt, uiFont, out lineEnd);
 				if (!string.IsNullOrEmpty(str))
 				{
 					// AppendLine also ends the last line with a newline.
-					stringBuilder.AppendLine(str.Substring(num2, num - num2 + 1));
-					num2 = num3;
+					stringBuilder.AppendLine(str.Substring(lineStart, lineEnd - lineStart + 1));
+					lineStart = nextLineStart;
 				}
 			}
 			result = stringBuilder.ToString();
