@@ -62,9 +62,9 @@ public static class MathCompter
         }
         // This only compares lengths: true when point is strictly closer to startPoint than
         // endPoint is, in any direction.
-        Vector2 A_point_Vec = (point - startPoint);
-        Vector2 B_point_vec = (endPoint - startPoint);
-        if (A_point_Vec.sqrMagnitude - B_point_vec.sqrMagnitude < 0)
+        Vector2 toPoint = (point - startPoint);
+        Vector2 toEnd = (endPoint - startPoint);
+        if (toPoint.sqrMagnitude - toEnd.sqrMagnitude < 0)
         {
             return true;
         }
@@ -106,9 +106,9 @@ public static class MathCompter
                 return false;
             }
         }
-        Vector3 A_point_Vec = (point - startPoint);
-        Vector3 B_point_vec = (endPoint - startPoint);
-        if (A_point_Vec.sqrMagnitude - B_point_vec.sqrMagnitude < 0)
+        Vector3 toPoint = (point - startPoint);
+        Vector3 toEnd = (endPoint - startPoint);
+        if (toPoint.sqrMagnitude - toEnd.sqrMagnitude < 0)
         {
             return true;
         }
