@@ -42,7 +42,7 @@ public class SkinnedGrass : MonoBehaviour
     private Vector3 m_ori_pos = Vector3.zero;
     private Vector3 m_maxv = Vector3.zero;
     private bool m_motion;
-    private float m_raduis;
+    private float m_radius;
 
     private float m_vx;
     private float m_ax;
@@ -60,10 +60,10 @@ public class SkinnedGrass : MonoBehaviour
         if (m_leaf != null)
         {
             m_ori_pos = m_leaf.localPosition;
-            m_raduis = m_leaf.localPosition.y;
+            m_radius = m_leaf.localPosition.y;
             // Sideways (x) speed is capped at 0.3 of the radius and forward (z) speed at the full
             // radius; with a leaf height of 2 the caps are 0.6 and 2.
-            m_maxv = new Vector3(m_raduis * 0.3f, 0, m_raduis * 1.0f);
+            m_maxv = new Vector3(m_radius * 0.3f, 0, m_radius * 1.0f);
         }
         else
         {
@@ -94,23 +94,21 @@ public class SkinnedGrass : MonoBehaviour
             // Stiffness is 10+4.5 while the leaf moves away from rest and 10-4.5 while it comes
             // back, which takes energy out on each swing.
             m_az = -dz * (KFactorZ + ((m_vz > 0 && dz > 0 || m_vz < 0 && dz < 0) ? KDampingZ : -KDampingZ));
-            float vz2 = m_vz + m_az * delta;
-            m_vz = vz2;
+            m_vz += m_az * delta;
 
             float vx = m_vx * delta;
             float dx = m_leaf.localPosition.x - m_ori_pos.x;
             m_ax = -dx * (KFactorX + ((m_vx > 0 && dx > 0 || m_vx < 0 && dx < 0) ? KDampingX : -KDampingX));
-            float vx2 = m_vx + m_ax * delta;
-            m_vx = vx2;
+            m_vx += m_ax * delta;
 
             Vector3 pos = new Vector3(vx, 0, vz);
 
             // The radius shrinks a little as z moves away from rest, so a blade bent forward looks
             // shorter.
-            float dsy = Mathf.Abs(dz / m_raduis * 0.2f);
+            float dsy = Mathf.Abs(dz / m_radius * 0.2f);
             // The leaf is scaled back onto the sphere and never moves freely in y; if the leaf's
             // rest height is 0 this divides by zero.
-            m_leaf.localPosition = (m_raduis - dsy) * (m_leaf.localPosition + pos).normalized;
+            m_leaf.localPosition = (m_radius - dsy) * (m_leaf.localPosition + pos).normalized;
 
             float jx = Mathf.Abs(m_leaf.localPosition.x - m_ori_pos.x);
             float jz = Mathf.Abs(m_leaf.localPosition.z - m_ori_pos.z);
@@ -629,7 +627,7 @@ public class SkinnedGrassManager
         public int m_maxx;
         public int m_maxy;
 
-        private Grid[] m_chidren;
+        private Grid[] m_children;
         private List<SkinnedGrass> m_grasses;
 
         public List<SkinnedGrass> grasses
@@ -658,22 +656,22 @@ public class SkinnedGrassManager
         /// </summary>
         public bool isEnd
         {
-            get { return m_chidren == null || m_grasses != null; }
+            get { return m_children == null || m_grasses != null; }
         }
 
         public Grid Get(int dir, bool require = false)
         {
             if (dir >= 0 && dir <= DirEnd)
             {
-                if (m_chidren == null)
+                if (m_children == null)
                 {
-                    m_chidren = new Grid[DirEnd];
+                    m_children = new Grid[DirEnd];
                 }
-                if (require && m_chidren[dir] == null)
+                if (require && m_children[dir] == null)
                 {
-                    m_chidren[dir] = new Grid();
+                    m_children[dir] = new Grid();
                 }
-                return m_chidren[dir];
+                return m_children[dir];
             }
             return null;
         }
