@@ -638,7 +638,6 @@ public class PostEffect3DUI : MonoBehaviour
         if (obj != null)
         {
             UnityEngine.Object.DestroyImmediate(obj);
-            obj = null;
         }
     }
 
