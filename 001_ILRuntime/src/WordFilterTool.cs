@@ -72,9 +72,9 @@ public class WordFilterTool
         if (node.character != word[wordIndex])
             return null;
 
-        bool haveChild = false;
+        bool isDeepestMatch = false;
         if (node.character == word[wordIndex])
-            haveChild = true;
+            isDeepestMatch = true;
 
         WordNode endNode = null;
         for (int i = 0; i < node.m_nextNodes.Count; i++)
@@ -82,12 +82,12 @@ public class WordFilterTool
             endNode = FindEndofNode(node.m_nextNodes[i],word, wordIndex + 1);
             if (endNode != null)
             {
-                haveChild = false;
+                isDeepestMatch = false;
                 break;
             }
         }
 
-        if (haveChild == true)
+        if (isDeepestMatch == true)
         {
             return node;
         }
@@ -144,7 +144,6 @@ public class WordFilterTool
     // 替换关键词为**
     private static string ReplaceKeyWords(string src, WordNode root)
     {
-        bool bisVerified_ReplaceKeyWords = true; // 是否替换过关键词
         bool bIsReplace = false;
 
         // Matching runs without spaces, so a banned word split by spaces is still found. The space
@@ -170,14 +169,14 @@ public class WordFilterTool
         }
         int start = 0;
         int end = 0;
-        int temEId = 0;
+        int lastWordEnd = 0;
         
         while (start < str.Length)
         {
             WordNode endNode = null;
             bool wordEnded = false;
             string tempText = "";
-            // Grows the candidate while it is still a full prefix on one branch. temEId keeps the
+            // Grows the candidate while it is still a full prefix on one branch. lastWordEnd keeps the
             // last index where a whole word ended, so the longest word wins.
             while (true)
             {
@@ -202,7 +201,7 @@ public class WordFilterTool
                         {
                             if (endNode.isWordEnd == true)
                             {
-                                temEId = end;
+                                lastWordEnd = end;
                                 wordEnded = true;
                             }
 
@@ -219,17 +218,17 @@ public class WordFilterTool
                     }
                 }
             }
-            // If no word matched, temEId stays at start and start advances by one character.
-            if (start != temEId || wordEnded)
+            // If no word matched, lastWordEnd stays at start and start advances by one character.
+            if (start != lastWordEnd || wordEnded)
             {
-                for (int i = start; i < temEId + 1; i++)
+                for (int i = start; i < lastWordEnd + 1; i++)
                 {
                     _strCharArr[i] = '*';
-                    bIsReplace = bisVerified_ReplaceKeyWords;
+                    bIsReplace = true;
                 }
             }
-            start = temEId + 1;
-            temEId = start;
+            start = lastWordEnd + 1;
+            lastWordEnd = start;
             end = start;
         }
         string returnStr = new string(_strCharArr);
