@@ -726,14 +726,14 @@ namespace PelnoTra {
 				}
 				return e.id;
 			} else if (_t == EquipType.Weapon_EnhanceVFX) {
-				RoleSkin.EquipExtraData _body_d = Get(EquipType.Weapon).extraData as RoleSkin.EquipExtraData;
-				if (_body_d != null && _body_d.fashionId != 0) {
+				RoleSkin.EquipExtraData _weapon_d = Get(EquipType.Weapon).extraData as RoleSkin.EquipExtraData;
+				if (_weapon_d != null && _weapon_d.fashionId != 0) {
 					return 0;
 				}
 				return e.id;
 			} else if (_t == EquipType.Offhand_EnhanceVFX) {
-				RoleSkin.EquipExtraData _body_d = Get(EquipType.Offhand).extraData as RoleSkin.EquipExtraData;
-				if (_body_d != null && _body_d.fashionId != 0) {
+				RoleSkin.EquipExtraData _offhand_d = Get(EquipType.Offhand).extraData as RoleSkin.EquipExtraData;
+				if (_offhand_d != null && _offhand_d.fashionId != 0) {
 					return 0;
 				}
 				return e.id;
@@ -1409,13 +1409,13 @@ namespace PelnoTra {
 													EquipTool.AddWeapon(newRoot, _cachedList[2], EquipType.Wing, SlotTool.Slot.Pet, m_career, _wingScale);
 												}
 												if (_cachedList.Count > 3 && _cachedList[3] != null) {
-													float _modelSclae = 1.0f;
+													float _modelScale = 1.0f;
 													EquipInfo _totemEquipInfo = Get(EquipType.Totem);
 													if (_totemEquipInfo != null) {
 														// _GetTotemPath always gives a scale of 1.0 here.
-														_GetTotemPath(_totemEquipInfo.id, out _modelSclae);
+														_GetTotemPath(_totemEquipInfo.id, out _modelScale);
 													}
-													EquipTool.AddWeapon(newRoot, _cachedList[3], EquipType.Totem, SlotTool.Slot.Pet, m_career, _modelSclae);
+													EquipTool.AddWeapon(newRoot, _cachedList[3], EquipType.Totem, SlotTool.Slot.Pet, m_career, _modelScale);
 												}
 											}
 
@@ -1479,9 +1479,9 @@ namespace PelnoTra {
 							_modelId = _extra.fashionId;
 						}
 
-						string _weaponModel = string.Empty;
+						string _wingModel = string.Empty;
 						if (GetWingResourcePathFun != null) {
-							_weaponModel = GetWingResourcePathFun(_modelId);
+							_wingModel = GetWingResourcePathFun(_modelId);
 						}
 
 						float _wingScale = 1.0f;
@@ -1489,14 +1489,14 @@ namespace PelnoTra {
 							_wingScale = GetWingScaleByModelCfgIdFunc(_modelId);
 						}
 
-						if (!string.IsNullOrEmpty(_weaponModel)) {
-							_weaponModel = GetModelRealPathToLoad(_weaponModel, m_enablePlaceholder, GetEquipModelLOD(e));
-							if (_weaponModel == e.res) {
+						if (!string.IsNullOrEmpty(_wingModel)) {
+							_wingModel = GetModelRealPathToLoad(_wingModel, m_enablePlaceholder, GetEquipModelLOD(e));
+							if (_wingModel == e.res) {
 								return;
 							}
 						}
 
-						_LoadWeaponCommon(e, type, slot, _weaponModel, _wingScale);
+						_LoadWeaponCommon(e, type, slot, _wingModel, _wingScale);
 					}
 				} finally {
 					e.dirty -= 1;
@@ -1516,8 +1516,8 @@ namespace PelnoTra {
 						float _modelScale = 1.0f;
 						// _GetTotemPath always returns an empty path, so this only unloads any
 						// totem in the Pet slot.
-						string _weaponModel = _GetTotemPath(e.id, out _modelScale);
-						_LoadWeaponCommon(e, type, slot, _weaponModel, _modelScale);
+						string _totemModel = _GetTotemPath(e.id, out _modelScale);
+						_LoadWeaponCommon(e, type, slot, _totemModel, _modelScale);
 					}
 				} finally {
 					e.dirty -= 1;
