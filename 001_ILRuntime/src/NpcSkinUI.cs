@@ -11,7 +11,7 @@ public class NpcSkinUI : NpcSkin, IEntitySkinPlugin
     /// <summary>
     /// Fallback clip used when the randomly chosen idle clip is missing (its length is 0).
     /// </summary>
-    private static readonly string defalutAnim = "idle";
+    private static readonly string defaultAnim = "idle";
     private static readonly string[] idleAnims = new string[] { "idle", "idle_rest" };
 
     /// <summary>
@@ -145,7 +145,7 @@ public class NpcSkinUI : NpcSkin, IEntitySkinPlugin
         m_animLen = animPlayer.GetClipLength(animName);
         if (m_animLen == 0)
         {
-            animName = defalutAnim;
+            animName = defaultAnim;
             m_animLen = animPlayer.GetClipLength(animName);
         }
         m_animTime = m_animLen;
