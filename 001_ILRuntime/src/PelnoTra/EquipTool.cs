@@ -705,15 +705,15 @@ namespace PelnoTra
 		/// <summary>
 		/// 根据玩家的阵营加载角色默认模型
 		/// </summary>
-		/// <param name="enablePlacehoder">是否使用占位符模型（自定义LOD）</param>
+		/// <param name="enablePlaceholder">是否使用占位符模型（自定义LOD）</param>
 		/// <param name="userLod">自定义LOD级别</param>
-		public static ResHolder EquipDefaultModel(Career career, Gender gender, bool enablePlacehoder = false, ModelLODLevel userLod = ModelLODLevel.LOD0, UserAssetUsageScopeMask assetUsageScopeMask = UserAssetUsageScopeMask.Default)
+		public static ResHolder EquipDefaultModel(Career career, Gender gender, bool enablePlaceholder = false, ModelLODLevel userLod = ModelLODLevel.LOD0, UserAssetUsageScopeMask assetUsageScopeMask = UserAssetUsageScopeMask.Default)
 		{
 			// Without a registered path function this returns an empty holder with no model.
 			ResHolder res = new ResHolder();
 			if ( null != GetEquipDefaultPathFunc )
 			{
-				res = LoadPlayerEquipModel(GetEquipDefaultPathFunc.Invoke(career,gender,RoleSkin.EquipType.Body), enablePlacehoder, userLod, assetUsageScopeMask);
+				res = LoadPlayerEquipModel(GetEquipDefaultPathFunc.Invoke(career,gender,RoleSkin.EquipType.Body), enablePlaceholder, userLod, assetUsageScopeMask);
 			}
 			return res;
 		}
@@ -722,12 +722,12 @@ namespace PelnoTra
 		/// Uses the placeholder path only when it differs from the real one, and only then records
 		/// its LOD.
 		/// </summary>
-		public static ResHolder LoadPlayerEquipModel(string modelName, bool enablePlacehoder, ModelLODLevel userLod,UserAssetUsageScopeMask assetUsageScopeMask = UserAssetUsageScopeMask.Default)
+		public static ResHolder LoadPlayerEquipModel(string modelName, bool enablePlaceholder, ModelLODLevel userLod,UserAssetUsageScopeMask assetUsageScopeMask = UserAssetUsageScopeMask.Default)
 		{
 			ResHolder result = new ResHolder();
 			string path = EquipTool.MakeResourcePath(modelName);
 			string realpath = path;
-			if (enablePlacehoder)
+			if (enablePlaceholder)
 			{
 				string placehoderPath = ModelPathMan.GetPlaceholderPath(path, out ModelLODLevel lvl, userLod);
 				if (!string.IsNullOrEmpty(placehoderPath) && placehoderPath != realpath)
