@@ -416,7 +416,7 @@ public class GameObjectRedirection
                         Type instanceType = i.ILInstance.Type.ReflectionType;
                         bool isRightTypeObject = type.IsAssignableFrom(instanceType);
 
-                        if (i.ILInstance != null && i.ILInstance.Type == t || isRightTypeObject)
+                        if (i.ILInstance.Type == t || isRightTypeObject)
                         {
                             res = i.ILInstance;
                             break;
@@ -469,7 +469,7 @@ public class GameObjectRedirection
                     Type instanceType = i.ILInstance.Type.ReflectionType;
                     bool isRightTypeObject = type.IsAssignableFrom(instanceType);
 
-                    if (i.ILInstance != null && i.ILInstance.Type == t || isRightTypeObject)
+                    if (i.ILInstance.Type == t || isRightTypeObject)
                     {
                         res.Add(i.ILInstance);
                     }
