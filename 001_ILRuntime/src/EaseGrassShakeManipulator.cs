@@ -282,18 +282,9 @@ public class EaseGrassShakeManipulator : MonoBehaviour
                     {
                         // A time of zero makes this ratio non-finite.
                         animeFactorCur = vr.dist.Evaluate(vr.timeAccum / vr.time);
-                        if (animeFactorCur < ANIME_LERP_ERRO_ZERO)
-                        {
-                            vel.x += vr.vel.x * animeFactorCur;
-                            vel.y += vr.vel.y * animeFactorCur;
-                            vel.z += vr.vel.z * animeFactorCur;
-                        }
-                        else
-                        {
-                            vel.x += vr.vel.x * animeFactorCur;
-                            vel.y += vr.vel.y * animeFactorCur;
-                            vel.z += vr.vel.z * animeFactorCur;
-                        }
+                        vel.x += vr.vel.x * animeFactorCur;
+                        vel.y += vr.vel.y * animeFactorCur;
+                        vel.z += vr.vel.z * animeFactorCur;
                     }
                     else
                     {
@@ -317,18 +308,9 @@ public class EaseGrassShakeManipulator : MonoBehaviour
                         {
                             // Uses animeFactorCur left over from the last curved slot in the
                             // previous loop, not each slot's own factor.
-                            if (animeFactorCur < ANIME_LERP_ERRO_ZERO)
-                            {
-                                oscVel.x += vr.oscillatedVel.x * animeFactorCur;
-                                oscVel.y += vr.oscillatedVel.y * animeFactorCur;
-                                oscVel.z += vr.oscillatedVel.z * animeFactorCur;
-                            }
-                            else
-                            {
-                                oscVel.x += vr.oscillatedVel.x * animeFactorCur;
-                                oscVel.y += vr.oscillatedVel.y * animeFactorCur;
-                                oscVel.z += vr.oscillatedVel.z * animeFactorCur;
-                            }
+                            oscVel.x += vr.oscillatedVel.x * animeFactorCur;
+                            oscVel.y += vr.oscillatedVel.y * animeFactorCur;
+                            oscVel.z += vr.oscillatedVel.z * animeFactorCur;
                         }
                         else
                         {
