@@ -302,7 +302,6 @@ public class ISOTiledMapRenderer : MonoSingleton<ISOTiledMapRenderer>
 			m_viewMatrix = m_info.m_viewMatrix;
 			m_nearClipPlane = m_info.m_nearClipPlane;
 			m_farClipPlane = m_info.m_farClipPlane;
-			m_viewMatrix = m_info.m_viewMatrix;
 			m_projMatrix = m_info.m_projMatrix;
 
 			m_cameraRef.nearClipPlane = m_info.m_nearClipPlane;
