@@ -1191,7 +1191,7 @@ public class ABTreeViewer : MonoBehaviour
                             gameObject = obj.gameObject,
                             transform = obj.transform,
                             radius = obj.m_bounds.extents.magnitude,
-                            init_activeSelf = (obj.gameObject.activeSelf)
+                            init_activeSelf = obj.gameObject.activeSelf
                         });
                     }
                     else
@@ -1235,7 +1235,7 @@ public class ABTreeViewer : MonoBehaviour
                             gameObject = obj.gameObject,
                             transform = obj.transform,
                             radius = obj.m_bounds.extents.magnitude,
-                            init_activeSelf = (obj.gameObject.activeSelf)
+                            init_activeSelf = obj.gameObject.activeSelf
                         });
                     }
                 }
