@@ -12,7 +12,6 @@ namespace Common
   {
     private Dictionary<string, DataTableEx.Value> m_table = new Dictionary<string, DataTableEx.Value>();
     private List<DataTableEx.Value> m_array = new List<DataTableEx.Value>();
-    private DataTableEx.Value m_defaultValue = new DataTableEx.Value();
 
     /// <summary>
     /// Lazily recreates the dictionary if it is null. Only Set by name calls this, and the field
@@ -37,11 +36,11 @@ namespace Common
     /// </summary>
     public DataTableEx.Value GetValue(string name)
     {
-      DataTableEx.Value entry = (DataTableEx.Value) null;
+      DataTableEx.Value entry = null;
       if (this.m_table.TryGetValue(name, out entry))
         return entry;
       else
-        return (DataTableEx.Value) null;
+        return null;
     }
 
     /// <summary>
@@ -53,7 +52,7 @@ namespace Common
       if (this.m_array.Count > index && index >= 0)
         return this.m_array[index];
       else
-        return (DataTableEx.Value) null;
+        return null;
     }
 
     public int GetInteger(string name)
@@ -173,7 +172,7 @@ namespace Common
       DataTableEx.Value entry = this.GetValue(name);
       if (entry != null)
       {
-        value = DataTableEx.Reader<T>.invoke((DataTableEx.Value) entry);
+        value = DataTableEx.Reader<T>.invoke(entry);
         return true;
       }
       else
@@ -187,7 +186,7 @@ namespace Common
     {
       DataTableEx.Value entry = this.GetValue(name);
       if (entry != null)
-        return DataTableEx.Reader<T>.invoke((DataTableEx.Value) entry);
+        return DataTableEx.Reader<T>.invoke(entry);
       else
         return default (T);
     }
@@ -196,7 +195,7 @@ namespace Common
     {
       DataTableEx.Value entry = this.GetValue(index);
       if (entry != null)
-        return DataTableEx.Reader<T>.invoke((DataTableEx.Value) entry);
+        return DataTableEx.Reader<T>.invoke(entry);
       else
         return default (T);
     }
@@ -204,17 +203,17 @@ namespace Common
     public void Set<T>(string name, T value)
     {
       this._CheckTable();
-      DataTableEx.Value entry = (DataTableEx.Value) null;
+      DataTableEx.Value entry = null;
       if (this.m_table.TryGetValue(name, out entry))
       {
         // An existing entry is mutated rather than replaced, so a Value obtained earlier through
         // GetValue changes with it.
-        DataTableEx.Writer<T>.invoke((DataTableEx.Value) entry, value);
+        DataTableEx.Writer<T>.invoke(entry, value);
       }
       else
       {
         entry = new DataTableEx.Value();
-        DataTableEx.Writer<T>.invoke((DataTableEx.Value) entry, value);
+        DataTableEx.Writer<T>.invoke(entry, value);
         this.m_table.Add(name, entry);
       }
     }
@@ -227,7 +226,7 @@ namespace Common
       // 3 and the list grows to 6, leaving slots 3 and 4 null.
       int missing = index - this.m_array.Count + 1;
       for (int i = 0; i < missing; ++i)
-        this.m_array.Add((DataTableEx.Value) null);
+        this.m_array.Add(null);
       DataTableEx.Value entry = this.m_array[index];
       // A null padding slot gets a fresh Value. An existing entry is overwritten in place, so any
       // reference to it held elsewhere sees the new contents.
@@ -264,7 +263,7 @@ namespace Common
       if (this.m_table.ContainsKey(name))
         return false;
       DataTableEx.Value entry = new DataTableEx.Value();
-      DataTableEx.Writer<T>.invoke((DataTableEx.Value) entry, value);
+      DataTableEx.Writer<T>.invoke(entry, value);
       this.m_table.Add(name, entry);
       return true;
     }
