@@ -120,7 +120,7 @@ namespace Common.GameManager
             return state;
         }
 
-        public bool IsActionRecursive() { return (m_reservedActionStack.Last.Value & (uint)StateCue.RecursiveFlag) != 0; }
+        public bool IsActionRecursive() { return (m_reservedActionStack.Last.Value & StateCue.RecursiveFlag) != 0; }
 
         public bool IsStopActionRecursive() { return m_stopRecursive ; }
 
