@@ -75,7 +75,7 @@ public static partial class MathLib
     private static int _frameCalcedFustrum = 0;
     private static GPlane[] _fustrumPlanes = new GPlane[6];
 
-    private const FustrumPlaneMask _fpMash = FustrumPlaneMask.All;
+    private const FustrumPlaneMask _fpMask = FustrumPlaneMask.All;
 
 
     /// <summary>
