@@ -41,7 +41,7 @@ namespace PelroTo
                 }
                 else
                 {
-                    return m_main.warpMode;
+                    return m_main.wrapMode;
                 }
             }
             set
@@ -52,7 +52,7 @@ namespace PelroTo
                 }
                 else
                 {
-                    m_main.warpMode = value;
+                    m_main.wrapMode = value;
                 }
             }
         }
@@ -72,7 +72,7 @@ namespace PelroTo
             internal float crossFadeTime;
             internal float crossFadeTimeline;
             internal float speed;
-            internal WrapMode warpMode;
+            internal WrapMode wrapMode;
             internal float offset;
 
             internal void Reset()
@@ -113,7 +113,7 @@ namespace PelroTo
             }
         }
 
-        private AnimationStateInfo m_main = new AnimationStateInfo { state = null, crossFadeTime = 0, crossFadeTimeline = 0, warpMode = WrapMode.Once };
+        private AnimationStateInfo m_main = new AnimationStateInfo { state = null, crossFadeTime = 0, crossFadeTimeline = 0, wrapMode = WrapMode.Once };
         private List<AnimationStateInfo> m_fadeOutStates;
 
 
@@ -488,7 +488,7 @@ namespace PelroTo
                 }
             }
             m_main.state = state2;
-            m_main.warpMode = warpMode;
+            m_main.wrapMode = warpMode;
             // Clamps speed to at least 0. A negative speed becomes 0, which freezes the clip at
             // its offset.
             m_main.speed = Mathf.Clamp(speed, 0, speed);
@@ -532,8 +532,8 @@ namespace PelroTo
                 {
                     state2.wrapMode = WrapMode.Once;
                 }
-                // warpMode is set to the wrap mode the state ended up with, never Default.
-                m_main.warpMode = state2.wrapMode;
+                // m_main.wrapMode is set to the wrap mode the state ended up with, never Default.
+                m_main.wrapMode = state2.wrapMode;
             }
             // Every Play call gets a new id, so callers can tell whether the clip they started is
             // still the current one.
