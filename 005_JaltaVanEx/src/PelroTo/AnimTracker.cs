@@ -300,8 +300,8 @@ namespace PelroTo
 					{
 						var state = m_fadeOutStates[i];
 						state.FadeOut(dt, weight);
-						var s = state.state;
-						if (s == null || !s.enabled)
+						var animState = state.state;
+						if (animState == null || !animState.enabled)
 						{
 							if (i != count - 1)
 							{
