@@ -191,11 +191,11 @@ namespace JaltaVanEx {
 	public void Lerp(USKeyframe end, float time) {
 	    Transform t = AffectedObject;
 	    if (t != null) {
-		if (curve != USKeyframe.CurveType.None) {
+		if (curve != CurveType.None) {
 		    float ratio 	= (time - this.time) / (end.time - this.time);
 		    // Clamping stops the pose overshooting past either key.
 		    ratio		= Mathf.Clamp01(ratio);
-		    if (curve == USKeyframe.CurveType.Ease) ratio = Mathf.SmoothStep(0.0f, 1.0f, ratio);
+		    if (curve == CurveType.Ease) ratio = Mathf.SmoothStep(0.0f, 1.0f, ratio);
 		    t.localPosition = Vector3.Lerp(position, 	end.position, 	ratio);
 		    t.localRotation = Quaternion.Slerp(rotation, end.rotation, 	ratio);
 		    t.localScale 	= Vector3.Lerp(scale, 		end.scale, 	ratio);
