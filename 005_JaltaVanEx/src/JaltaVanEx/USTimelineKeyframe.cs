@@ -130,14 +130,14 @@ namespace JaltaVanEx {
 			     *  x / 1 = t / 1
 			     *  x = t * 1;
 			     */
-			    float timeline = (time - prev.Time) / (key.Time - prev.Time);
-			    if (prev.curve == USKeyframe.CurveType.Ease) timeline = Mathf.SmoothStep(0.0f, 1.0f, timeline);
+			    float ratio = (time - prev.Time) / (key.Time - prev.Time);
+			    if (prev.curve == USKeyframe.CurveType.Ease) ratio = Mathf.SmoothStep(0.0f, 1.0f, ratio);
 			    // With a ratio near zero the time sits on prev, so prev takes the pose directly
 			    // rather than dividing by almost zero.
-			    if (Mathf.Abs(timeline) > 0.001f) {
+			    if (Mathf.Abs(ratio) > 0.001f) {
 				 // Extrapolates from prev through the current pose to ratio 1. Example: ratio 0.5
 				 // gives param 2, which places the later key twice as far along.
-				 float param   = 1.0f / timeline;
+				 float param   = 1.0f / ratio;
 				 Vector3 tPos  = target.localPosition;
 				 Quaternion tR = target.localRotation;
 				 Vector3 tS    = target.localScale;
