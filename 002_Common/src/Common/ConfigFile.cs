@@ -129,10 +129,9 @@ namespace Common
         #endregion
 
         /// <summary>
-        /// Although a queue, this is used as a stack: the newest entry is kept at the front, so
         /// currentPath peeks the newest entry and PopPath removes the newest.
         /// </summary>
-        private Queue<string> m_pathStack = new Queue<string>();
+        private Stack<string> m_pathStack = new Stack<string>();
         private TreeNode m_root = null;
 
         private TreeNode GetTheLastChildItem(TreeNode node)
@@ -167,7 +166,7 @@ namespace Common
 
         public void PushPath(string currentPath)
         {
-            m_pathStack = new Queue<string>(new[] { currentPath }.Concat(m_pathStack));
+            m_pathStack.Push(currentPath);
 
             // Only a warning is logged; entries past ten are still kept.
             if (m_pathStack.Count > 10)
@@ -175,12 +174,12 @@ namespace Common
         }
 
         /// <summary>
-        /// Replaces the newest entry. When the queue is empty, this simply adds the path.
+        /// Replaces the newest entry. When the stack is empty, this simply adds the path.
         /// </summary>
         public void SetCurrentPath(string currentPath)
         {
             if (m_pathStack.Count > 0)
-                m_pathStack.Dequeue();
+                m_pathStack.Pop();
 
             PushPath(currentPath);
         }
@@ -188,7 +187,7 @@ namespace Common
         public void PopPath()
         {
             if (m_pathStack.Count > 0)
-                m_pathStack.Dequeue();
+                m_pathStack.Pop();
         }
 
         public string GetCurrentPath()
