@@ -40,6 +40,22 @@ namespace Common
 				types.Add(_getInfoItems[i]().Item1);
 			}
 		}
+
+		internal static int EstimateElementSize(Type t)
+		{
+			if (!t.IsValueType)
+				return IntPtr.Size;
+			if (t.IsEnum)
+				t = Enum.GetUnderlyingType(t);
+			try
+			{
+				return Marshal.SizeOf(t);
+			}
+			catch (ArgumentException)
+			{
+				return IntPtr.Size;
+			}
+		}
 	}
 
 	/// <summary>
@@ -61,7 +77,7 @@ namespace Common
 		{
 			// Bytes per element for the estimate: marshalled size for value types (pointer size when
 			// the type cannot be marshalled), pointer size for references (8 on a 64-bit runtime).
-			ElementSize = EstimateElementSize(typeof(T));
+			ElementSize = GlobalBufferHelper.EstimateElementSize(typeof(T));
 			_poolOnStack = new List<GlobalBuffer<T>>();
 
 			// Registered once per closed type T.
@@ -73,22 +89,6 @@ namespace Common
 			{
 				return STuple.Create(typeof(T), GlobalBuffer<T>.GetTotalMemoryUsed());
 			});
-		}
-
-		static int EstimateElementSize(Type t)
-		{
-			if (!t.IsValueType)
-				return IntPtr.Size;
-			if (t.IsEnum)
-				t = Enum.GetUnderlyingType(t);
-			try
-			{
-				return Marshal.SizeOf(t);
-			}
-			catch (ArgumentException)
-			{
-				return IntPtr.Size;
-			}
 		}
 
 		/// <summary>

@@ -12,20 +12,7 @@ namespace Common
     public class BufferedValueList<T> where T : struct
     {
         private const int DefaultBuffSize = 32;
-        public static readonly int ElementSize = EstimateElementSize();
-
-        static int EstimateElementSize()
-        {
-            Type t = typeof(T).IsEnum ? Enum.GetUnderlyingType(typeof(T)) : typeof(T);
-            try
-            {
-                return Marshal.SizeOf(t);
-            }
-            catch (ArgumentException)
-            {
-                return IntPtr.Size;
-            }
-        }
+        public static readonly int ElementSize = GlobalBufferHelper.EstimateElementSize(typeof(T));
         
         public T[] buffer;
         public int size;
