@@ -1505,19 +1505,14 @@ namespace UniLuax
                 if (pushedCount > 0 && pushedCount == paths.Length)
                 {
                     /* Only nmasp */
-                    int pathIndex = paths.Length - 1;
                     L.Pop(1);   /* pop nmasp */
                     // Clears only the innermost link: for "a.b" it sets Database.a.b = nil and
                     // keeps Database.a for the other datasets it holds.
-                    for (int i = 0; i < 1; i++)
+                    L.PushNil();
+                    L.SetField(-2, paths[paths.Length - 1]); /* v[name] = nil */
+                    if (pushedCount != 1)
                     {
-                        string name_i = paths[pathIndex--];
-                        L.PushNil();
-                        L.SetField(-2, name_i); /* v[name_i] = nil */
-                        if (i != pushedCount - 1)
-                        {
-                            L.Pop(1);   /* pop v */
-                        }
+                        L.Pop(1);   /* pop v */
                     }
 
                     // Listener exceptions are logged and do not change the result.
