@@ -375,27 +375,6 @@ namespace IxriNix.ArcReactor
                 sb.Append(value);
             }
         }
-        /// <summary>
-        /// Returns true when either string is a prefix of the other, not only when `a` starts with
-        /// `b`. For example, "GUI/Text" against "GUI/Text Shader" is true.
-        /// </summary>
-        private static bool StartsWith_Ordinal(string a, string b)
-        {
-            var count1 = a.Length;
-            var count2 = b.Length;
-            var i = 0;
-            var j = 0;
-            while (i < count1 && j < count2)
-            {
-                if (a[i] != b[j])
-                {
-                    break;
-                }
-                i++;
-                j++;
-            }
-            return (j == count2 && count1 >= count2) || (i == count1 && count2 >= count1);
-        }
         private static KeyValuePair<bool, Shader> FindShader(Shader shader, Material material, int clipCount)
         {
             var useEx = false;
@@ -409,7 +388,7 @@ namespace IxriNix.ArcReactor
             var sb = StringUtils.newStringBuilder;
             // The GUI text shader is mapped to "Unlit/Text" plus whatever suffix followed the
             // original name.
-            if (shaderName.StartsWith("GUI/Text Shader", StringComparison.Ordinal))
+            if (StringUtils.StartsWith_Ordinal(shaderName, "GUI/Text Shader"))
             {
                 hasTextureId = true;
                 sb.Append("Unlit/Text");
