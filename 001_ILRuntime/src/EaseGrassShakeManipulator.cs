@@ -87,7 +87,6 @@ public class EaseGrassShakeManipulator : MonoBehaviour
     class GrassGroup : EaseGrassShakeBase
     {
         const float COLD_ERROR_EPSILON = 0.002f;
-        const float ANIME_LERP_ERRO_ZERO = 0.01f;
 
 
         public BoneData root;

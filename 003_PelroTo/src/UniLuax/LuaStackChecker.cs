@@ -5,8 +5,6 @@ namespace UniLuax
 {
 	public class LuaStackChecker : IDisposable
 	{
-		private static LuaStackChecker _instance = new LuaStackChecker();
-
 		public LuaStackChecker()
 		{
 			ILuaState L = LuaTasker.GetLuaMainThread();
