@@ -319,10 +319,7 @@ namespace IxriNix.ArcReactor
 
                     // 批量加载对接
                     assetObject.name = poolName;
-                    if (!TryGetPrefab(poolName, pool, out prefab))
-                    {
-                        prefab = null;
-                    }
+                    TryGetPrefab(poolName, pool, out prefab);
                     if (option != AssetLoadOption.None)
                     {
                         if (prefab == null)
@@ -390,6 +387,7 @@ namespace IxriNix.ArcReactor
                 {
                     pool.prefabs.Remove(filePath); // 可能发生过释放
                     LogFile.Instance.LogError("SpawnPool: Invalid prefab pool found: {0}", filePath);
+                    prefab = null;
                 }
             }
             return false;
