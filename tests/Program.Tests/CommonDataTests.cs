@@ -115,6 +115,8 @@ namespace Program.Tests
             {
                 var cf = new ConfigFile();
                 Assert.False(cf.Load(TempPath(".xml")));
+                Assert.False(cf.Load(TempPath("")));
+                Assert.False(cf.Load(TempPath(".par")));
                 Assert.True(cf.Load(path));
 
                 int n;

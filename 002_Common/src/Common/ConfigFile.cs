@@ -617,8 +617,10 @@ namespace Common
         /// </summary>
         public bool LoadFromBin(string filePath)
         {
-            // File.Open throws if the file is missing; the result is true whenever no exception is
+            // A missing file returns false; otherwise the result is true whenever no exception is
             // raised.
+            if (!File.Exists(filePath))
+                return false;
             using (BinaryReader reader = new BinaryReader(File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read)))
             {
                 TreeNode node = new TreeNode();
