@@ -53,6 +53,32 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AHandlerThatClearsAndPostsDuringTickKeepsOnlyItsNewMessage()
+        {
+            var got = new List<int>();
+            var daemon = new MessageDaemon(4, typeof(Msg));
+            daemon.RegisterCallback(m =>
+            {
+                int v = ((Msg)m).v;
+                got.Add(v);
+                if (v == 1 || v == 3)
+                {
+                    daemon.ClearMsgPool();
+                    ((Msg)daemon.PostMessage(0f)).v = v + 2;
+                }
+                return true;
+            });
+
+            ((Msg)daemon.PostMessage(0f)).v = 1;
+            ((Msg)daemon.PostMessage(0f)).v = 2;
+            daemon.Tick(0.1f);
+            Assert.Equal(new[] { 1, 3 }, got);
+            daemon.Tick(0.1f);
+            daemon.Tick(0.1f);
+            Assert.Equal(new[] { 1, 3, 5 }, got);
+        }
+
+        [Fact]
         public void ErasedAndClearedMessagesAreNotDelivered()
         {
             var got = new List<int>();

@@ -299,6 +299,12 @@ namespace Common.BitMsger
                             m_needReset = true;
                             break;
                         }
+                        // A handler that calls ClearMsgPool and then PostMessage has already freed
+                        // this message and the rest; only the message it posted is left.
+                        else if (it.List == null)
+                        {
+                            break;
+                        }
                         else
                         {
                             FreeMsg(it.Value);
@@ -327,6 +333,10 @@ namespace Common.BitMsger
                         if (m_discard)
                         {
                             m_needReset = true;
+                            break;
+                        }
+                        else if (it.List == null)
+                        {
                             break;
                         }
 
