@@ -116,6 +116,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AFailedDownloadIsLoggedAndItsErrorBodyIsNotHandedOn()
+        {
+            using (var env = new P4Env())
+            using (var server = new LoopbackCdn(env.sa))
+            {
+                byte[] data = null;
+                Assert.True(P4Env.Run(WebRequestTool.DownloadFile(server.url + "/missing.xml", b => data = b), 1000000));
+                Assert.Null(data);
+                Assert.True(env.Logged("DownloadFile Error"));
+            }
+        }
+
+        [Fact]
         public void WithoutTheNativeLibraryTheWrappersDegradeAsTheyDo()
         {
             using (var env = new P4Env())

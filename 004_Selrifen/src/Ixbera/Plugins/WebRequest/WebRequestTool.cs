@@ -90,15 +90,15 @@ namespace Ixbera.Plugins.WebRequest {
         {
             UnityWebRequest request = UnityWebRequest.Get(url);
             request.SendWebRequest();
+            while (!request.isDone)
+            {
+                yield return 0;
+            }
+
             if (request.isHttpError || request.isNetworkError)
             {
                 LogFile.Instance.LogError("DownloadFile Error,  Msg : {0}", request.error);
                 yield break;
-            }
-
-            while (!request.isDone)
-            {
-                yield return 0;
             }
 
             if (request.isDone)
