@@ -108,6 +108,10 @@ namespace Program.Tests
             Assert.Equal(LuaTasker.ResultCode.Failed, LuaTasker.RunString("error('boom')", ref threadId,
                 runtimeErrorCallback: s => { error = s.L_ToString(-1); return 1; }));
             Assert.Contains("boom", error);
+            // the entry that the chunk defined before its error does not start
+            Assert.Equal(LuaTasker.ResultCode.Failed, LuaTasker.RunString("function main() report('main') end error('boom')", ref threadId,
+                runtimeErrorCallback: s => 1));
+            Assert.Empty(m_reports);
         }
 
         [Fact]

@@ -1543,7 +1543,7 @@ namespace UniLuax
 								retCode = ResultCode.OK;
 							}
 						}
-						if (t.handle.Status == ThreadStatus.LUA_OK)
+						if (retCode == ResultCode.OK && t.handle.Status == ThreadStatus.LUA_OK)
 						{
 							// If the chunk returned a table, the entry is read from it. Otherwise
 							// it comes from the sandbox env if one was made, or from the real
