@@ -78,6 +78,16 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ScriptPostedByAQueuedScriptRunsOnTheNextRun()
+        {
+            LuaTasker.GetContext().PostRunSource("function main() LuaThread.PostRunSource('function main() report(\"second\") end'); report('first') end", null, EnvType.Default);
+            LuaTasker.Run(50);
+            Assert.Equal(new[] { "first" }, m_reports);
+            LuaTasker.Run(50);
+            Assert.Equal(new[] { "first", "second" }, m_reports);
+        }
+
+        [Fact]
         public void MainThreadRunKeepsGlobalsInItsEnvironment()
         {
             Assert.Equal(LuaTasker.ResultCode.OK, LuaTasker.RunStringOnMainThread("x = 1; report(tostring(x))"));

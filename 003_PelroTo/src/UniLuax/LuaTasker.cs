@@ -264,7 +264,7 @@ namespace UniLuax
 						}
 					}
 				}
-				_CurrentContext.postRunInfo.Clear();
+				_CurrentContext.postRunInfo.RemoveRange(0, infoCnt);
 			}
 			return LuaTasker.ResultCode.OK;
 		}
