@@ -78,6 +78,17 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void InitializeMakesThePassedContextCurrent()
+        {
+            var ctx = new LuaTasker.LuaContext();
+            Assert.True(LuaTasker.Initialize(ctx));
+            Assert.Same(ctx, LuaTasker.GetContext());
+            Assert.Same(ctx.GetMainThread(), LuaTasker.GetLuaMainThread());
+            LuaTasker.Uninitialize(ctx);
+            LuaTasker.MakeCurrent();
+        }
+
+        [Fact]
         public void ScriptPostedByAQueuedScriptRunsOnTheNextRun()
         {
             LuaTasker.GetContext().PostRunSource("function main() LuaThread.PostRunSource('function main() report(\"second\") end'); report('first') end", null, EnvType.Default);

@@ -1199,8 +1199,9 @@ namespace UniLuax
 			if (ctx == null)
 			{
 				_DefaultContext = new LuaTasker.LuaContext();
-				_CurrentContext = _DefaultContext;
+				ctx = _DefaultContext;
 			}
+			_CurrentContext = ctx;
 			if (_CurrentContext.mainThread != null)
 			{
 				return false;
