@@ -122,6 +122,15 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void MainThreadRunLeavesTheStackAsItWas()
+        {
+            Assert.Equal(LuaTasker.ResultCode.OK, LuaTasker.RunStringOnMainThread("return 1, 2"));
+            Assert.Equal(0, L.GetTop());
+            Assert.Equal(LuaTasker.ResultCode.Failed, LuaTasker.RunStringOnMainThread("error('boom')", runtimeErrorCallback: s => 1));
+            Assert.Equal(0, L.GetTop());
+        }
+
+        [Fact]
         public void ThreadRunOfAFailingChunkReturnsFailed()
         {
             string error = null;

@@ -1468,6 +1468,7 @@ namespace UniLuax
 					}
 				}
 			} while (false);
+			mainThread.SetTop(top0);
 			return retCode;
 		}
 		//	Reentrant: bad
