@@ -145,6 +145,21 @@ namespace Program.Tests
                 Assert.Equal(WrapMode.Loop, ((USPlayAnimEvent)events[2]).wrapMode);
             }
         }
+
+        [Fact]
+        public void EventOfANameWithoutAClassIsSkippedWithAnError()
+        {
+            USEventExtensions.RegisterDeserializerByName("USNoClassEvent", (t, e) => e.FireTime = t.Get<float>("FireTime"));
+            using (var log = new CommonLog())
+            {
+                var seq = USSequencer_Deserializer.Deserialize(
+                    "{Name='cut', Duration=2, PlaybackRate=1, TimelineContainers={{Name='c', Index=0, Timelines={{Type='USTimelineEvent', Events={" +
+                    "  {Type='USNoClassEvent', FireTime=0.5}, {Type='USMessageEvent', FireTime=1, message='hello'}}}}}}}");
+                Assert.Contains("USEventExtensions: Unknown USEvent type: USNoClassEvent", log.lines);
+                using (var events = ((USTimelineEvent)seq.TimelineContainers.Single().Timelines.Single()).FetchEvents())
+                    Assert.Equal(new[] { 1f }, events.Select(e => e.FireTime));
+            }
+        }
     }
 
     /// <summary>The sound event inside the sound system's test set-up (bank and clips).</summary>

@@ -592,9 +592,8 @@ namespace JaltaVan
         }
 
         /// <summary>
-        /// Registers a reader under an arbitrary name. This allows a table's "Type" to differ from
-        /// any loaded class name, and covers a name whose class is resolved only through the lookup
-        /// in ReadFromTable.
+        /// Registers a reader under an arbitrary name. This covers a name whose class is resolved
+        /// only through the lookup in ReadFromTable; a name that finds no class is not read.
         /// </summary>
         public static void RegisterDeserializerByName(string name, Action<Table, USEventBase> f)
         {
@@ -672,10 +671,6 @@ namespace JaltaVan
                         return;
                     }
                     UnityEngine.Object.Destroy(go);
-                }
-                else
-                {
-                    foo(table, value);
                 }
             }
 
