@@ -598,7 +598,7 @@ LogFile.Instance.LogWarning("sfx type is error, must be a speech or normal sound
 return -1;
 }
 
-return Play(id, fx.soundType, null, spatial, x, y, z, maxDist, minDist, -1, null, tag);
+return Play(id, fx.soundType, listerner, spatial, x, y, z, maxDist, minDist, useInstID, null, tag);
 }
 
 return -1;

@@ -173,6 +173,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void PostedSoundAtAPositionKeepsItsHandleAndCallback()
+        {
+            var sys = Setup();
+            Preload(sys, "click");
+            var got = new List<SFXCallbackMsgType>();
+            int id = sys.PostSound("click", callback: (inst, type, info) => got.Add(type), pos: new Vector3(3, 1, 4));
+            EngineLoop.Run(3);
+            Assert.Contains(Sources(sys), s => s.isPlaying && s.clip.name == "click");
+            Assert.False(sys.IsSoundFinished(id));
+            sys.StopSound(id);
+            Assert.Contains(SFXCallbackMsgType.Stop, got);
+        }
+
+        [Fact]
         public void ClipCacheHoldsLoadedClips()
         {
             var sys = Setup();
