@@ -584,8 +584,8 @@ public int Play3DSFX(int id, float x, float y, float z, float minDist, float max
 UniSound.UniSoundFX fx = this.GetSFXInfo(id);
 if (id != -1 && null != fx)
 {
-// Spatial only when both x and y are non-zero; a point with x or y exactly 0 plays as 2D.
-bool spatial = (x != 0f && y != 0f);
+// Spatial unless the position is Vector3.zero, which stands for no position and plays as 2D.
+bool spatial = (x != 0f || y != 0f || z != 0f);
 
 if (fx.IsLoop())
 {
@@ -613,7 +613,7 @@ int sfxId = _impl.GetSFXID(sfxName);
 UniSound.UniSoundFX fx = this.GetSFXInfo(sfxId);
 if (sfxId != -1 && null != fx)
 {
-bool spatial = (x != 0f && y != 0f);
+bool spatial = (x != 0f || y != 0f || z != 0f);
 
 if (fx.IsLoop())
 {

@@ -187,6 +187,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SoundsAtGroundLevelPlayIn3D()
+        {
+            var sys = Setup();
+            Preload(sys, "click");
+            sys.Play3DSFX("click", 5, 0, 3, 1f, 8f);
+            sys.PostSound("click", pos: new Vector3(2, 0, 6));
+            EngineLoop.Run(3);
+            var playing = Sources(sys).Where(s => s.isPlaying && s.clip.name == "click").ToArray();
+            Assert.Equal(2, playing.Length);
+            Assert.Contains(playing, s => s.maxDistance == 8f && s.transform.position == new Vector3(5, 0, 3));
+            Assert.Contains(playing, s => s.maxDistance == 20f && s.transform.position == new Vector3(2, 0, 6));
+        }
+
+        [Fact]
         public void ClipCacheHoldsLoadedClips()
         {
             var sys = Setup();
