@@ -923,8 +923,9 @@ public class PathGridData
         int userDataSize = BinSerializer.Read_Int32(r);
         int weightSize = BinSerializer.Read_Int32(r);
         System.Action parseAction0 = null, parseAction1 = null, parseAction2 = null, parseAction3 = null, parseAction4 = null;
-        // Sections are read at their stored offsets, not in file order. The block, height and
-        // baked sections are always read; a file saved without a merged grid has -1 offsets here.
+        // Sections are read at their stored offsets, not in file order. A file saved without a
+        // merged grid has -1 offsets and 0 sizes here, so its block, height and baked sections
+        // are skipped as the optional ones are.
         int count = this.numberOfRows * this.numberOfColumns;
 
         int count2 = count * 4;
@@ -938,14 +939,20 @@ public class PathGridData
         // columns get 3 words and 31 columns get 1.
         int numOfMaskColumn = (this.numberOfColumns + 32) / 32;
 
-        r.BaseStream.Seek(blockPos, SeekOrigin.Begin);
-        raw_mergedData = r.ReadBytes(count);
+        raw_mergedData = null;
+        raw_heightMap = null;
+        raw_bakedData = null;
+        if (blockSize > 0)
+        {
+            r.BaseStream.Seek(blockPos, SeekOrigin.Begin);
+            raw_mergedData = r.ReadBytes(count);
 
-        r.BaseStream.Seek(heightPos, SeekOrigin.Begin);
-        raw_heightMap = r.ReadBytes(count2);
+            r.BaseStream.Seek(heightPos, SeekOrigin.Begin);
+            raw_heightMap = r.ReadBytes(count2);
 
-        r.BaseStream.Seek(bkBlockPos, SeekOrigin.Begin);
-        raw_bakedData = r.ReadBytes(count);
+            r.BaseStream.Seek(bkBlockPos, SeekOrigin.Begin);
+            raw_bakedData = r.ReadBytes(count);
+        }
 
         raw_userData = null;
         // User data and weights are optional. When absent, GetUserData_unsafe returns Flag.None,
@@ -1010,9 +1017,12 @@ public class PathGridData
             }
         };
 
-		parseAction0.Invoke();
-		parseAction1.Invoke();
-		parseAction2.Invoke();
+        if (raw_mergedData != null)
+        {
+            parseAction0.Invoke();
+            parseAction1.Invoke();
+            parseAction2.Invoke();
+        }
 
         if (raw_userData != null)
         {

@@ -74,6 +74,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void PathGridFilesSavedWithNoMergedGridLoad()
+        {
+            EngineLoop.Reset();
+            var go = new GameObject("empty");
+            var pb = go.AddComponent<PathBlockComponent>();
+            foreach (var data in new[] { new PathGridData { numberOfRows = 2, numberOfColumns = 3, levelName = "none" } })
+            {
+                var ms = new MemoryStream();
+                data.Save(new BinaryWriter(ms), pb);
+                ms.Position = 0;
+                var loaded = data is PathGridDataRunTime ? new PathGridDataRunTime() : new PathGridData();
+                Assert.True(loaded.Load(new BinaryReader(ms)));
+                Assert.Equal("none", loaded.levelName);
+                Assert.Equal(3, loaded.numberOfColumns);
+            }
+            UnityEngine.Object.DestroyImmediate(go);
+        }
+
+        [Fact]
         public void NavigatorFindsAPathRoundTheWallAndHonoursBlockers()
         {
             EngineLoop.Reset();
