@@ -88,10 +88,11 @@ public class PathGridDataRunTime : PathGridData
 		{
 			// Blocks up to TempBufferSize come from the shared pool and may be longer than
 			// requested, so every read and copy below uses the stored length, not the buffer
-			// length.
+			// length. A file saved with no merged grid has -1 offsets and zero lengths, so no
+			// section is sought and each array comes out empty.
 			tempBlock = _ReallocMemBlock(ref tempBlock, mergedLen);
 			var merged = tempBlock.Key;
-			r.BaseStream.Seek(mergedOffset, SeekOrigin.Begin);
+			if (mergedLen > 0) r.BaseStream.Seek(mergedOffset, SeekOrigin.Begin);
 			r.Read(tempBlock.Key, 0, mergedLen);
 
 			// The merged block holds whole ints, 4 bytes each. For example, 100 cells need 4 ints,
@@ -106,7 +107,7 @@ public class PathGridDataRunTime : PathGridData
 			
 			tempBlock = _ReallocMemBlock(ref tempBlock, heightLen);
 			var height = tempBlock.Key;
-			r.BaseStream.Seek(heightOffset, SeekOrigin.Begin);
+			if (heightLen > 0) r.BaseStream.Seek(heightOffset, SeekOrigin.Begin);
 			r.Read(tempBlock.Key, 0, heightLen);
 
 			int numOfShort = heightLen >> 1;
@@ -117,7 +118,7 @@ public class PathGridDataRunTime : PathGridData
 			}
 			tempBlock = _ReallocMemBlock(ref tempBlock, weightLen);			
 			var weight = tempBlock.Key;
-			r.BaseStream.Seek(weightOffset, SeekOrigin.Begin);
+			if (weightLen > 0) r.BaseStream.Seek(weightOffset, SeekOrigin.Begin);
 			r.Read(tempBlock.Key, 0, weightLen);
 			
 			mergeWeightDataRunTime = new byte[weightLen];

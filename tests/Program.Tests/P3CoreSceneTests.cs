@@ -79,7 +79,7 @@ namespace Program.Tests
             EngineLoop.Reset();
             var go = new GameObject("empty");
             var pb = go.AddComponent<PathBlockComponent>();
-            foreach (var data in new[] { new PathGridData { numberOfRows = 2, numberOfColumns = 3, levelName = "none" } })
+            foreach (var data in new[] { new PathGridData { numberOfRows = 2, numberOfColumns = 3, levelName = "none" }, new PathGridDataRunTime { numberOfRows = 2, numberOfColumns = 3, levelName = "none" } })
             {
                 var ms = new MemoryStream();
                 data.Save(new BinaryWriter(ms), pb);
