@@ -1068,6 +1068,9 @@ namespace IxriNix.ArcReactor
                                         catch (Exception e)
                                         {
                                             LogFile.Instance.LogException(e);
+                                            // A partial output is removed, so the IsFile check below
+                                            // reports the failure.
+                                            Glue.DeleteFile(outPath);
                                         }
                                     }
                                 }
