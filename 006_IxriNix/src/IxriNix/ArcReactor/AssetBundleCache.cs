@@ -1064,6 +1064,7 @@ namespace IxriNix.ArcReactor
                                         try
                                         {
                                             fileSize = _DecompressBundleToFile(header: ref header, input: inputStream, outPath: outPath);
+                                            errorCode = ABDEC_ERROR_OK;
                                         }
                                         catch (Exception e)
                                         {
