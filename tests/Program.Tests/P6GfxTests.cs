@@ -89,6 +89,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void PetrifactionStaysOnItsFinishedFrame()
+        {
+            EngineLoop.Reset();
+            ModelInfoCache info;
+            var renderer = Model(out info);
+            var original = renderer.sharedMaterial;
+            var fsm = Fsm(info);
+            var state = (BaseMaterialFSM)fsm;
+
+            Assert.True(fsm.TryTransTo(StateId.MatFX_Petrifaction, null));
+            fsm.UpdateFSM(0.6f);
+            fsm.UpdateFSM(0.6f);
+            fsm.UpdateFSM(0f);
+            fsm.UpdateFSM(0f);
+            Assert.Equal(StateId.MatFX_Petrifaction, (StateId)state.GetCurrentState().GetId());
+            Assert.NotSame(original, renderer.sharedMaterial);
+        }
+
+        [Fact]
         public void ColourEffectsModulateTheCloneAndStopCleanly()
         {
             EngineLoop.Reset();

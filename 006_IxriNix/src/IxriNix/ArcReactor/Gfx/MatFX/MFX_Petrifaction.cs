@@ -13,7 +13,7 @@ namespace IxriNix.ArcReactor.Gfx.MatFX
         float m_timeline;
 
         public MFX_Petrifaction()
-            : base(StateId.MatFX_Petrifaction, StateId.MatFX_Simple)
+            : base(StateId.MatFX_Petrifaction, StateId.None)
         {
         }
 
