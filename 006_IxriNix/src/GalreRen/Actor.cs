@@ -241,10 +241,10 @@ namespace GalreRen {
             }
             caption = message;
             description = message;
-            // Integer division truncates toward zero, so 7 / 2 gives 3 and -7 / 2 gives -3. A
-            // divisor of zero throws DivideByZeroException. divisor is only assigned in Apply, as
-            // Factor - Maximum.
-            Quotient = Total / divisor;
+            // Integer division truncates toward zero, so 7 / 2 gives 3 and -7 / 2 gives -3. divisor
+            // is only assigned in Apply, as Factor - Maximum; while it is zero (before Apply, or
+            // when Factor equals Maximum) Quotient is 0.
+            Quotient = divisor != 0 ? Total / divisor : 0;
             Index = Maximum - Margin;
             if (IsEnabled && IsActive) {
                 Visible = !Visible;
