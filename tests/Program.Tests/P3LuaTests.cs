@@ -201,6 +201,11 @@ namespace Program.Tests
                 var st = table.ToStackTable();
                 string text = db.SerializeTable(st, true, true);
                 Assert.Equal("{[1]=true,a=1.5,b=\"x\",sub={[1]=2,[2]=3}}", text);
+                // a value that is no table is not left on the stack
+                int top = L.GetTop();
+                Assert.Equal(LuaTinker.Table.Empty, st.GetSubTable("a"));
+                Assert.Equal(LuaTinker.Table.Empty, st.GetSubTable("none"));
+                Assert.Equal(top, L.GetTop());
                 st.Remove();
             }
             using (var bad = db.DeserializeTable("{a = "))

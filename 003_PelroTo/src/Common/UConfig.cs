@@ -707,8 +707,8 @@ namespace Common
                     try
                     {
                         // Each entry maps a key to an integer type code; the callback reads the
-                        // value from the stack top.
-                        LuaDatabase.LuaTable_sForEach(state, (_L, _key) =>
+                        // value from the stack top. A missing list leaves nothing pushed to walk.
+                        if (typeTable != UniLuax.LuaTinker.Table.Empty) LuaDatabase.LuaTable_sForEach(state, (_L, _key) =>
                         {
                             var L = _L;
                             typeList = typeList ?? new List<KeyValuePair<string,Value.Type>>();
@@ -725,7 +725,7 @@ namespace Common
                     var descTable = stTable.GetSubTable(DescListTag);
                     try
                     {
-                        LuaDatabase.LuaTable_sForEach(state, (_L, _key) =>
+                        if (descTable != UniLuax.LuaTinker.Table.Empty) LuaDatabase.LuaTable_sForEach(state, (_L, _key) =>
                         {
                             descDict = descDict ?? new Dictionary<string, string>();
                             var value = _L.ToString(-1);

@@ -187,10 +187,11 @@ namespace UniLuax
                 if (Validate())
                 {
                     m_L.RawGetI(m_index, index);
-                    // When the value is not a table, the fetched value is left on the stack
-                    // unpopped and Empty is returned.
+                    // When the value is not a table, the fetched value is popped and Empty is
+                    // returned.
                     if (m_L.IsTable(-1))
                         return new Table(m_L, -1);
+                    m_L.Pop(1);
                 }
                 else
                 {
@@ -208,6 +209,7 @@ namespace UniLuax
                     m_L.GetField(m_index, name);
                     if (m_L.IsTable(-1))
                         return new Table(m_L, -1);
+                    m_L.Pop(1);
                 }
                 else
                 {
