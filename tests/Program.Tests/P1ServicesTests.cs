@@ -282,6 +282,43 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SocketClientSendsNothingQueuedBeforeACloseOnTheNextConnection()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var client = new SocketClient();
+            try
+            {
+                client.AsyncConnect("127.0.0.1", port, 5000);
+                using (listener.AcceptTcpClient())
+                {
+                    // connected, but no Tick has started the send thread, so the block stays queued
+                    Assert.True(SpinUntil(() => client.connected));
+                    Assert.True(client.Write(new byte[] { 1, 1 }, 2));
+                    client.Close();
+                }
+                client.AsyncConnect("127.0.0.1", port, 5000);
+                using (var peer = listener.AcceptTcpClient())
+                {
+                    Assert.True(SpinUntil(() => { client.Tick(); return client.status == SocketClient.Status.Connected; }));
+                    client.Tick();
+                    Assert.True(client.Write(new byte[] { 9, 8, 7 }, 3));
+                    var got = new byte[3];
+                    int n = 0;
+                    peer.Client.ReceiveTimeout = 5000;
+                    while (n < 3) n += peer.GetStream().Read(got, n, 3 - n);
+                    Assert.Equal(new byte[] { 9, 8, 7 }, got);
+                }
+            }
+            finally
+            {
+                client.Close(false);
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public void SocketClientRefusesAPacketSmallerThanItsHeader()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

@@ -413,7 +413,7 @@ namespace Network
 
         /// <summary>
         /// Returns false when there is no socket; otherwise sets the status, tears down the socket
-        /// and threads, and empties the receive state.
+        /// and threads, and empties the receive state and the send queue.
         /// </summary>
         private bool _Close(bool timeout = false)
         {
@@ -468,6 +468,17 @@ namespace Network
                 lock (m_recvHeaderQueue)
                 {
                     m_recvHeaderQueue.Clear();
+                }
+
+                // Blocks not yet sent belong to this connection, so they go back to the pool
+                // instead of out on the next one.
+                lock (m_sendQueue)
+                {
+                    while (m_sendQueue.Count > 0)
+                    {
+                        byte[] arr = m_sendQueue.Dequeue()._data;
+                        BlockPool<byte>.sharedInstance.Free(ref arr);
+                    }
                 }
             }
             catch (Exception ex)
