@@ -250,9 +250,17 @@ namespace Program.Tests
                 {
                     Assert.True(SpinUntil(() => { client.Tick(); return client.status == SocketClient.Status.Connected; }));
                     var stream = peer.GetStream();
+                    // the status may turn Connected after a Tick: the next one starts the threads
+                    client.Tick();
                     // size 10 counts the 6-byte header: id 7 with a 4-byte body, then an empty id 1
                     // split over two writes
-                    stream.Write(new byte[] { 10, 0, 0, 0, 7, 0, 1, 2, 3, 4, 6, 0 }, 0, 12);
+                    lock (client.rawRecvBuffer)
+                    {
+                        stream.Write(new byte[] { 10, 0, 0, 0, 7, 0, 1, 2, 3, 4, 6, 0 }, 0, 12);
+                        // a reader holding the ring buffer sees no header whose bytes are not in it yet
+                        Thread.Sleep(200);
+                        lock (client.rawRecvHeaderQueue) Assert.Empty(client.rawRecvHeaderQueue);
+                    }
                     stream.Write(new byte[] { 0, 0, 1, 0 }, 0, 4);
                     Assert.True(SpinUntil(() => { client.Tick(); lock (client.rawRecvHeaderQueue) return client.rawRecvHeaderQueue.Count == 2; }));
                     var first = client.rawRecvHeaderQueue.Dequeue();

@@ -264,6 +264,12 @@ namespace Network
                     int recvLength = socket.Receive(workBuffer);
                     if (recvLength > 0)
                     {
+                        // The whole read is appended before parsing, so every header queued below
+                        // finds its bytes already in the ring buffer.
+                        lock (recvQueue)
+                        {
+                            recvQueue.Write(workBuffer, recvLength);
+                        }
                         int idx = 0;
                         while (idx < recvLength)
                         {
@@ -321,13 +327,6 @@ namespace Network
                                     m_recvHeaderQueue.Enqueue(hdr);
                                 }
                             }
-                        }
-
-                        // The whole read is appended after parsing, so every queued header's bytes
-                        // are already in the ring buffer or arrive with the same write.
-                        lock (recvQueue)
-                        {
-                            recvQueue.Write(workBuffer, recvLength);
                         }
                     }
                     else
