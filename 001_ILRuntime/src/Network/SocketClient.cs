@@ -370,6 +370,9 @@ namespace Network
                     if (m_sendQueue.Count == 0)
                     {
                         isEmpty = true;
+                        // Reset under the queue lock, so a Write that enqueues after this check
+                        // sets the event again and is not missed.
+                        m_sendEvent.Reset();
                     }
                     else
                     {
@@ -377,11 +380,7 @@ namespace Network
                     }
                 }
 
-                if (isEmpty)
-                {
-                    m_sendEvent.Reset();
-                }
-                else
+                if (!isEmpty)
                 {
                     try
                     {
