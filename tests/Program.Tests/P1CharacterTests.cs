@@ -131,6 +131,21 @@ namespace Program.Tests
             Assert.Equal(ModelPathMan.DefaultMountModel, ModelPathMan.GetFallbackResourcePath("Prefab/role/mount/mount_7"));
             Assert.Equal("", ModelPathMan.GetFallbackResourcePath("UI/Login/panel"));
 
+            // a missing body falls back to its career's, by model id: 3-4 are Feather, 7-8 Nether
+            var groups = ModelPathMan.s_playerModelPathGroup;
+            try
+            {
+                ModelPathMan.s_playerModelPathGroup = new ModelPathMan.PlayerModelPathGroup[(int)Career.Count];
+                for (int i = 0; i < (int)Career.Count; i++)
+                    ModelPathMan.s_playerModelPathGroup[i] = new ModelPathMan.PlayerModelPathGroup { baseFemaleBodyPath = "f" + i, baseMaleBodyPath = "m" + i };
+                Assert.Equal("f" + (int)Career.Feather, ModelPathMan.GetFallbackResourcePath("Prefab/role/player_3/player_3_1"));
+                Assert.Equal("m" + (int)Career.Nether, ModelPathMan.GetFallbackResourcePath("Prefab/role/player_8/player_8_1"));
+            }
+            finally
+            {
+                ModelPathMan.s_playerModelPathGroup = groups;
+            }
+
             ModelLODLevel lod;
             // full detail needs no placeholder
             Assert.Equal("", ModelPathMan.GetPlaceholderPath("Prefab/role/monster/m_9", out lod, ModelLODLevel.LOD0));

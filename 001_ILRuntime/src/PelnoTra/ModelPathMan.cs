@@ -540,11 +540,11 @@ namespace PelnoTra
                 }
                 else if ("player_3" == groupName)
                 {
-                    path = s_playerModelPathGroup[(int)Career.Nether].baseFemaleBodyPath;
+                    path = s_playerModelPathGroup[(int)Career.Feather].baseFemaleBodyPath;
                 }
                 else if ("player_4" == groupName)
                 {
-                    path = s_playerModelPathGroup[(int)Career.Nether].baseMaleBodyPath;
+                    path = s_playerModelPathGroup[(int)Career.Feather].baseMaleBodyPath;
                 }
                 else if ("player_5" == groupName)
                 {
@@ -556,11 +556,11 @@ namespace PelnoTra
                 }
                 else if ("player_7" == groupName)
                 {
-                    path = s_playerModelPathGroup[(int)Career.Feather].baseFemaleBodyPath;
+                    path = s_playerModelPathGroup[(int)Career.Nether].baseFemaleBodyPath;
                 }
                 else if ("player_8" == groupName)
                 {
-                    path = s_playerModelPathGroup[(int)Career.Feather].baseMaleBodyPath;
+                    path = s_playerModelPathGroup[(int)Career.Nether].baseMaleBodyPath;
                 }
                 else if ("player_9" == groupName)
                 {
