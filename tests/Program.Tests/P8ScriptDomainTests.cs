@@ -41,6 +41,8 @@ namespace Program.Tests
 
     public class P8ScriptBehaviour : P8ScriptBehaviourBase
     {
+        public static UnityEngine.Object printed;
+        public static void print(UnityEngine.Object o) { printed = o; }
     }
 
     public class P8ScriptTimer
@@ -152,6 +154,9 @@ namespace Program.Tests
             var behaviour = (P8ScriptBehaviour)script.ScriptObject;
             Assert.Equal(1, behaviour.awakes);
             Assert.Equal(2, behaviour.updates);
+            // the hidden static print reaches the script type the assigned instance has
+            MonoBehaviourAdapter.Adapter.print(adapter);
+            Assert.Same(adapter, P8ScriptBehaviour.printed);
 
             // a script iterator run as an engine coroutine
             P8ScriptCoroutine.steps = 0;

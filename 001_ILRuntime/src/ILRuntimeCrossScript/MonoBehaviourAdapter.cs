@@ -261,7 +261,7 @@ namespace ILRuntimeCrossScript
             /// Assigning this after AddComponent connects a bare Adapter to its script. Lookups
             /// already marked as done are not repeated for the new instance.
             /// </summary>
-            public ILTypeInstance ILInstance { get { return instance; } set { instance = value; } }
+            public ILTypeInstance ILInstance { get { return instance; } set { instance = value; iLType = value.Type; } }
             public AppDomain AppDomain { get { return appdomain; } set { appdomain = value; } }
             /// <summary>
             /// The engine calls Awake as soon as the component is added. If ILInstance is assigned
@@ -667,8 +667,7 @@ namespace ILRuntimeCrossScript
             }
             /// <summary>
             /// Static member. It uses the static type and domain fields, so it works without any
-            /// Adapter instance, but only after at least one Adapter has been constructed with a
-            /// script.
+            /// Adapter instance, but only after at least one Adapter has been given a script.
             /// </summary>
             public static void print(UnityEngine.Object arg0)
             {
