@@ -60,17 +60,17 @@ namespace Program.Tests
         [Fact]
         public void ScriptThreadSleepsAndExits()
         {
-            string file = Write("t.lua", "function main() atexit(function() report('bye') end); report('a'); sleep(100); report('b'); exit(3) end");
+            string file = Write("t.lua", "function main() atexit(function() report('bye') end); report('a'); report(tostring(LuaThread.TlsGetValue('unset'))); sleep(100); report('b'); exit(3) end");
             int id = 0;
             using (var log = new CommonLog())
             {
                 Assert.Equal(LuaTasker.ResultCode.OK, LuaTasker.RunFile(file, ref id));
-                Assert.Equal(new[] { "a" }, m_reports);
+                Assert.Equal(new[] { "a", "nil" }, m_reports);
                 LuaTasker.Run(50);
-                Assert.Equal(new[] { "a" }, m_reports);
+                Assert.Equal(new[] { "a", "nil" }, m_reports);
                 LuaTasker.Run(50);
                 LuaTasker.Run(50);
-                Assert.Equal(new[] { "a", "b", "bye" }, m_reports);
+                Assert.Equal(new[] { "a", "nil", "b", "bye" }, m_reports);
                 Assert.Contains("Exit code: 3", log.lines);
                 LuaTasker.Run(50);
                 Assert.Null(LuaTasker.GetThread(id));

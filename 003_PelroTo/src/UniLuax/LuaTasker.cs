@@ -814,6 +814,10 @@ namespace UniLuax
 					{
 						LuaTinker.PushObject(L, v);
 					}
+					else
+					{
+						L.PushNil();
+					}
 					return 1;
 				}
 				return 0;
